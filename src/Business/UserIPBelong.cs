@@ -1,0 +1,12 @@
+namespace Business
+{
+	/// <summary>
+	/// Has no members; the constructor does nothing.
+	/// </summary>
+	public class UserIPBelong
+	{
+		public UserIPBelong()
+		{
+		}
+	}
+}
