@@ -48,13 +48,13 @@ namespace Business
                             lstOutPut.Add(dic);
                         }
                         //There is not an antivirus active
-                        else if (lstAntiv[0]["ScanningStatusEnabled"] == "false" && lstAntiv[0]["UpToDateStatus"] == "false")
+                        else if (lstOutPut[0]["ScanningStatusEnabled"] == "false" && lstOutPut[0]["UpToDateStatus"] == "false")
                         {
                             lstOutPut.Clear();
                             lstOutPut.Add(dic);
                         }
                         //There is not an antivirus active
-                        else if (lstAntiv[0]["ScanningStatusEnabled"] == "false" && dic["ScanningStatusEnabled"] == "true")
+                        else if (lstOutPut[0]["ScanningStatusEnabled"] == "false" && dic["ScanningStatusEnabled"] == "true")
                         {
                             lstOutPut.Clear();
                             lstOutPut.Add(dic);

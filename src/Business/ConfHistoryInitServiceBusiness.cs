@@ -9,7 +9,6 @@ using System.Management;
 using System.Net.Mail;
 using System.IO;
 using System.Globalization;
-using Lenovo.TVT.CustomerFeedback.Manager;
 using PerformanceMonitor;
 
 
@@ -205,7 +204,7 @@ namespace Business
                     log.Date = Convert.ToDateTime(DateTime.Now, ciDates);
 
                     //Verifica se a lista de log de retorno já possui o item, caso contrário ela o adiciona.
-                    if (!lstOutPut.Exists((l) => (l.Name == log.Name && l.Command == log.Command && l.Date.ToString("ddMMyyyyHHMM") == log.Date.ToString("ddMMyyyyHHMM"))))
+                    if (!lstOutPut.Exists((l) => (l.Name == log.Name && l.Command == log.Command && l.Date.ToString("ddMMyyyyHHmm") == log.Date.ToString("ddMMyyyyHHmm"))))
                         lstOutPut.Add(log);
                 }
             }

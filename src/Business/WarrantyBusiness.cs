@@ -205,12 +205,12 @@ namespace Business
                 warranty.warStart = getDateFromString(wiXmlDocument["wiOutputForm"]["warrantyInfo"]["serviceInfo"]["warstart"].InnerText);
                 warranty.wed = getDateFromString(wiXmlDocument["wiOutputForm"]["warrantyInfo"]["serviceInfo"]["wed"].InnerText);
                 
-                // Keeps the description of the child with the latest mEndDate among those whose
-                // mSDF has 1 to 3 characters. Once a dated child is held, undated children and
-                // children that are not later are skipped; a tie keeps the earlier one.
+                // Keeps the description of the upma entry with the latest mEndDate among those whose
+                // mSDF has 1 to 3 characters. Once a dated entry is held, undated entries and
+                // entries that are not later are skipped; a tie keeps the earlier one.
                 if (wiXmlDocument["wiOutputForm"]["warrantyInfo"]["upmaList"]["upma"] != null)
                 {
-                    foreach (XmlLinkedNode node in wiXmlDocument["wiOutputForm"]["warrantyInfo"]["upmaList"]["upma"])
+                    foreach (XmlLinkedNode node in wiXmlDocument["wiOutputForm"]["warrantyInfo"]["upmaList"])
                     {
                         mSDF = node["mSDF"].InnerText;
                         if (mSDF != null && mSDF != "" && mSDF.Length <= 3)

@@ -37,11 +37,9 @@ namespace Business.Alert
 
         public static void CreateAlertFile(List<Entity.Alert> lstAlerts)
         {
-            // Elements are created by the previous document's CreateAlert and then appended to the
-            // new one made below. Appending nodes owned by another document throws, and on the
-            // first call xmlDocument is still null.
-            List<XmlElement> lstNodes = ConvertToNodes(lstAlerts);
+            // The document is made first, so that CreateAlert builds the nodes in it.
             xmlDocument = new XmlDocument();
+            List<XmlElement> lstNodes = ConvertToNodes(lstAlerts);
 
             XmlDeclaration xmldecl;
             xmldecl = xmlDocument.CreateXmlDeclaration("1.0", "utf-8", null);
@@ -73,14 +71,18 @@ namespace Business.Alert
         public static XmlElement CreateAlert(Entity.Alert alert)
         {
             XmlElement xmlElement = xmlDocument.CreateElement(CHILD_NODE);
-            // Every public property becomes an attribute named by its lower-cased name; nulls are
-            // written as empty strings.
+            // Every public property becomes a child element named as GetAlertList reads it
+            // (RemindDate as remindMeDate, booleans as 0/1); nulls are written as empty strings.
             PropertyInfo[] lsPropertyInfo = typeof(Entity.Alert).GetProperties();
             string result = string.Empty;
 
             foreach (PropertyInfo property in lsPropertyInfo)
             {
-                if (property.GetValue(alert,null)!=null)
+                if (property.GetValue(alert,null) is bool flag)
+                {
+                    result = flag ? "1" : "0";
+                }
+                else if (property.GetValue(alert,null)!=null)
                 {
                     result = property.GetValue(alert, null).ToString();
                 }
@@ -88,7 +90,8 @@ namespace Business.Alert
                 {
                     result = "";
                 }
-                xmlElement.SetAttribute(property.Name.ToLower(), result);
+                string name = property.Name == "RemindDate" ? "remindMeDate" : char.ToLower(property.Name[0]) + property.Name.Substring(1);
+                xmlElement.AppendChild(xmlDocument.CreateElement(name)).InnerText = result;
             }
             return xmlElement;
         }
@@ -103,8 +106,8 @@ namespace Business.Alert
             List<Entity.Alert> lstAlerts = new List<Entity.Alert>();
             Entity.Alert temp;
 
-            // Reads child elements by name, while CreateAlert writes attributes. Any missing
-            // element throws NullReferenceException.
+            // Reads the child elements that CreateAlert writes. Any missing element throws
+            // NullReferenceException.
             foreach (XmlLinkedNode xn in xmlDocument[ROOT_NODE])
             {
                 temp = new Entity.Alert();
@@ -117,8 +120,7 @@ namespace Business.Alert
                     // FormatException.
                     temp.Ignored = Convert.ToBoolean(Convert.ToInt32(xn["ignored"].InnerText));
                 }
-                // Menu is read from the "id" element, not a menu element.
-                temp.Menu = xn["id"].InnerText;
+                temp.Menu = xn["menu"].InnerText;
                 temp.Module = xn["module"].InnerText;
                 if (xn["remindMeDate"].InnerText != "")
                 {
@@ -182,7 +184,7 @@ namespace Business.Alert
                     {
                         alert.Ignored = Convert.ToBoolean(Convert.ToInt32(xn["ignored"].InnerText));
                     }
-                    alert.Menu = xn["id"].InnerText;
+                    alert.Menu = xn["menu"].InnerText;
                     alert.Module = xn["module"].InnerText;
                     if (xn["remindMeDate"].InnerText != "")
                     {

@@ -9,8 +9,8 @@ namespace Business.SystemInfo
     {
         /// <summary>
         /// Produces one record per signed driver whose DeviceName contains "Finger" (WQL LIKE with
-        /// % wildcards), and an empty list when none match. Every non-empty field is filled from
-        /// Caption, and the version and USB fields are always empty.
+        /// % wildcards), and an empty list when none match. The driver fields come from the
+        /// driver record, and the device version and USB fields are always empty.
         /// </summary>
         public static List<Dictionary<string, string>> GetFingerPrint()
         {
@@ -24,13 +24,13 @@ namespace Business.SystemInfo
             {
                 var property = new Dictionary<string, string>();
                 property["Name"] = Util.GetValue(mo["Caption"]);
-                property["Manufacturer"] = Util.GetValue(mo["Caption"]);
+                property["Manufacturer"] = Util.GetValue(mo["Manufacturer"]);
                 property["DeviceVersion"] = "";
                 property["USBVersion"] = "";
                 property["USBDeviceSpeed"] = "";
-                property["Driver"] = Util.GetValue(mo["Caption"]);
-                property["DriverProvider"] = Util.GetValue(mo["Caption"]);
-                property["DriverVersion"] = Util.GetValue(mo["Caption"]);
+                property["Driver"] = Util.GetValue(mo["InfName"]);
+                property["DriverProvider"] = Util.GetValue(mo["DriverProviderName"]);
+                property["DriverVersion"] = Util.GetValue(mo["DriverVersion"]);
                 property["DIV"] = "DIV";
                 properties.Add(property);
             }

@@ -54,9 +54,8 @@ namespace Business.SystemInfo
                 // WMI dates look like "20060621000000.******+***"; the first 8 characters give
                 // yyyyMMdd. A value shorter than 8 characters or not a date throws.
                 DateTime driverDate = DateTime.ParseExact(Util.GetValue(product["DriverDate"]).Substring(0, 8), "yyyyMMdd", new CultureInfo("en-US"));
-                // The date is joined to the version with no separator, such as "10.0.1" +
-                // "06-21-2006" giving "10.0.106-21-2006".
-                properties["DriverVersion"] = Util.GetValue(product["DriverVersion"]) + driverDate.ToString("MM-dd-yyyy");
+                // The date follows the version after a space, as for the sound and video cards.
+                properties["DriverVersion"] = Util.GetValue(product["DriverVersion"]) + " " + driverDate.ToString("MM-dd-yyyy");
                 // Only the first driver record is used.
                 return;
             }
