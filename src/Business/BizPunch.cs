@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.Common;
-using Microsoft.VisualStudio.TestTools.UnitTesting;
-using Microsoft.VisualStudio.TestTools.UnitTesting;
 using AutoDA;
 
 namespace Business
@@ -850,7 +848,7 @@ namespace Business
 
                     System.Collections.Generic.List<int> series = new System.Collections.Generic.List<int>();
 
-                    if (PlanCode == 1)
+                    if (PlanCode == (byte)PlanType.WeekPlan)
                     {
                         parameters = new SqlParameter[]
 			        {

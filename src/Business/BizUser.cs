@@ -102,7 +102,7 @@ namespace Business
                 }
                 dtNew.Rows.Add(NewRow);
             }
-            dt.TableName = "Users";
+            dtNew.TableName = "Users";
             return dtNew;
 
         }
@@ -148,7 +148,7 @@ namespace Business
                 }
                 dtNew.Rows.Add(NewRow);
             }
-            dt.TableName = "Users";
+            dtNew.TableName = "Users";
             return dtNew;
         }
         public DataTable SelectUserByRole(string role)
@@ -170,7 +170,7 @@ namespace Business
                 }
                 dtNew.Rows.Add(NewRow);
             }
-            dt.TableName = "Users";
+            dtNew.TableName = "Users";
             return dtNew;
 
         }

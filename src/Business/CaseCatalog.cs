@@ -107,9 +107,8 @@ namespace Business
 		{
 			//检查栏目名称是否存在
 			int chk = ChkCatalogName(CatalogName);
-			// The name check does not exclude this CatalogID. Saving a catalog under its own
-			// unchanged name therefore returns 2 and leaves the row as it was.
-			if (chk == 1)//已存在
+			// The name check does not count this catalog's own unchanged name.
+			if (chk == 1 && GetCatalogName(CatalogID) != CatalogName)//已存在
 				return 2;
 			else
 			{

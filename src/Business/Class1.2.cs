@@ -286,7 +286,7 @@ namespace Business
         public int GetUserGroupStatic()
         {
             int i = 1;
-            if (System.Web.HttpContext.Current.Request.Cookies["GroupID"] != null && System.Web.HttpContext.Current.Request.Cookies["GroupID"].ToString() != "")
+            if (System.Web.HttpContext.Current.Request.Cookies["GroupID"] != null && System.Web.HttpContext.Current.Request.Cookies["GroupID"].Value != "")
                 i = Convert.ToInt32(System.Web.HttpContext.Current.Request.Cookies["GroupID"].Value);
             return i;
         }
@@ -676,7 +676,7 @@ namespace Business
 
         public int GetUserGroupDis(int ID)
         {
-            string Sql = "select * from UserGroup order by ID";
+            string Sql = "select * from UserGroup where id = " + ID;
             DataTable MyCom = DB.ExecuteSqlDt(Sql);
             return Convert.ToInt32(MyCom.Rows[0]["dis"]);
         }

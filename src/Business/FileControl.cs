@@ -296,9 +296,8 @@ namespace Business
 				{
 					XmlNode xNode,sNode;
 					xNode=XmlDoc.SelectSingleNode("//Template[@name='" + ParentNodeName + "']");
-					// The path starts with "//", so it searches the whole document and not only
-					// xNode. The first Resource with the tag wins, whichever Template it is in.
-					sNode=xNode.SelectSingleNode("//Resource[@tag='" + ChildNodeName + "']");
+					// The path starts with ".//", so only Resources inside xNode are searched.
+					sNode=xNode.SelectSingleNode(".//Resource[@tag='" + ChildNodeName + "']");
           readStr = sNode.ChildNodes[0].InnerText;
           return readStr;
 				}
@@ -315,11 +314,10 @@ namespace Business
 			int fs=1;
 			XmlDocument objXmlDoc=LoadXml(XmlFilePath);
 			XmlNode RootNode=objXmlDoc.SelectSingleNode("//Template[@name='" + ParentNodeAttributeValue + "']");
-			// RootNode is only used when it is null, so SelectSingleNode on it throws
-			// NullReferenceException. That throw is outside the try.
+			// A missing Template is created together with its Resource.
 			if(RootNode==null)
 			{
-				XmlNode SubNode=RootNode.SelectSingleNode("//Resource[@tag='" + ChildNodeAttributeValue + "']");
+				XmlNode SubNode=RootNode?.SelectSingleNode(".//Resource[@tag='" + ChildNodeAttributeValue + "']");
 				if (SubNode==null)
 				{
 					//创建节点和属性
@@ -378,7 +376,7 @@ namespace Business
 			int fs=1;
 			XmlDocument objXmlDoc=LoadXml(XmlFilePath);
 			XmlNode RootNode=objXmlDoc.SelectSingleNode("//Template[@name='" + ParentNodeName + "']");
-			XmlNode SubNode=RootNode.SelectSingleNode("//Resource[@tag='" + ChildNodeAttributeValue + "']");
+			XmlNode SubNode=RootNode.SelectSingleNode(".//Resource[@tag='" + ChildNodeAttributeValue + "']");
 			if (SubNode==null)
 			{
 				//创建节点和属性
@@ -413,7 +411,7 @@ namespace Business
 				try
 				{
 					XmlNode RootNode=objXmlDoc.SelectSingleNode("//Template[@name='" + ParentNodeName + "']");
-					XmlNode SubNode=RootNode.SelectSingleNode("//Resource[@tag='" + ChildNodeName + "']");
+					XmlNode SubNode=RootNode.SelectSingleNode(".//Resource[@tag='" + ChildNodeName + "']");
 					SubNode.InnerText =ChildNodeNameInfo;
 					objXmlDoc.Save(HttpContext.Current.Server.MapPath(XmlFilePath));
 				}
@@ -439,7 +437,7 @@ namespace Business
 					// Length of a [n,2] array is 2n, so this visits each of the n tag/value pairs.
 					for (int i=0;i<ChildNodeAttributes.Length /2;i++)
 					{
-						XmlNode SubNode=RootNode.SelectSingleNode("//Resource[@tag='" + ChildNodeAttributes[i,0] + "']");
+						XmlNode SubNode=RootNode.SelectSingleNode(".//Resource[@tag='" + ChildNodeAttributes[i,0] + "']");
 						SubNode.InnerText =ChildNodeAttributes[i,1];
 					}
 					objXmlDoc.Save(HttpContext.Current.Server.MapPath(XmlFilePath));
@@ -490,7 +488,7 @@ namespace Business
 				try
 				{
 					XmlNode RootNode=objXmlDoc.SelectSingleNode("//Template[@name='" + ParentNodeName + "']");
-					XmlNode SubNode=RootNode.SelectSingleNode("//Resource[@tag='" + ChildNodeName + "']");
+					XmlNode SubNode=RootNode.SelectSingleNode(".//Resource[@tag='" + ChildNodeName + "']");
 					// SubNode is found anywhere in the document. If it is not a direct child of
 					// RootNode, RemoveChild throws and the method returns 0.
 					RootNode.RemoveChild(SubNode);

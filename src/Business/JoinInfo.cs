@@ -80,13 +80,13 @@ namespace Business
 		{
 			string sOrientation="";
 			if(Orientation=="1")
-				sOrientation=" and city in ('北京市','天津市','吉林省','山东省','河北省','陕西省','青海省','内蒙古自治区','宁夏回族自治区','西藏自治区','新疆维吾尔族自治区','甘肃省','山西省','河南省','辽宁省','黑龙江省','江苏省','上海市','安微省') ";
+				sOrientation=" and city in ('北京市','天津市','吉林省','山东省','河北省','陕西省','青海省','内蒙古自治区','宁夏回族自治区','西藏自治区','新疆维吾尔自治区','甘肃省','山西省','河南省','辽宁省','黑龙江省','江苏省','上海市','安徽省') ";
 			else if(Orientation=="2")
 				sOrientation=" and city in ('重庆市','香港特别行政区','湖北省','湖南省','四川省','江西省','福建省','海南省','广西壮族自治区','台湾省','广东省','浙江省','贵州省','云南省') ";
 			else
 				sOrientation="";
 
-			string strSql="select count(id) from joininfo where Realname like '%"+SqlText.Quote(keyword)+"%' and kanfa like '%"+SqlText.Quote(keyword)+"%' "+sOrientation+" and createtime> #"+SqlText.DateText(Sdate)+" 0:00:00# and createtime < #"+SqlText.DateText(Edate)+" 23:59:59# and Status =1 ";
+			string strSql="select count(id) from joininfo where Realname like '%"+SqlText.Quote(keyword)+"%'  "+sOrientation+" and createtime> #"+SqlText.DateText(Sdate)+" 0:00:00# and createtime < #"+SqlText.DateText(Edate)+" 23:59:59# and Status =1 ";
 			DataTable dt=DB.ExecuteSqlDt(strSql);
 			if(dt.Rows.Count>0)
 				return Convert.ToInt32(dt.Rows[0][0]);
@@ -107,7 +107,7 @@ namespace Business
 		{
 			string sOrientation="";
 			if(Orientation=="1")
-				sOrientation=" and city in ('北京市','天津市','吉林省','山东省','河北省','陕西省','青海省','内蒙古自治区','宁夏回族自治区','西藏自治区','新疆维吾尔族自治区','甘肃省','山西省','河南省','辽宁省','黑龙江省','江苏省','上海市','安微省')";
+				sOrientation=" and city in ('北京市','天津市','吉林省','山东省','河北省','陕西省','青海省','内蒙古自治区','宁夏回族自治区','西藏自治区','新疆维吾尔自治区','甘肃省','山西省','河南省','辽宁省','黑龙江省','江苏省','上海市','安徽省')";
 			else if(Orientation=="2")
 				sOrientation=" and city in ('重庆市','香港特别行政区','湖北省','湖南省','四川省','江西省','福建省','海南省','广西壮族自治区','台湾省','广东省','浙江省','贵州省','云南省')";
 			else

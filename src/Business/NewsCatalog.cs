@@ -94,7 +94,7 @@ namespace Business
         public int UpdateCatalogInfo(string CatalogName, int CatalogParentID, int CatalogID)
         {
         	int i = this.ChkCatalogName(CatalogName);
-        	if ( i == 1 ) // 数据库中已经有了
+        	if ( i == 1 && GetCatalogName(CatalogID) != CatalogName ) // 数据库中已经有了
         	{
         		return(2);
         	}

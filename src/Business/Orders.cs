@@ -102,7 +102,7 @@ namespace Business
 				strSql = "select num,productIDtrue from cart where id = " + SqlIds(ii);
 				DataTable dtID = DB.ExecuteSqlDt( strSql );
 				int Num = Convert.ToInt32( dtID.Rows[0]["num"] );
-				strSql = "update Products set stock = stock+" + Num + " where ID =" + dtID.Rows[0]["productIDtrue"];
+				strSql = "update Products set StockNumber = StockNumber+" + Num + " where ID =" + dtID.Rows[0]["productIDtrue"];
 				DB.ExecuteSql(strSql);
 			}
 			
@@ -162,7 +162,7 @@ namespace Business
 			{
 				string strSql = "";
 				
-				strSql ="update Products set Stock = Stock - " + num + " where ID = " + SqlIds(ProductID);
+				strSql ="update Products set StockNumber = StockNumber - " + num + " where ID = " + SqlIds(ProductID);
 				
 				DB.ExecuteSql(strSql);
 				return(1);
@@ -187,7 +187,7 @@ namespace Business
 				{
 					// update
 					NNN = num - Num;
-					strSql = "update Products set stock = stock-" + NNN + " where ID =" + dtNum.Rows[0]["productIDtrue"];
+					strSql = "update Products set StockNumber = StockNumber-" + NNN + " where ID =" + dtNum.Rows[0]["productIDtrue"];
 					DB.ExecuteSql(strSql);
 				}
 				strSql = "update [cart] set num = " + num + ",mart = '" + SqlText(mart) + "'  where id = " + SqlIds(ID);
@@ -356,7 +356,7 @@ namespace Business
 				foreach( DataRow row in dt.Rows )
 				{
 					int rowproductnum = Convert.ToInt32( row["num"] );
-					strSql = "update Products set stock = stock+" + rowproductnum + " where ID =" + row["productIDtrue"];
+					strSql = "update Products set StockNumber = StockNumber+" + rowproductnum + " where ID =" + row["productIDtrue"];
 					DB.ExecuteSql(strSql);
 				}
 				
@@ -399,7 +399,7 @@ namespace Business
 				DataTable dt = DB.ExecuteSqlDt( strSql );
 				int rowproductnum = Convert.ToInt32( dt.Rows[0]["num"] );
 				
-				strSql = "update Products set stock = stock+" + rowproductnum + " where ID =" + dt.Rows[0]["productIDtrue"];
+				strSql = "update Products set StockNumber = StockNumber+" + rowproductnum + " where ID =" + dt.Rows[0]["productIDtrue"];
 				DB.ExecuteSql(strSql);
 				
 				strSql = "delete from [OrderDetail] where ID = " + SqlIds(ID);
@@ -427,7 +427,7 @@ namespace Business
 					DataTable dt = DB.ExecuteSqlDt( strSql );
 					int rowproductnum = Convert.ToInt32( oldnum ) - Convert.ToInt32( newnum );
 				
-					strSql = "update Products set stock = stock+" + rowproductnum.ToString() + " where ID =" + dt.Rows[0]["productIDtrue"];
+					strSql = "update Products set StockNumber = StockNumber+" + rowproductnum.ToString() + " where ID =" + dt.Rows[0]["productIDtrue"];
 					DB.ExecuteSql(strSql);
 				}
 				

@@ -437,10 +437,8 @@ namespace Business
 				if(board.Select("CatalogParentId="+dr["CatalogID"].ToString()).Length>0)
 				{
 					boardNames.Add(dr["CatalogID"]+",");
-					// Children are gathered through GetLeverNamex, so the shared list mixes plain
-					// "id," entries from this level with the "id,level,flag" and
-					// "name,id,level,flag" forms added below.
-					GetLeverNamex(board,dr["CatalogID"].ToString(),tag+1);
+					// Children are gathered the same way, so the list holds only "id," entries.
+					GetLeverName2(board,dr["CatalogID"].ToString(),tag+1);
 				}else
 					boardNames.Add(dr["CatalogID"]+",");
 			}

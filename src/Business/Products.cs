@@ -227,7 +227,7 @@ namespace Business
             string strCom = "";
             string strWhere = "";
             User u = new User();
-            string strsql = "select * from ProductCatalog where CatalogParentId = " + CatalogID + "and ShowOrSale= 0";
+            string strsql = "select * from ProductCatalog where CatalogParentId = " + CatalogID + " and ShowOrSale= 0";
             DataTable dt = DB.ExecuteSqlDt(strsql);
             string BoardIDStr = CatalogID.ToString();
             for (int i = 0; i < dt.Rows.Count; i++)
@@ -741,7 +741,7 @@ namespace Business
             string sql = "select * from Products where id = " + ID;
             DataTable dt = DB.ExecuteSqlDt(sql);
             string CatalogID = dt.Rows[0]["CatalogID"].ToString();
-            sql = "select top 1 id from Products where Catalogid = " + CatalogID + " and id <" + ID;
+            sql = "select top 1 id from Products where Catalogid = " + CatalogID + " and id <" + ID + " order by id desc";
             dt = DB.ExecuteSqlDt(sql);
             try
             {
@@ -763,7 +763,7 @@ namespace Business
             string sql = "select * from Products where id = " + ID;
             DataTable dt = DB.ExecuteSqlDt(sql);
             string CatalogID = dt.Rows[0]["CatalogID"].ToString();
-            sql = "select top 1 id from Products where Catalogid = " + CatalogID + " and id >" + ID;
+            sql = "select top 1 id from Products where Catalogid = " + CatalogID + " and id >" + ID + " order by id";
             dt = DB.ExecuteSqlDt(sql);
             try
             {
@@ -978,7 +978,7 @@ namespace Business
             if (u.GetUserGroupStatic() != 1)
                 strsql = "select * from ProductCatalog where CatalogParentId = " + CatalogID;
             else
-                strsql = "select * from ProductCatalog where CatalogParentId = " + CatalogID + "and UserLevel= " + u.GetUserGroupStatic();
+                strsql = "select * from ProductCatalog where CatalogParentId = " + CatalogID + " and UserLevel= " + u.GetUserGroupStatic();
             DataTable dt = DB.ExecuteSqlDt(strsql);
             string BoardIDStr = CatalogID.ToString();
             for (int i = 0; i < dt.Rows.Count; i++)

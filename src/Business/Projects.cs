@@ -73,7 +73,7 @@ namespace Business
         /// <returns></returns>
         public DataTable GetjoininfoDt(string ID)
         {
-            string sql = "select * from joininfo where id = " + IdList(ID);
+            string sql = "select * from Iproject where id = " + IdList(ID);
             DataTable dt = DB.ExecuteSqlDt(sql);
             return dt;
         }

@@ -27,7 +27,7 @@ namespace Business
             string l_fromCity = "北京";
             string l_toCity = "石家庄";
             
-            Common.Data.ScheduleData l_ScheduleList = new Common.Data.ScheduleData();
+            global::Common.Data.ScheduleData l_ScheduleList = new global::Common.Data.ScheduleData();
 
             DataAccess.Schedule scheduleDA = new DataAccess.Schedule();
             // The data layer returns a ScheduleData or null. Only a non-null result is read below.
@@ -58,7 +58,7 @@ namespace Business
             string l_fromCity = "长沙";
             string l_toCity = "重庆";
 
-            Common.Data.ScheduleData l_ScheduleList = new Common.Data.ScheduleData();
+            global::Common.Data.ScheduleData l_ScheduleList = new global::Common.Data.ScheduleData();
 
             DataAccess.Schedule scheduleDA = new DataAccess.Schedule();
             l_ScheduleList = scheduleDA.SearchMidScheduleList(l_fromCity, l_toCity);
@@ -86,7 +86,7 @@ namespace Business
             string l_fromCity = "北京";
             string l_toCity = "重庆";
 
-            Common.Data.ScheduleData l_ScheduleList = new Common.Data.ScheduleData();
+            global::Common.Data.ScheduleData l_ScheduleList = new global::Common.Data.ScheduleData();
 
             DataAccess.Schedule scheduleDA = new DataAccess.Schedule();
             l_ScheduleList = scheduleDA.SearchMidList(l_fromCity, l_toCity);
@@ -113,7 +113,7 @@ namespace Business
             //
             string l_scheduleCode = "T511";
 
-            Common.Data.ScheduleData l_ScheduleList = new Common.Data.ScheduleData();
+            global::Common.Data.ScheduleData l_ScheduleList = new global::Common.Data.ScheduleData();
 
             DataAccess.Schedule scheduleDA = new DataAccess.Schedule();
             // The lookup key is a train number such as "T511", not a city pair.
@@ -137,9 +137,9 @@ namespace Business
         /// <param name="l_fromCity">从哪出发的城市</param>
         /// <param name="l_toCity">到哪里去的城市</param>
         /// <returns>ScheduleData型的时刻列表</returns>
-        public Common.Data.ScheduleData GetScheduleList(string l_fromCity, string l_toCity)
+        public global::Common.Data.ScheduleData GetScheduleList(string l_fromCity, string l_toCity)
         {
-            Common.Data.ScheduleData l_ScheduleList = new Common.Data.ScheduleData();
+            global::Common.Data.ScheduleData l_ScheduleList = new global::Common.Data.ScheduleData();
 
             DataAccess.Schedule scheduleDA = new DataAccess.Schedule();
             // The cities go to the data layer unchanged, so an empty or null city is passed on as
@@ -168,9 +168,9 @@ namespace Business
         /// <param name="l_MidCity">过境站所在城市</param>
         /// <param name="l_toCity">终到站所在城市</param>
         /// <returns>过境站时刻表列表Data</returns>
-        public Common.Data.ScheduleData GetMidScheduleList(string l_MidCity, string l_toCity)
+        public global::Common.Data.ScheduleData GetMidScheduleList(string l_MidCity, string l_toCity)
         {
-            Common.Data.ScheduleData l_ScheduleList = new Common.Data.ScheduleData();
+            global::Common.Data.ScheduleData l_ScheduleList = new global::Common.Data.ScheduleData();
 
             DataAccess.Schedule scheduleDA = new DataAccess.Schedule();
             // The stop city takes the first argument position, where the other city-pair queries
@@ -198,9 +198,9 @@ namespace Business
         /// <param name="l_fromCity">从哪出发的城市</param>
         /// <param name="l_toCity">到哪里去的站</param>
         /// <returns>ScheduleData型的过站时刻表列表</returns>
-        public Common.Data.ScheduleData GetMidList(string l_fromCity, string l_toCity)
+        public global::Common.Data.ScheduleData GetMidList(string l_fromCity, string l_toCity)
         {
-            Common.Data.ScheduleData l_ScheduleList = new Common.Data.ScheduleData();
+            global::Common.Data.ScheduleData l_ScheduleList = new global::Common.Data.ScheduleData();
 
             DataAccess.Schedule scheduleDA = new DataAccess.Schedule();
             // The caller reads the result mainly through T_schedule_detail, as the matching test
@@ -225,9 +225,9 @@ namespace Business
         /// </summary>
         /// <param name="l_scheduleCode">时刻编码</param>
         /// <returns>ScheduleData型的时刻列表</returns>
-        public Common.Data.ScheduleData GetScheduleByCode(string l_scheduleCode)
+        public global::Common.Data.ScheduleData GetScheduleByCode(string l_scheduleCode)
         {
-            Common.Data.ScheduleData l_ScheduleList = new Common.Data.ScheduleData();
+            global::Common.Data.ScheduleData l_ScheduleList = new global::Common.Data.ScheduleData();
 
             DataAccess.Schedule scheduleDA = new DataAccess.Schedule();
             // The train number goes to the data layer unchanged.

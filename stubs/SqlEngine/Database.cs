@@ -94,11 +94,12 @@ namespace SqlEngine
             Path = path;
             Dialect = dialect;
             RegisterFunctions();
-            Connection = new SqliteConnection("Data Source=" + path + ";Version=3;Pooling=False");
+            // Journal Mode in the connection string: else each Open switches the file back to DELETE, which waits for other writers
+            Connection = new SqliteConnection("Data Source=" + path + ";Version=3;Pooling=False;Journal Mode=WAL");
             Connection.Open();
             using (var cmd = Connection.CreateCommand())
             {
-                cmd.CommandText = "PRAGMA busy_timeout=10000; PRAGMA journal_mode=WAL;";
+                cmd.CommandText = "PRAGMA busy_timeout=10000;";
                 cmd.ExecuteNonQuery();
             }
         }
@@ -122,7 +123,6 @@ namespace SqlEngine
                     string temp = file + "." + Guid.NewGuid().ToString("N") + ".tmp";
                     using (var db = new Database(temp, dialect))
                     {
-                        db.RunRaw("PRAGMA journal_mode=DELETE", null);
                         if (schema != null) db.RunScript(File.ReadAllText(FindSchema(schema)));
                     }
                     if (!File.Exists(file)) File.Move(temp, file); else File.Delete(temp);
@@ -315,7 +315,9 @@ namespace SqlEngine
             while (reader.Read())
             {
                 var values = new object[n];
-                for (int i = 0; i < n; i++) values[i] = reader.IsDBNull(i) ? DBNull.Value : reader.GetValue(i);
+                for (int i = 0; i < n; i++)
+                    try { values[i] = reader.IsDBNull(i) ? DBNull.Value : reader.GetValue(i); }
+                    catch (FormatException) { values[i] = reader.GetString(i); } // date text that Mono.Data.Sqlite cannot read (2024-1-5): ParseDate below
                 rows.Add(values);
             }
             var table = new DataTable();

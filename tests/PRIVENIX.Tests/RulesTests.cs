@@ -8,6 +8,11 @@ using Xunit;
 // The Rules classes as the load-limiter UI uses them, on PRIVENIX350.sdf beside the test assembly.
 public class RulesTests
 {
+    static RulesTests()
+    {
+        System.IO.File.Delete(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PRIVENIX350.sdf"));
+    }
+
     [Fact]
     public void TemplateAddGetModifyDelete()
     {

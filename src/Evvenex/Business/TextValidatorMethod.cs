@@ -26,9 +26,8 @@ namespace Evvenex.Business
 					break;
 
 				case PageValidatorType.SingleValidator:
-					// The "." here matches any single character, not only a decimal point, and it
-					// is required, so a whole number such as "12" fails.
-					if(!Regex.IsMatch(textBoxValue,@"^(\d{0,"+(textLength-textDecimal)+@"}.\d{0,"+textDecimal+@"})$")) strMessage=textComment+"输入有误！";
+					// At most textLength-textDecimal integer digits, then an optional point and textDecimal digits.
+					if(!Regex.IsMatch(textBoxValue,@"^(\d{0,"+(textLength-textDecimal)+@"}(\.\d{0,"+textDecimal+@"})?)$")) strMessage=textComment+"输入有误！";
 					break;
 
 					

@@ -90,6 +90,11 @@ namespace Evvenex.Business
 			CookDel("deptName");
 			CookDel("posID");
 			CookDel("posName");
+			CookDel("ALLOW_INSERT");
+			CookDel("ALLOW_UPDATE");
+			CookDel("ALLOW_DELETE");
+			CookDel("ALLOW_COPY");
+			CookDel("ALLOW_BROWSE");
 		}
         
 		/// <summary>

@@ -51,7 +51,6 @@ namespace Evvenex.Business.KeyGen
 		{
 			string strPk=string.Empty;
 
-			PrimaryKeys.PrimaryKeyAuto();
 			strPk="063000"+this.MakeDate() +PrimaryKeys.PrimaryKeyAuto();
 			return strPk;
 		}

@@ -34,23 +34,24 @@ namespace Evvenex.Business.KeyGen
 		/// <returns>IKeyGen</returns>
 		public IKeyGen GetKeyGen(string tableName, PkFormatType type, string depID)
 		{
-			IKeyGen key = keys[tableName] as IKeyGen;
+			string cacheKey = tableName + "|" + type + "|" + depID;
+			IKeyGen key = keys[cacheKey] as IKeyGen;
 
 			if(key == null)
 			{
 				lock(lockObj)
 				{
-					key = keys[tableName] as IKeyGen;
+					key = keys[cacheKey] as IKeyGen;
 					if(key == null )
 						if( depID == string.Empty )
 						{
 							key = GetKeyGenByType( type, tableName ,"");
-							keys.Add(tableName, key);
+							keys.Add(cacheKey, key);
 						}
 						else
 						{
 							key = GetKeyGenByType( type, tableName, depID );
-							keys.Add(tableName, key);
+							keys.Add(cacheKey, key);
 						}
 				}
 			}

@@ -1,4 +1,3 @@
-using DBAccess;
 using Common;
 
 namespace FenroRix.NetReport.Task

@@ -6,7 +6,6 @@ using System.Text ;
 using System.Windows.Forms;
 using FenroRix.NetReport;
 using FenroRix.NetReport.share;
-using FenroRix.NetReport.Exception;
 using FenroRix.NetReport.Cellreport2008;
 using FenroRix.NetReport.Cellreport3.Export;
 using FenroRix.ShareLib.DateFunction;
@@ -20,7 +19,6 @@ using FenroRix.NetReport.DataModel;
 using FenroRix.NetReport.DataModel.Management.DataModelTreeView;
 using FenroRix.NetReport.SystemOption;
 using FenroRix.NetReport.report;
-using FenroRix.NetReport.Common;
 
 using TTF160;
 using Common.Business ;

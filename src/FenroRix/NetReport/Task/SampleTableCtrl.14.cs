@@ -13,17 +13,6 @@ namespace FenroRix.NetReport.Task
 	/// </summary>
 	public partial class SampleTableCtrl
 	{
-		/// <summary>
-		/// 转义SQL字符串中的单引号
-		/// </summary>
-		/// <param name="sValue"></param>
-		/// <returns></returns>
-		private static string EscapeSql(string sValue)
-		{
-			// Doubling each single quote keeps the value inside a quoted SQL literal. For example,
-			// O'Neil becomes O''Neil. Null stays null, and StringBuilder appends nothing for it.
-			return sValue == null ? null : sValue.Replace("'", "''");
-		}
 
 		/// <summary>
 		/// 重新生成数据表

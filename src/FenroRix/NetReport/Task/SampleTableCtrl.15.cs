@@ -13,19 +13,9 @@ namespace FenroRix.NetReport.Task
 	/// Data access for task report sheets. Each instance owns one DBAccess and one reusable
 	/// StringBuilder, so an instance should not be shared across threads.
 	/// </summary>
-	public class SampleTableCtrl
+	public partial class SampleTableCtrl
 	{
-		private DBAccess dbAccess;
-		private StringBuilder SQLBuilder;
 
-        /// <summary>
-        /// Doubles single quotes so a value can sit inside a quoted SQL literal. Null becomes an
-        /// empty string, so a null argument matches rows whose column is empty rather than NULL.
-        /// </summary>
-        private static string EscapeSql(string value)
-        {
-            return value == null ? "" : value.Replace("'", "''");
-        }
 
         /// <summary>
         /// Runs the stored procedure inside the caller's transaction. The caller keeps ownership of

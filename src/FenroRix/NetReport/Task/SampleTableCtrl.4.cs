@@ -13,14 +13,8 @@ namespace FenroRix.NetReport.Task
 	/// <summary>
 	/// 处理项目子表格信息
 	/// </summary>
-	public class SampleTableCtrl
+	public partial class SampleTableCtrl
 	{
-		private int ErrorID;
-		private DBAccess dbAccess=new DBAccess();
-		private StringBuilder SQLBuilder=new StringBuilder();
-		public SampleTableCtrl()
-		{
-		}
 
 		/// <summary>
 		/// OleDb binds '?' placeholders by position, not by name, so every parms array here must

@@ -366,7 +366,7 @@ namespace Valnotix.Business.Entitys
                     // "com.a.Main".
                     if (StartPath.IndexOf(".") < 0)
                         StartPath = "." + StartPath;
-                    StartPath = Package + StartPath;
+                    if (StartPath.StartsWith(".")) StartPath = Package + StartPath;
                 }
             }
         }

@@ -22,6 +22,7 @@ namespace Valnotix.Business.Entitys
     /// </summary>
     public class DeviceInfo
     {
+        public enum EnumDeviceStatus { 空闲 = 0, 设备掉线 = 2 }
         public IScriptRuner ScriptRuner = null;
         public IScriptRecorder ScriptRecorder = null;
         public ITaskRunner taskRunner = null;

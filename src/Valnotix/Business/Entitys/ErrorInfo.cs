@@ -43,7 +43,7 @@ namespace Valnotix.Business.Entitys
         }
 
         /// <summary>
-        /// Only IosInstallErrorMessages is searched, and entries are tried in insertion order. The
+        /// InstallErrorMessages is searched, and entries are tried in insertion order. The
         /// first key found anywhere in the upper-cased message wins, so "Success" is tested first.
         /// If nothing matches, the result is code 3000, with the raw message as detail and "请重试。"
         /// as advice. A null msg throws at ToUpper.
@@ -52,13 +52,12 @@ namespace Valnotix.Business.Entitys
         {
             // The default is built before upper-casing, so it keeps the message's original casing.
             ErrorInfo errorInfo = new ErrorInfo(INSTALL_FAILED_DEVICE_ERROR, msg, "请重试。");
-            // Only the local copy is upper-cased. The keys are compared as they stand, so a key
-            // holding lower-case letters can only match if it is all upper case.
+            // Only the local copy is upper-cased; the keys are upper-cased to match.
             msg = msg.ToUpper();
             string key;
-            foreach (KeyValuePair<string, ErrorInfo> pair in IosInstallErrorMessages)
+            foreach (KeyValuePair<string, ErrorInfo> pair in InstallErrorMessages)
             {
-                key = pair.Key;
+                key = pair.Key.ToUpper();
                 // IndexOf(string) compares using the current culture, not ordinally.
                 if (msg.IndexOf(key) != -1)
                 {
@@ -133,14 +132,8 @@ namespace Valnotix.Business.Entitys
                 "请下载低版本app。")},
             {"INSTALL_FAILED_VERIFICATION_FAILURE", new ErrorInfo(2023,
                 "安装出错，设备程序没有授权安装","请保证设备系统正常。")},
-            {"INSTALL_FAILED_UID_CHANGED", new ErrorInfo(2024,
-                "安装出错，设备存在有相似的同名app","请重试。")},
-            {"INSTALL_FAILED_PERMISSION_MODEL_DOWNGRADE", new ErrorInfo(2025,
-                "安装出错，设备正运行同名app","请重试。")},
             {"INSTALL_FAILED_PACKAGE_CHANGED", new ErrorInfo(2026, "安装出错，传递给pms的安装包与app的最终安装包不同",
                 "请下载低版本app。")},
-            {"INSTALL_FAILED_VERSION_DOWNGRADE", new ErrorInfo(2027,
-                "安装出错，低版本安装却选择了allo downgrade的标志","请使用较高版本的安装包。")},
             {"INSTALL_FAILED_DUPLICATE_PERMISSION", new ErrorInfo(2028,
                 "安装出错，申请的权限已被其他包使用，或相同的权限名称被定义在不同的签署包","请重试。")},
             {"INSTALL_FAILED_INVALID_PERMISSION", new ErrorInfo(2029,

@@ -14,6 +14,7 @@ namespace Valnotix.Business.FileHelper
     /// 处理主要包括二进制文件的读取、写入以及内部文件的压缩</summary>
     public class BinaryFile
     {
+        public enum PackType { PT_RecordFile = FILE_TYPE_XML, PT_LogFile = FILE_TYPE_TEXT, PT_MonkeyFile = FILE_TYPE_MONKEY, PT_ScriptFile = FILE_TYPE_JS, PT_ResultFile = FILE_TYPE_PNG }
         #region const
 
         /// <summary>
@@ -158,7 +159,7 @@ namespace Valnotix.Business.FileHelper
                         break;
                 }
 
-                buffer = stream.GetBuffer();
+                buffer = stream.ToArray();
                 AddFileInfo2List(binaryFileName, fileType, buffer);
             }
             catch (Exception ex)

@@ -553,7 +553,7 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 
                 try
                 {
-                    RegistOperatorId = Int32.Parse(GoldenMemberDetailData.DefaultView[0]["RegistOperatorId"].ToString());
+                    RegistOperatorId = Int32.Parse(GoldenMemberDetailData.DefaultView[0]["RegistrationOperatorID"].ToString());
                 }
                 catch
                 {

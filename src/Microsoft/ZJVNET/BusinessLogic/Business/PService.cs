@@ -177,7 +177,7 @@ public class PService
 			serviceFee = Convert.ToInt32(dr["ServiceFee"]);
 			costFee = Convert.ToInt32(dr["CostFee"]);
 			status = dr["Status"].ToString();
-			priorLevel = Convert.ToInt32(dr["Prior"]);
+			priorLevel = Convert.ToInt32(dr["PriorLevel"]);
 			updateTime = Convert.ToDateTime(dr["UpdateTime"]);
 			serviceDes = (Convert.IsDBNull(dr["ServiceDes"])) ? "":dr["ServiceDes"].ToString();
 		}
@@ -220,7 +220,7 @@ public class PService
 			serviceFee = Convert.ToInt32(dr["ServiceFee"]);
 			costFee = Convert.ToInt32(dr["CostFee"]);
 			status = dr["Status"].ToString();
-			priorLevel = Convert.ToInt32(dr["Prior"]);
+			priorLevel = Convert.ToInt32(dr["PriorLevel"]);
 			updateTime = Convert.ToDateTime(dr["UpdateTime"]);
 			serviceDes = (Convert.IsDBNull(dr["ServiceDes"])) ? "":dr["ServiceDes"].ToString();
 		}

@@ -252,8 +252,6 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
             cmd.Parameters.Add("@p_ServiceTxIDSet", SqlDbType.VarChar, 1024);
             cmd.Parameters["@p_ServiceTxIDSet"].Value = ServiceTxIDSet;
 
-            // The procedure's error text output is registered but never copied to errordesc, which
-            // always comes back empty.
             cmd.Parameters.Add("@p_o_Err", SqlDbType.VarChar, 255);
             cmd.Parameters["@p_o_Err"].Direction = ParameterDirection.Output;
 
@@ -280,6 +278,7 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
             // values are filled once ExecuteNonQuery completes. A DBNull return would make
             // ToString give an empty string and Convert.ToInt32 throw.
             int dbresult = Convert.ToInt32(cmd.Parameters["@p_return_Err"].Value.ToString());
+            errordesc = cmd.Parameters["@p_o_Err"].Value.ToString();
             return dbresult;
         }
     }

@@ -26,7 +26,7 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 				// The filters on t2 (city, account) exclude rows with no matching user, so the
 				// left join behaves like an inner join. payfee is stored in units of 100, e.g.
 				// 1250 becomes 12.50.
-				string strSQL = " select t1.Lockid as lockid, t1.transactionid as transactionid, t1.Userid as userid, t1.payphone as payphone, t1.paytype as paytype, cast((t1.payfee/100) as numeric(12,2)) as payfee, t1.paydes as paydes, lockstatus =  case t1.lockstatus when '00' then '过期' when '01' then '已读' when '02' then '成功' when '03' then '失败' else '' end , t1.locktime as locktime, t1.expiretime as expiretime, t1.ipaddress as ipaddress, t1.remark as remark,Replace(t2.useraccount,'@isp.example','') as useraccount  from dbo.EBI_LogDetail t1 left join [user] t2 on t1.userid = t2.userid   where t1.transactionid like @TransactionID and t1.userid like @UserID and t1.payphone like @PayPhone and t2.cityid like @CityID and t2.useraccount like @UserAccount and t1.lockstatus like @LockStatus and t1.PayType like @PayType and t1.locktime >= @Lockbegintime and t1.locktime <= @Lockendtime  order by t1.lockid desc ";
+				string strSQL = " select t1.Lockid as lockid, t1.transactionid as transactionid, t1.Userid as userid, t1.payphone as payphone, t1.paytype as paytype, cast((t1.payfee/100.0) as numeric(12,2)) as payfee, t1.paydes as paydes, lockstatus =  case t1.lockstatus when '00' then '过期' when '01' then '已读' when '02' then '成功' when '03' then '失败' else '' end , t1.locktime as locktime, t1.expiretime as expiretime, t1.ipaddress as ipaddress, t1.remark as remark,Replace(t2.useraccount,'@isp.example','') as useraccount  from dbo.EBI_LogDetail t1 left join [user] t2 on t1.userid = t2.userid   where t1.transactionid like @TransactionID and t1.userid like @UserID and t1.payphone like @PayPhone and t2.cityid like @CityID and t2.useraccount like @UserAccount and t1.lockstatus like @LockStatus and t1.PayType like @PayType and t1.locktime >= @Lockbegintime and t1.locktime <= @Lockendtime  order by t1.lockid desc ";
 				
 				SqlParameter[] parameter =
 					new SqlParameter[]{
@@ -68,7 +68,7 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 		{
 			try
 			{
-				string strSQL = " select t1.Lockid as lockid, t1.transactionid as transactionid, t1.Userid as userid, t1.payphone as payphone, t1.paytype as paytype, cast((t1.payfee/100) as numeric(12,2)) as payfee, t1.paydes as paydes, lockstatus =  case t1.lockstatus when '00' then '过期' when '01' then '已读' when '02' then '成功' when '03' then '失败' else '' end , t1.locktime as locktime, t1.expiretime as expiretime, t1.ipaddress as ipaddress, t1.remark as remark,Replace(t2.useraccount,'@isp.example','') as useraccount  from dbo.EBI_LogDetail t1 left join [user] t2 on t1.userid = t2.userid   where t1.userid = @UserID and t1.locktime >= @Lockbegintime and t1.locktime <= @Lockendtime  order by t1.lockid desc ";
+				string strSQL = " select t1.Lockid as lockid, t1.transactionid as transactionid, t1.Userid as userid, t1.payphone as payphone, t1.paytype as paytype, cast((t1.payfee/100.0) as numeric(12,2)) as payfee, t1.paydes as paydes, lockstatus =  case t1.lockstatus when '00' then '过期' when '01' then '已读' when '02' then '成功' when '03' then '失败' else '' end , t1.locktime as locktime, t1.expiretime as expiretime, t1.ipaddress as ipaddress, t1.remark as remark,Replace(t2.useraccount,'@isp.example','') as useraccount  from dbo.EBI_LogDetail t1 left join [user] t2 on t1.userid = t2.userid   where t1.userid = @UserID and t1.locktime >= @Lockbegintime and t1.locktime <= @Lockendtime  order by t1.lockid desc ";
 				
 				SqlParameter[] parameter =
 					new SqlParameter[]{
@@ -94,7 +94,7 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 			// labelled as locked instead of expired.
 			try
 			{
-				string strSQL = " select t1.Lockid as lockid, t1.transactionid as transactionid, t1.Userid as userid, t1.payphone as payphone, t1.paytype as paytype, cast((t1.payfee/100) as numeric(12,2)) as payfee, t1.paydes as paydes, lockstatus =  case t1.lockstatus when '00' then '锁定' when '01' then '已读' when '02' then '成功' when '03' then '失败' else '' end , t1.locktime as locktime, t1.expiretime as expiretime, t1.ipaddress as ipaddress, t1.remark as remark,Replace(t2.useraccount,'@isp.example','') as useraccount  from dbo.EBI_LockDetail t1 left join [user] t2 on t1.userid = t2.userid   where t1.transactionid like @TransactionID and t1.userid like @UserID and t1.payphone like @PayPhone and t2.cityid like @CityID and t2.useraccount like @UserAccount and t1.lockstatus like @LockStatus and t1.PayType like @PayType and t1.locktime >= @Lockbegintime and t1.locktime <= @Lockendtime  order by t1.lockid desc ";
+				string strSQL = " select t1.Lockid as lockid, t1.transactionid as transactionid, t1.Userid as userid, t1.payphone as payphone, t1.paytype as paytype, cast((t1.payfee/100.0) as numeric(12,2)) as payfee, t1.paydes as paydes, lockstatus =  case t1.lockstatus when '00' then '锁定' when '01' then '已读' when '02' then '成功' when '03' then '失败' else '' end , t1.locktime as locktime, t1.expiretime as expiretime, t1.ipaddress as ipaddress, t1.remark as remark,Replace(t2.useraccount,'@isp.example','') as useraccount  from dbo.EBI_LockDetail t1 left join [user] t2 on t1.userid = t2.userid   where t1.transactionid like @TransactionID and t1.userid like @UserID and t1.payphone like @PayPhone and t2.cityid like @CityID and t2.useraccount like @UserAccount and t1.lockstatus like @LockStatus and t1.PayType like @PayType and t1.locktime >= @Lockbegintime and t1.locktime <= @Lockendtime  order by t1.lockid desc ";
 				
 				SqlParameter[] parameter =
 					new SqlParameter[]{
@@ -134,7 +134,7 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 				// No date range, so every log row for the user is returned, newest lock time
 				// first. Status '00' is labelled locked here, though this table is labelled
 				// expired elsewhere.
-				string strSQL = "SELECT transactionid,UserId,payphone,cast((payfee/100) as numeric(12,2)) as payfee, case lockstatus when '00' then '锁定' when '01' then '已读' when '02' then '成功' when '03' then '失败' else '' end lockstatusname, locktime,expiretime,ipaddress from EBI_LogDetail where  UserID = @UserID order by locktime desc";
+				string strSQL = "SELECT transactionid,UserId,payphone,cast((payfee/100.0) as numeric(12,2)) as payfee, case lockstatus when '00' then '锁定' when '01' then '已读' when '02' then '成功' when '03' then '失败' else '' end lockstatusname, locktime,expiretime,ipaddress from EBI_LogDetail where  UserID = @UserID order by locktime desc";
 				
 				SqlParameter[] parameter =
 					new SqlParameter[]{

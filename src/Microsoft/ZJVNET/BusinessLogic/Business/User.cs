@@ -525,7 +525,7 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 				
 				try
 				{
-					RegistOperatorId = int.Parse(UserDetailData.DefaultView[0]["RegistOperatorId"].ToString());
+					RegistOperatorId = int.Parse(UserDetailData.DefaultView[0]["RegistrationOperatorID"].ToString());
 				}
 				catch
 				{

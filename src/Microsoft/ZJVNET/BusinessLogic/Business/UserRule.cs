@@ -519,9 +519,7 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 			try
 			{
 				string strSQL = "select Status from [User] where UserID=@UserID";
-				// The string UserID goes into an Int parameter. A non-numeric value fails at
-				// execution, and its message is returned in errMsg.
-				SqlParameter sqlparamUserID = new SqlParameter("@UserID",SqlDbType.Int,11);			
+				SqlParameter sqlparamUserID = new SqlParameter("@UserID",SqlDbType.Char,11);			
 				sqlparamUserID.Value = UserID;
 			
 				object userStatus = SqlHelper.ExecuteScalar(strDbCon,CommandType.Text,strSQL,sqlparamUserID);
@@ -553,7 +551,7 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 			try
 			{
 				string strSQL = "select CityId from [User] where UserID=@UserID";
-				SqlParameter sqlparamUserID = new SqlParameter("@UserID",SqlDbType.Int,11);			
+				SqlParameter sqlparamUserID = new SqlParameter("@UserID",SqlDbType.Char,11);			
 				sqlparamUserID.Value = UserID;
 			
 				// Same null/DBNull rules as in GetUserStatusByID.
@@ -639,7 +637,7 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 			try
 			{
 				string strSQL = "select PaymentType from [User] where UserID=@UserID";
-				SqlParameter sqlparamUserID = new SqlParameter("@UserID",SqlDbType.Int,11);			
+				SqlParameter sqlparamUserID = new SqlParameter("@UserID",SqlDbType.Char,11);			
 				sqlparamUserID.Value = UserID;
 			
 				// Same null/DBNull rules as in GetUserStatusByID.
@@ -700,7 +698,7 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 
 					strSQL = "update [User] set EncryptedPassword=@EncryptedPassword where UserId=@UserId";
 					sqlDB_UserAccount = new SqlParameter("@EncryptedPassword",SqlDbType.Char,50);
-					SqlParameter sqlDB_UserId = new SqlParameter("@UserId",SqlDbType.Int,11);
+					SqlParameter sqlDB_UserId = new SqlParameter("@UserId",SqlDbType.Char,11);
 					sqlDB_UserAccount.Value = tmpPsw;
 					sqlDB_UserId.Value = userId; 
 

@@ -7,7 +7,7 @@ namespace Valnotix.Business.JSONHelper.Entitys
         {
             // The message code is resolved at construction, so every new request carries it before
             // md5 is set.
-            m = Valnotix.Business.QSSCode.QSSC.RR(120258);
+            op = Valnotix.Business.QSSCode.QSSC.RR(120258);
         }
     }
 }

@@ -5,6 +5,7 @@ namespace Valnotix.Business.ScriptHelper.Entitys
     /// </summary>
     public class LogInfo
     {
+        public enum LogLevel { Info, Warn, Error }
         public string time;
         public int level { get; set; }
         public string message { get; set; }

@@ -1,0 +1,80 @@
+using System.Collections;
+using FenroRix.NetReport.Task;
+using Xunit;
+
+namespace FenroRix.Tests
+{
+	public class DanWeiTests : DbTest
+	{
+		static string AddClass()
+		{
+			string cls = Code("C");
+			Assert.Equal(1, new DanWeiFlow().Execute(1004, Data("txtBm", cls, "txtmch", "N" + cls, "txtgsh", "2,2", "txtbz", "", "sEnumBigClsCode", "")));
+			return cls;
+		}
+
+		static Hashtable Unit(string cls, string code, string name, string parent, int level) => Data("sUnitName", name, "dh", "", "email", "", "districtid", "",
+			"tradeid", "", "zjf", "", "sUnitClsCode", cls, "sUnitCode", code, "sParentCode", parent, "nLevel", level, "bUploadAfterForceCheck", 0, "sUnitNameForShort", name);
+
+		[Fact]
+		public void UnitClassJustifyAddDelete()
+		{
+			string cls = AddClass();
+			var flow = new DanWeiFlow();
+			Assert.Equal(-1, flow.Execute(1002, Data("txtmch", "x", "txtBm", cls)));
+			Assert.Equal(-2, flow.Execute(1002, Data("txtmch", "N" + cls, "txtBm", "new")));
+			Assert.Equal(1, flow.Execute(1002, Data("txtmch", "x", "txtBm", "new")));
+			Assert.Equal(0, flow.Execute(1007, Data("sUnitClsCode", cls)));
+			flow.Execute(1005, Data("sUnitClsCode", cls));
+			Assert.Equal(0, Count("UnitCls where sUnitClsCode='" + cls + "'"));
+		}
+
+		[Fact]
+		public void UnitsGetNextCodesAndCheckNames()
+		{
+			string cls = AddClass();
+			var ctrl = new DanWeiCtrl();
+			Assert.Equal("01", ctrl.GetCurrentJcCode(cls, "-1"));
+			Assert.Equal(1, new DanWeiFlow().Execute(1011, Unit(cls, "01", "A" + cls, "-1", 0)));
+			Assert.Equal("02", ctrl.GetCurrentJcCode(cls, "-1"));
+			Assert.Equal("01", ctrl.GetCurrentJcCode(cls, "01"));
+			Assert.Equal(1, new DanWeiFlow().Execute(1011, Unit(cls, "0101", "B" + cls, "01", 1)));
+			Assert.Equal(-3, new DanWeiFlow().Execute(1010, Data("txtmch", "A" + cls, "txtBm", "02", "sUnitClsCode", cls, "sParentCode", "-1", "sUnitNameForShort", "z")));
+			Assert.Equal(-2, new DanWeiFlow().Execute(1010, Data("txtmch", "Z", "txtBm", "01", "sUnitClsCode", cls, "sParentCode", "-1", "sUnitNameForShort", "z")));
+			Assert.Equal(1, new DanWeiFlow().Execute(1010, Data("txtmch", "Z", "txtBm", "02", "sUnitClsCode", cls, "sParentCode", "-1", "sUnitNameForShort", "z")));
+		}
+
+		[Fact]
+		public void UnitUpdateStopAndDelete()
+		{
+			string cls = AddClass();
+			new DanWeiFlow().Execute(1011, Unit(cls, "01", "A" + cls, "-1", 0));
+			new DanWeiFlow().Execute(1011, Unit(cls, "0101", "B" + cls, "01", 1));
+			int id = new DanWeiCtrl().GetUnitId(cls, "01");
+			var u = Unit(cls, "01", "U" + cls, "-1", 0);
+			u["nUnitID"] = id;
+			Assert.Equal(1, new DanWeiFlow().Execute(1015, u));
+			Assert.Equal("U" + cls, new DanWeiCtrl().GetUnitName("01", cls));
+			Assert.Equal(1, new DanWeiFlow().Execute(1020, Data("nUnitID", id, "sUnitClsCode", cls)));
+			Assert.Equal(1, Count("UnitClsAndUnit where nUnitID=" + id + " and bIsStop=1"));
+			Assert.Equal(0, new DanWeiFlow().Execute(1021, Data("nUnitID", id, "sUnitClsCode", cls, "sUnitCode", "01")));
+			int child = new DanWeiCtrl().GetUnitId(cls, "0101");
+			Assert.Equal(1, new DanWeiFlow().Execute(1021, Data("nUnitID", child, "sUnitClsCode", cls, "sUnitCode", "0101")));
+			Assert.Equal(0, Count("Unit where nUnitID=" + child));
+		}
+
+		[Fact]
+		public void ExtraFieldsAddRenameDrop()
+		{
+			string cls = AddClass();
+			var flow = new DanWeiFlow();
+			Assert.Equal(1, flow.Execute(1009, Data("sUnitClsCode", cls, "txtmch", "资产", "txtlx", "0", "bmj", false, "mjlid", "")));
+			Assert.Equal(0, flow.Execute(1012, Data("mch", "资产", "sUnitClsCode", cls)));
+			Exec("insert into UA" + cls + "(sUnitCode,资产) values('01',12.5)");
+			Assert.Equal(1, flow.Execute(1013, Data("sUnitClsCode", cls, "txtmch", "净资产", "txtlx", "0", "bmj", false, "mjlid", "", "oldmch", "资产")));
+			Assert.Equal(12.5m, Scalar("select 净资产 from UA" + cls));
+			Assert.Equal(1, flow.Execute(1014, Data("sUnitClsCode", cls, "mch", "净资产")));
+			Assert.Equal(1, flow.Execute(1012, Data("mch", "净资产", "sUnitClsCode", cls)));
+		}
+	}
+}

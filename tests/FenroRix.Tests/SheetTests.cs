@@ -1,0 +1,88 @@
+extern alias fx;
+using System;
+using System.Data;
+using Common.BaseService;
+using FenroRix.NetReport.Task;
+using Xunit;
+using OleDbConnection = fx::System.Data.OleDb.OleDbConnection;
+using OleDbTransaction = fx::System.Data.OleDb.OleDbTransaction;
+
+namespace FenroRix.Tests
+{
+	/// <summary>Sheet templates, their cells and rows, formulas, sheet targets and levels (SampleTableCtrl).</summary>
+	public class SheetTests : DbTest
+	{
+		internal static string AddSheet(string task, string sample = "1", int maxRow = 5)
+		{
+			Assert.Equal(1, new SampleTableCtrl().ModifyPeriodTable(Data("sPeriodID", "2024", "sTaskCode", task, "sSampleCode", sample, "nSampleLevel", 0,
+				"nSheetOrder", 1, "nMaxRow", maxRow, "nMaxCol", 4, "sSampleName", "表" + sample, "sSampleAlias", "A" + sample, "bIsBaseSample", true)));
+			return task;
+		}
+
+		static void InTx(Action<OleDbConnection, OleDbTransaction> job)
+		{
+			using (var cn = new OleDbConnection(ApplicationConfiguration.ConnectString))
+			{
+				cn.Open();
+				OleDbTransaction tx = cn.BeginTransaction();
+				job(cn, tx);
+				tx.Commit();
+			}
+		}
+
+		[Fact]
+		public void SheetCellsRowsAndDelete()
+		{
+			string task = AddSheet(Code("T"));
+			var ctrl = new SampleTableCtrl();
+			Assert.Equal("表1", ctrl.QueryPeriodTable(task, "2024", 0, "1").Tables[0].Rows[0]["sSampleName"]);
+			InTx((cn, tx) =>
+			{
+				foreach (int row in new[] { 2, 3 })
+					Assert.Equal(1, ctrl.ModifyPeriodTableMode(cn, tx, Data("sPeriodID", "2024", "sTaskCode", task, "sSampleCode", "1", "nSampleLevel", 0,
+						"nRow", row, "nCol", 1, "sContent", "r" + row, "sFontName", "宋体", "nFontSize", 9)));
+				Assert.Equal(1, ctrl.AddRowForPeriodTable(cn, tx, "2024", task, "1", 0, 3, 2, "", "", ""));
+			});
+			Assert.Equal("r3", Scalar("select sContent from PeriodTableMode where sTaskCode='" + task + "' and nRow=5"));
+			Assert.Equal(7, Scalar("select nMaxRow from PeriodTable where sTaskCode='" + task + "'"));
+			InTx((cn, tx) => ctrl.DelRowForPeriodTable(cn, tx, "2024", task, "1", 0, 2));
+			Assert.Equal("r3", Scalar("select sContent from PeriodTableMode where sTaskCode='" + task + "' and nRow=4"));
+			Assert.Equal(1, ctrl.DeletePeriodTable(Data("sPeriodID", "2024", "sTaskCode", task, "sSampleCode", "1", "nSampleLevel", 0)));
+			Assert.Equal(0, Count("PeriodTable where sTaskCode='" + task + "'") + Count("PeriodTableMode where sTaskCode='" + task + "'"));
+		}
+
+		[Fact]
+		public void FormulasInsertQueryDelete()
+		{
+			string task = AddSheet(Code("T"));
+			var ctrl = new SampleTableCtrl();
+			int id = Math.Abs(task.GetHashCode() % 100000);
+			InTx((cn, tx) => Assert.Equal(1, ctrl.InsertFormulas(Data("nFormulaID", id, "sPeriodID", "2024", "sTaskCode", task, "sSampleCode", "1",
+				"nSampleLevel", 0, "nFormulaType", 1, "nRow", 3, "nCol", 2, "sFormula", "C3=C1+C2", "sFormulaSQL", "select C1+C2"), cn, tx)));
+			DataTable t = ctrl.QueryFormulas(task, 0, "2024", new[] { 1, 2 }).Tables[0];
+			Assert.Equal("C3=C1+C2", t.Rows[0]["sFormula"]);
+			Assert.Equal("select C1+C2", ctrl.GetDTCELLFormulaExplainSQL("C3=C1+C2", task));
+			Assert.Equal("C9", ctrl.GetDTCELLFormulaExplainSQL("C9", task));
+			Assert.Null(ctrl.QueryFormulas(task, 0, "2024", new int[0]));
+			ctrl.DeleteFormulas(id);
+			Assert.Equal(0, Count("Formulas where nFormulaID=" + id));
+		}
+
+		[Fact]
+		public void SheetTargetsAndLevels()
+		{
+			string task = AddSheet(Code("T"));
+			var ctrl = new SampleTableCtrl();
+			var cell = Data("sPeriodID", "2024", "sTaskCode", task, "sSampleCode", "1", "nSampleLevel", 0, "nRow", 3, "nCol", 2, "sTargetCode", "A01", "nDecimalNum", 2);
+			Assert.Equal(1, ctrl.ModifyTargetTable(cell));
+			cell["nDecimalNum"] = 4;
+			Assert.Equal(1, ctrl.ModifyTargetTable(cell));
+			Assert.Equal(4, Scalar("select nDecimalNum from TargetTable where sTaskCode='" + task + "'"));
+			Assert.Equal(1, ctrl.DeleteTargetTable(cell));
+			Assert.Equal(0, Count("TargetTable where sTaskCode='" + task + "'"));
+			Assert.Equal(1, ctrl.ModifySampleAndDeptLevel(task, 1, 2));
+			Assert.Equal(1, ctrl.ModifyLevelName(task, 1, "县级"));
+			Assert.Equal("县级", ctrl.QueryLevelName(task).Tables[0].Rows[0]["sLevelName"]);
+		}
+	}
+}
