@@ -51,7 +51,7 @@ public class DashboardTests
         File.WriteAllText(Path.Combine(Root, "machine.xml"), $@"<machine>
 <namespace path='root\SecurityCenter2'>{securityCenter}<FirewallProduct displayName='Other FW' productState='266240'/></namespace>
 <namespace path='root\CIMV2'>
-<Win32_ComputerSystemProduct Name='2349A1B' Version='ThinkPad T430' IdentifyingNumber='{serial}'/>
+<Win32_ComputerSystemProduct Name='2349A1B' Version='Example T430' IdentifyingNumber='{serial}'/>
 <Win32_LogicalDisk Caption='C:' VolumeName='System'/>
 <Win32_Service Name='Spooler' Caption='Print Spooler' State='{serviceState}' StartMode='Auto'/>
 <Win32_PnPSignedDriver DeviceID='USB\FP' DeviceName='Finger Sensor' Caption='FP Caption' Manufacturer='FPMaker' InfName='fp.inf' DriverProviderName='FPVendor' DriverVersion='4.3' DriverDate='20120301000000.******+000'/>
@@ -128,8 +128,8 @@ public class DashboardTests
     [Fact]
     public void RecoveryMediaAndSimpleTap()
     {
-        Assert.Equal("THINKPAD", RecoveryMediaBusiness.getMachineType());
-        Assert.Equal("", Assert.Single(RecoveryMediaBusiness.getRecoveryMediaPath())["RecoveryPath"]);
+        Assert.Equal("EXAMPLE", RecoveryMediaBusiness.getMachineType());
+        Assert.Equal("", Assert.Single(RecoveryMediaBusiness.getRecoveryMediaPath())["ThinkFamilyRecovery"]);
         SimpleTapBusiness.CreateSimpleTapXML();
         var doc = new System.Xml.XmlDocument();
         doc.Load(Path.Combine(Root, "appdata", "LSC", "Local Store", "lscStatus.xml"));
