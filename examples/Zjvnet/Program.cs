@@ -10,7 +10,7 @@ class Program
 	static void Main()
 	{
 		new SqlServer.TdsServer().Start(14330);
-		ZjvnetPartners.Program.LoadAccounts("accounts.txt");
+		ZjvnetPartners.Program.LoadAccounts(AppDomain.CurrentDomain.BaseDirectory + "accounts.txt");
 		ZjvnetPartners.Program.Start(18330);
 		RemotingConfiguration.RegisterWellKnownServiceType(typeof(ConBillServer), "ConBillServer", WellKnownObjectMode.SingleCall);
 
@@ -32,6 +32,11 @@ class Program
 		var ri = new RechargeInterface();
 		Console.WriteLine("channel query: " + ri.DealQueryRecord(phone).GetQueryResultStr());
 		Console.WriteLine("confirm: " + ri.DealComfirmRecord(0, tx, "").Result);
+		lr.Transactionid = tx = preparer.getTransactionID("1001");
+		preparer.LockCallerPhone(lr, out err);
+		ri.DealQueryRecord(phone);
+		Console.WriteLine("reconcile (ConBillServer): " + new RealTimeConBillManager().DoConBillRealTime(tx, out err) + " " + err
+			+ "; period run: " + new PeriodConBillManager().DoPeriodConBill(tx, out err));
 		foreach (DataRow r in new RechargeManager().QueryRechargeLog(userId, DateTime.Today.ToString("yyyy-MM-dd"), DateTime.Today.ToString("yyyy-MM-dd")).Tables[0].Rows)
 			Console.WriteLine("log: " + r["transactionid"] + " " + r["payfee"] + " " + r["lockstatus"]);
 	}

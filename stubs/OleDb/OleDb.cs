@@ -228,7 +228,7 @@ namespace System.Data.OleDb
             return r;
         }
 
-        public override int ExecuteNonQuery() => Run().RowsAffected;
+        public override int ExecuteNonQuery() { var r = Run(); return r.Counts.Count > 0 ? r.Counts.Sum() : -1; } // rows of all statements, as SQL Server counts them
         public override object ExecuteScalar()
         {
             var r = Run();

@@ -322,11 +322,13 @@ namespace SqlEngine
             }
             var table = new DataTable();
             var types = new Type[n];
+            DataTable schema = null;
+            try { schema = reader.GetSchemaTable(); } catch (Exception) { }   // once: it costs a query per column
             for (int i = 0; i < n; i++)
             {
                 string declared = null;
                 try { declared = reader.GetDataTypeName(i); } catch (Exception) { }
-                Type t = HasDeclaredType(reader, i) ? TypeOfDeclared(declared) : null;
+                Type t = HasDeclaredType(schema, i) ? TypeOfDeclared(IdentityType(schema, i, declared)) : null;
                 if (t == null) t = TypeOfValues(rows, i);
                 types[i] = t;
                 string name = reader.GetName(i);
@@ -347,11 +349,10 @@ namespace SqlEngine
         }
 
         /// <summary>Whether the column is a table column with a declared type (expressions have none).</summary>
-        static bool HasDeclaredType(SqliteDataReader reader, int i)
+        static bool HasDeclaredType(DataTable schema, int i)
         {
             try
             {
-                DataTable schema = reader.GetSchemaTable();
                 object dt = schema.Rows[i]["DataTypeName"];
                 object baseColumn = schema.Rows[i]["BaseColumnName"];
                 return dt is string s && s.Length > 0 && baseColumn is string bc && bc.Length > 0;

@@ -4,11 +4,13 @@
 // - rewrites: [names], N'..', dbo.x, db..x / db.dbo.x (other catalogs ATTACHed from the files beside this one, created
 //   from <catalog>.sql when missing), #temp tables, TOP n|(n)|@p, `alias = expr` in select lists, + joining strings
 //   (|| when an operand is a string, else tsql_add), convert/cast, dateadd, datediff, datepart, year/month/day, isdate,
-//   charindex, left/right, SCOPE_IDENTITY()/@@IDENTITY, DELETE t WHERE, DELETE [FROM] t FROM ..., INSERT t, SELECT ..
-//   INTO t, TRUNCATE TABLE, sysobjects/syscolumns/object_id()/OBJECTPROPERTY, CREATE TABLE with IDENTITY(1,1).
+//   charindex, left/right, SCOPE_IDENTITY()/@@IDENTITY, DELETE t WHERE, DELETE [FROM] t FROM ..., UPDATE t SET .. FROM ..,
+//   INSERT t, TRUNCATE TABLE, sysobjects/syscolumns/object_id()/OBJECTPROPERTY, CREATE TABLE with IDENTITY(1,1) (text
+//   columns COLLATE NOCASE, as SQL Server's default collation).
 // - interpreter: statements split by keywords (';' optional), DECLARE (scalars, TABLE, CURSOR), SET, SELECT @v = ..,
-//   IF/ELSE, WHILE/BREAK/CONTINUE, BEGIN/END, BEGIN TRY/CATCH, RETURN, EXEC proc (named/positional/OUTPUT, @rc =),
-//   EXEC(@sql), sp_executesql, sp_rename, RAISERROR, PRINT, BEGIN TRAN/COMMIT/ROLLBACK, cursors (OPEN/FETCH/CLOSE),
+//   SELECT .. INTO, INSERT .. EXEC, IF/ELSE, WHILE/BREAK/CONTINUE, BEGIN/END, BEGIN TRY/CATCH, RETURN, EXEC proc (named/
+//   positional/OUTPUT, @rc =; a batch may omit EXEC), EXEC(@sql), sp_executesql, sp_rename, RAISERROR/THROW, PRINT,
+//   BEGIN TRAN/COMMIT/ROLLBACK, cursors (OPEN/FETCH/CLOSE),
 //   @@ROWCOUNT/@@ERROR/@@TRANCOUNT/@@FETCH_STATUS, scalar CREATE FUNCTIONs callable from SQL. Expressions are evaluated
 //   by SQLite itself (SELECT <expr> with the variables bound as parameters); variables hold typed values.
 using System;
@@ -163,7 +165,7 @@ namespace SqlEngine
         }
 
         // dbo.x, db..x, db.dbo.x; @@vars; table variables.
-        static List<Tok> Names(List<Tok> t, TSqlCtx c)
+        public static List<Tok> Names(List<Tok> t, TSqlCtx c)
         {
             var r = new List<Tok>();
             for (int i = 0; i < t.Count; i++)
@@ -642,7 +644,7 @@ namespace SqlEngine
                 return s;
             }
             int a = I;
-            if (u == "CREATE" && Regex.IsMatch(U(I + 1), "^(PROC|PROCEDURE|FUNCTION|TRIGGER|VIEW)$")) I = t.Count;
+            if ((u == "CREATE" || u == "ALTER") && Regex.IsMatch(U(I + 1), "^(PROC|PROCEDURE|FUNCTION|TRIGGER|VIEW)$")) I = t.Count;
             else { I++; Until(u); }
             return new TStmt { K = u, T = t.GetRange(a, I - a) };
         }

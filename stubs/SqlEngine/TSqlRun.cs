@@ -22,6 +22,34 @@ namespace SqlEngine
         List<string> functionNames;
         bool tsqlReady;
         internal int TranLevel => transactionLevel;
+        static readonly System.Collections.Concurrent.ConcurrentDictionary<string, string> identityTypes = new System.Collections.Concurrent.ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>The declared type of an IDENTITY column that is not int (stored as INTEGER PRIMARY KEY), else declared.</summary>
+        static string IdentityType(DataTable schema, int i, string declared)
+        {
+            if (identityTypes.IsEmpty || !"INTEGER".Equals(declared, StringComparison.OrdinalIgnoreCase)) return declared;
+            try
+            {
+                DataRow c = schema.Rows[i];
+                string type;
+                return identityTypes.TryGetValue(c["BaseTableName"] + "." + c["BaseColumnName"], out type) ? type : declared;
+            }
+            catch (Exception) { return declared; }
+        }
+
+        // CREATE TABLE t (c bigint IDENTITY ..): the type is kept in __identity (the column becomes INTEGER PRIMARY KEY).
+        internal void RegisterIdentity(List<Tok> t)
+        {
+            int id = t.FindIndex(k => k.Is("IDENTITY")), ty = id - 1;
+            if (id < 4 || !t[1].Is("TABLE")) return;
+            if (t[ty].T == ")") while (ty > 0 && t[ty].T != "(") ty--;
+            if (t[ty].T == "(") ty--;
+            string type = TSqlLex.Unquote(t[ty]) + TSqlLex.Text(t, ty + 1, id), table = TSqlLex.Unquote(t[TSqlLex.NameEnd(t, 2) - 1]);
+            if (TypeOfDeclared(type) == typeof(int)) return;
+            RunRaw("CREATE TABLE IF NOT EXISTS __identity (tbl TEXT, col TEXT, type TEXT, PRIMARY KEY (tbl, col));INSERT OR REPLACE INTO __identity VALUES (@t, @c, @y)",
+                new[] { new SqlParam("@t", table), new SqlParam("@c", TSqlLex.Unquote(t[ty - 1])), new SqlParam("@y", type) });
+            identityTypes[table + "." + TSqlLex.Unquote(t[ty - 1])] = type;
+        }
 
         /// <summary>Runs a T-SQL batch (GO lines split it); the parameters are its variables (? marks bind by position).</summary>
         SqlResult TSqlBatch(string sql, IList<SqlParam> ps)
@@ -79,9 +107,11 @@ namespace SqlEngine
                     RunRaw("CREATE TABLE IF NOT EXISTS __routines (name TEXT PRIMARY KEY COLLATE NOCASE, kind TEXT, body TEXT);" +
                         "CREATE TEMP VIEW IF NOT EXISTS sysobjects AS SELECT name, name AS id, CASE type WHEN 'table' THEN 'U' WHEN 'view' THEN 'V' WHEN 'trigger' THEN 'TR' ELSE 'K' END AS xtype, " +
                         "CASE type WHEN 'table' THEN 'U' WHEN 'view' THEN 'V' WHEN 'trigger' THEN 'TR' ELSE 'K' END AS type FROM (SELECT name, type FROM main.sqlite_master UNION ALL " +
-                        "SELECT name, type FROM temp.sqlite_master) WHERE name NOT LIKE 'sqlite%' AND name <> '__routines' AND type <> 'index' UNION ALL " +
+                        "SELECT name, type FROM temp.sqlite_master) WHERE name NOT LIKE 'sqlite%' AND substr(name, 1, 2) <> '__' AND type <> 'index' AND name NOT IN ('sysobjects', 'syscolumns') UNION ALL " +
                         "SELECT name, name, CASE kind WHEN 'FUNCTION' THEN 'FN' ELSE 'P' END, CASE kind WHEN 'FUNCTION' THEN 'FN' ELSE 'P' END FROM main.__routines;" +
                         "CREATE TEMP VIEW IF NOT EXISTS syscolumns AS SELECT m.name AS id, p.name AS name, p.cid + 1 AS colid, p.type AS type FROM main.sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type = 'table'", null);
+                    if (RunRaw("SELECT name FROM sqlite_master WHERE name = '__identity'", null).Tables[0].Rows.Count > 0)
+                        foreach (DataRow r in RunRaw("SELECT tbl, col, type FROM __identity", null).Tables[0].Rows) identityTypes[r[0] + "." + r[1]] = (string)r[2];
                 }
                 a();
             }
@@ -443,8 +473,8 @@ namespace SqlEngine
                 case "SAVE": case "PRINT": case "USE": case "GOTO": return 0;
                 case "RAISERROR": case "THROW": Raise(t); return 0;
                 case "OPEN": case "FETCH": case "CLOSE": case "DEALLOCATE": Cursor(t); return 0;
-                case "CREATE":
-                    if (t.Count > 1 && Regex.IsMatch(t[1].U, "^(PROC|PROCEDURE|FUNCTION)$")) { Db.StoreRoutine(TSqlLex.Text(t)); return 0; }
+                case "CREATE": case "ALTER":
+                    if (t.Count > 1 && Regex.IsMatch(t[1].U, "^(PROC|PROCEDURE|FUNCTION)$")) { Db.StoreRoutine("CREATE " + TSqlLex.Text(t, 1)); return 0; }
                     if (t.Count > 1 && t[1].Is("TRIGGER")) return 0;
                     break;
                 case "DROP":
@@ -464,8 +494,43 @@ namespace SqlEngine
 
         void Sql(List<Tok> t)
         {
+            int x = t[0].Is("INSERT") ? t.FindIndex(k => k.Is("EXEC") || k.Is("EXECUTE")) : -1, b = t[0].Is("SELECT") ? TSqlLex.ListEndAt(t, TSqlLex.ListStart(t, 0)) : -1;
+            if (x > 0 || (b > 0 && b < t.Count && t[b].Is("INTO")))
+            {   // INSERT .. EXEC and SELECT .. INTO (the new table typed from the result): the rows are inserted one by one
+                DataTable rows;
+                string head;
+                if (x > 0)
+                {
+                    var sub = new SqlResult();
+                    Exec(t.GetRange(x, t.Count - x), sub);
+                    rows = sub.Tables.Count > 0 ? sub.Tables[0] : new DataTable();
+                    head = TSqlLex.RewriteStatement(t.GetRange(0, x), this);
+                }
+                else
+                {
+                    int e = TSqlLex.NameEnd(t, b + 1);
+                    var q = new List<Tok>(t.Take(b)); q.AddRange(t.Skip(e));
+                    rows = Raw(q).Tables[0];
+                    head = TSqlLex.RewriteStatement(t.GetRange(b + 1, e - b - 1), this);
+                    Db.RunRaw("CREATE " + (head.StartsWith("\"#") ? "TEMP " : "") + "TABLE " + head + " (" + string.Join(", ", rows.Columns.Cast<DataColumn>()
+                        .Select(col => TSqlLex.Quote(col.ColumnName) + " " + SqlType(col.DataType))) + ")", null);
+                    if (Proc && head.StartsWith("\"#")) temps.Add(head);
+                    head = "INSERT INTO " + head;
+                }
+                string ins = head + " VALUES (" + string.Join(", ", Enumerable.Range(0, rows.Columns.Count).Select(i => "@__v" + i)) + ")";
+                foreach (DataRow row in rows.Rows)
+                {
+                    var ps = Bind(head);
+                    for (int i = 0; i < rows.Columns.Count; i++) ps.Add(new SqlParam("@__v" + i, row[i]));
+                    Db.RunRaw(ins, ps);
+                }
+                Res.AddCount(RowCount = rows.Rows.Count);
+                return;
+            }
             string sql = TSqlLex.RewriteStatement(t, this);
             var r = Db.RunRaw(sql, Bind(sql));
+            if (t[0].Is("CREATE")) Db.RegisterIdentity(t);
+            if (t[0].Is("SELECT") && r.Tables.Count == 1) DecimalExpressions(t, r.Tables[0]);
             Res.Tables.AddRange(r.Tables);
             if (r.Tables.Count == 0 && r.Counts.Count == 0 && Regex.IsMatch(sql, @"^\s*WITH\b.*\b(INSERT|UPDATE|DELETE)\b", RegexOptions.IgnoreCase | RegexOptions.Singleline))
                 r.AddCount(Convert.ToInt32(Db.RunRaw("SELECT changes()", null).Tables[0].Rows[0][0]));
@@ -474,6 +539,50 @@ namespace SqlEngine
             Match m = Regex.Match(sql, @"^\s*CREATE\s+TEMP\s+TABLE\s+(""[^""]+"")", RegexOptions.IgnoreCase);
             if (m.Success && Proc) temps.Add(m.Groups[1].Value);
         }
+
+        /// <summary>SQL Server keeps decimal through sum/isnull/arithmetic where SQLite gives integers: such expression
+        /// columns over decimal/money columns of the FROM tables become Decimal.</summary>
+        void DecimalExpressions(List<Tok> src, DataTable table)
+        {
+            Func<Type, bool> num = x => x == typeof(int) || x == typeof(long) || x == typeof(double);
+            if (!table.Columns.Cast<DataColumn>().Any(x => num(x.DataType))) return;
+            var t = TSqlLex.Names(src, this);
+            int a = TSqlLex.ListStart(t, 0), b = TSqlLex.ListEndAt(t, a);
+            var items = TSqlLex.SplitCommas(t, a, b);
+            if (items.Count != table.Columns.Count || b >= t.Count || !t[b].Is("FROM")) return;
+            var types = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            for (int i = b; i < t.Count && !Regex.IsMatch(t[i].U, "^(WHERE|GROUP|ORDER|UNION|HAVING)$"); i = TSqlLex.GroupEnd(t, i))
+                if ((t[i].Is("FROM") || t[i].Is("JOIN") || t[i].T == ",") && i + 1 < t.Count && (t[i + 1].K == 'w' || t[i + 1].K == 'q'))
+                {
+                    int e = TSqlLex.NameEnd(t, i + 1);
+                    try { foreach (DataRow r in Db.RunRaw("PRAGMA " + (e - i > 2 ? t[i + 1].T + "." : "") + "table_info(" + TSqlLex.Quote(TSqlLex.Unquote(t[e - 1])) + ")", null).Tables[0].Rows) types[(string)r["name"]] = (string)r["type"]; }
+                    catch (SqlEngineException) { }
+                }
+            for (int c = 0; c < items.Count; c++)
+            {
+                var x = items[c].Count > 2 && items[c][1].T == "=" ? items[c].Skip(2).ToList() : items[c];
+                if (!num(table.Columns[c].DataType) || x.Count == 0 || TSqlLex.NameEnd(x, 0) == x.Count) continue;
+                string outer = x.Count > 1 && x[1].T == "(" ? x[0].U : "";
+                if (Regex.IsMatch(outer, "^(COUNT|COUNT_BIG|LEN|DATALENGTH|CHARINDEX|DATEDIFF|DATEPART|YEAR|MONTH|DAY|ISNUMERIC|ISDATE)$")) continue;
+                string ty;
+                bool dec = outer == "CONVERT" || outer == "CAST" ? x.Any(k => Regex.IsMatch(k.T, "^(decimal|numeric|money|smallmoney)$", RegexOptions.IgnoreCase))
+                    : x.Where((k, j) => (k.K == 'w' || k.K == 'q') && (j + 1 >= x.Count || x[j + 1].T != "("))
+                        .Any(k => types.TryGetValue(TSqlLex.Unquote(k), out ty) && Database.TypeOfDeclared(ty) == typeof(decimal));
+                if (!dec) continue;
+                DataColumn old = table.Columns[c], n = new DataColumn(old.ColumnName + "\u0001", typeof(decimal));
+                table.Columns.Add(n);
+                foreach (DataRow r in table.Rows) r[n] = Database.ConvertTo(r[old], typeof(decimal));
+                string name = old.ColumnName;
+                table.Columns.Remove(old);
+                n.SetOrdinal(c);
+                n.ColumnName = name;
+                table.AcceptChanges();
+            }
+        }
+
+        static string SqlType(Type t) => t == typeof(int) ? "int" : t == typeof(long) ? "bigint" : t == typeof(short) ? "smallint" : t == typeof(byte) ? "tinyint"
+            : t == typeof(bool) ? "bit" : t == typeof(decimal) ? "decimal" : t == typeof(double) ? "float" : t == typeof(DateTime) ? "datetime"
+            : t == typeof(Guid) ? "uniqueidentifier" : t == typeof(byte[]) ? "varbinary" : "nvarchar COLLATE NOCASE";
 
         void Set(List<Tok> t)
         {
@@ -541,7 +650,7 @@ namespace SqlEngine
             if (rows.Count > 0) for (int i = 0; i < names.Count; i++) Assign(names[i], rows[rows.Count - 1][i]);
         }
 
-        void Exec(List<Tok> t)
+        void Exec(List<Tok> t, SqlResult into = null)
         {
             int i = 1;
             string rc = null;
@@ -549,7 +658,7 @@ namespace SqlEngine
             if (i < t.Count && t[i].T == "(" && t[i].K == 'o')
             {
                 int e = TSqlLex.GroupEnd(t, i);
-                Db.RunDynamic(Convert.ToString(Eval(t.GetRange(i + 1, e - i - 2)), CultureInfo.InvariantCulture), Res, Depth + 1);
+                Db.RunDynamic(Convert.ToString(Eval(t.GetRange(i + 1, e - i - 2)), CultureInfo.InvariantCulture), into ?? Res, Depth + 1);
                 return;
             }
             int ne = TSqlLex.NameEnd(t, i);
@@ -571,7 +680,7 @@ namespace SqlEngine
                     if (output) { p.Direction = ParameterDirection.InputOutput; if (val.Count == 1 && val[0].K == 'v') outs.Add(new KeyValuePair<SqlParam, string>(p, val[0].T)); }
                     args.Add(p);
                 }
-            int ret = Db.Call(name, args, Res, Depth + 1);
+            int ret = Db.Call(name, args, into ?? Res, Depth + 1);
             foreach (var o in outs) Assign(o.Value, o.Key.Value);
             if (rc != null) Assign(rc, ret);
         }

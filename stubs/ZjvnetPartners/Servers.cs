@@ -99,8 +99,8 @@ namespace ZjvnetPartners
 		{
 			if (args.Length > 1) LoadAccounts(args[1]);
 			Start(args.Length > 0 ? int.Parse(args[0]) : 18085);
-			Console.WriteLine("ZJVNET partner systems on tcp://127.0.0.1:" + (args.Length > 0 ? args[0] : "18085") + "; Enter stops.");
-			Console.ReadLine();
+			Console.WriteLine("ZJVNET partner systems on tcp://127.0.0.1:" + (args.Length > 0 ? args[0] : "18085"));
+			System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
 		}
 	}
 }

@@ -12,7 +12,7 @@ namespace FenroRix.Tests
 		public void GroupsOperatorsAndPermissions()
 		{
 			string cls = Code("C"), task = Code("T"), grp = Code("G"), op = Code("O");
-			Exec("insert into Task(sTaskCode,sTaskName,sUnitClsCode) values('" + task + "','" + task + "','" + cls + "')");
+			Exec("insert into Task(sTaskCode,sTaskName,sUnitClsCode,nTaskOrder) values('" + task + "','" + task + "','" + cls + "',9)");
 			var flow = new AuthorFlow();
 			Assert.Equal(1, flow.Execute(1001, Data("mch", grp)));
 			Assert.Equal(1, flow.Execute(1002, Data("mch", grp, "bz", "", "sPopID", "33,34", "sUnitClsCode", cls)));

@@ -14,7 +14,7 @@ namespace FenroRix.Tests
 	{
 		internal static string AddSheet(string task, string sample = "1", int maxRow = 5)
 		{
-			Assert.Equal(1, new SampleTableCtrl().ModifyPeriodTable(Data("sPeriodID", "2024", "sTaskCode", task, "sSampleCode", sample, "nSampleLevel", 0,
+			Assert.Equal(2, new SampleTableCtrl().ModifyPeriodTable(Data("sPeriodID", "2024", "sTaskCode", task, "sSampleCode", sample, "nSampleLevel", 0,
 				"nSheetOrder", 1, "nMaxRow", maxRow, "nMaxCol", 4, "sSampleName", "表" + sample, "sSampleAlias", "A" + sample, "bIsBaseSample", true)));
 			return task;
 		}
@@ -41,13 +41,13 @@ namespace FenroRix.Tests
 				foreach (int row in new[] { 2, 3 })
 					Assert.Equal(1, ctrl.ModifyPeriodTableMode(cn, tx, Data("sPeriodID", "2024", "sTaskCode", task, "sSampleCode", "1", "nSampleLevel", 0,
 						"nRow", row, "nCol", 1, "sContent", "r" + row, "sFontName", "宋体", "nFontSize", 9)));
-				Assert.Equal(1, ctrl.AddRowForPeriodTable(cn, tx, "2024", task, "1", 0, 3, 2, "", "", ""));
+				Assert.Equal(2, ctrl.AddRowForPeriodTable(cn, tx, "2024", task, "1", 0, 3, 2, "", "", ""));
 			});
 			Assert.Equal("r3", Scalar("select sContent from PeriodTableMode where sTaskCode='" + task + "' and nRow=5"));
 			Assert.Equal(7, Scalar("select nMaxRow from PeriodTable where sTaskCode='" + task + "'"));
 			InTx((cn, tx) => ctrl.DelRowForPeriodTable(cn, tx, "2024", task, "1", 0, 2));
 			Assert.Equal("r3", Scalar("select sContent from PeriodTableMode where sTaskCode='" + task + "' and nRow=4"));
-			Assert.Equal(1, ctrl.DeletePeriodTable(Data("sPeriodID", "2024", "sTaskCode", task, "sSampleCode", "1", "nSampleLevel", 0)));
+			Assert.Equal(2, ctrl.DeletePeriodTable(Data("sPeriodID", "2024", "sTaskCode", task, "sSampleCode", "1", "nSampleLevel", 0)));
 			Assert.Equal(0, Count("PeriodTable where sTaskCode='" + task + "'") + Count("PeriodTableMode where sTaskCode='" + task + "'"));
 		}
 

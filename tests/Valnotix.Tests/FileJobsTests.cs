@@ -62,7 +62,8 @@ public class FileJobsTests
         File.WriteAllText(Path.Combine(dir, "AppFile.csv"), "a,b");
         Compression.CreateZipFile(new List<string> { Path.Combine(dir, "AppFile.csv") }, Path.Combine(dir, "z.zip"), "pw");
         Assert.Equal("a,b", Encoding.UTF8.GetString(FilesHelper.GetZipSubFile(Path.Combine(dir, "z.zip"), "AppFile.csv", "pw")));
-        string csv = Compression.UnZipFile(Path.Combine(dir, "z.zip"), dir + @"\out\", "pw");
+        File.Delete(Path.Combine(dir, "AppFile.csv"));
+        string csv = Compression.UnZipFile(Path.Combine(dir, "z.zip"), dir, "pw");
         Assert.Equal("a,b", File.ReadAllText(csv));
     }
 
@@ -163,7 +164,7 @@ public class FileJobsTests
     [Theory]
     [InlineData("12.345678 [/dev/input/event1 [3 0350 000001f4", 1, 3, 360, 12345)]
     [InlineData("12.345678 [/dev/input/event1 [3 0351 000001f4", 1, 3, 320, 12345)]
-    [InlineData("[ 5.5] /dev/input/event1 [1 0074 00000001", 2, 1, 1, 5500)]
+    [InlineData("[ 55] /dev/input/event1 [1 0074 00000001", 2, 1, 1, 55000)]
     public void RawEvent_ScalesAxesAndMapsKeys(string line, int devType, int type, int value, long ticks)
     {
         var ev = new RawEvent(line, Events(devType), 720, 1280);

@@ -13,7 +13,9 @@ static class Env
 {
 	static Env()
 	{
-		SqlEngine.Database.DataFolder = Path.Combine(Path.GetTempPath(), "zjvnet-tests-" + Guid.NewGuid().ToString("N"));
+		string data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestData");
+		if (Directory.Exists(data)) Directory.Delete(data, true);
+		SqlEngine.Database.DataFolder = data;
 		new SqlServer.TdsServer().Start(14331);
 		ZjvnetPartners.Program.Start(18331);
 		RemotingConfiguration.RegisterWellKnownServiceType(typeof(ConBillServer), "ConBillServer", WellKnownObjectMode.SingleCall);

@@ -38,7 +38,7 @@ public class RechargeTests
 	public void ReconciliationSucceedsOnlyForAReportedCharge()
 	{
 		string paid = Read(Lock()), unpaid = Read(Lock()), err;
-		Assert.Equal(1, new PeriodConBillManager().QueryRechargeLockReaded().Tables[0].Select("transactionid='" + unpaid + "'").Length);
+		Assert.Single(new PeriodConBillManager().QueryRechargeLockReaded().Tables[0].Select("transactionid='" + unpaid + "'"));
 		Env.Sql("INSERT INTO EBI_ChargeDetail VALUES ('" + paid + "', '', 1250, getdate())", "chargemiddle");
 		Assert.Equal(0, new RealTimeConBillManager().DoConBillRealTime(paid, out err));
 		Assert.Equal(1, new RealTimeConBillManager().DoConBillRealTime(unpaid, out err));

@@ -110,7 +110,7 @@ public class RuleTests
 	{
 		string key = "0123456789ABCDEFFEDCBA98765432100F1E2D3C4B5A6978";
 		Assert.Equal("18912345678$100", Encryption.CommonDecrypt(key, Encryption.CommonEncrypt(key, "18912345678$100")));
-		Assert.Equal("x", Encryption.Common3DESDecrypt(key, Encryption.Common3DESEncrypt(key, "x")));
+		Assert.Equal("x", Encryption.Common3DESDecrypt(key, Encryption.Common3DESEncryptEx(key, "x")));
 		Assert.Equal("hvfkN/qlp/zhXR3cuerq6jd2Z7g=", Encryption.CommonEncryptSHA1("a"));
 	}
 

@@ -39,7 +39,7 @@ public class UserTests
 		u.UserDetailInfoQuery();
 		u.NickName = "nick";
 		Assert.Equal(1, u.UserDetailUpdate());
-		Assert.Equal(1, new User { UserId = id, UserName = u.UserName.Substring(0, 4) + "%" }.UserBaseInfoQuery().Tables[0].Select("UserID='" + id + "' and NickName='nick'").Length);
+		Assert.Single(new User { UserId = id, UserName = u.UserName.Substring(0, 4) + "%" }.UserBaseInfoQuery().Tables[0].Select("UserID='" + id + "' and NickName='nick'"));
 		Assert.Equal(1, u.UserDetailDelete());
 		Assert.False(new User { UserId = id }.UserDetailInfoQuery());
 	}
@@ -87,5 +87,13 @@ public class UserTests
 		var back = new GoldenMember { UserId = id };
 		Assert.True(back.GoldenMemberDetailInfoQuery());
 		Assert.Equal(new object[] { "NB1", 2 }, new object[] { back.NetbarCode, back.LoginType });
+		using (var cn = new SqlConnection(Env.Conn()))
+		{
+			cn.Open();
+			var tr = cn.BeginTransaction();
+			Assert.Equal(1, new GoldenMember { UserId = id }.GoldenMemberHistoryInsert(tr, "h"));
+			tr.Commit();
+		}
+		Assert.Equal(2, Env.Sql("SELECT LoginType FROM GoldenMemberHistory WHERE UserID = '" + id + "'"));
 	}
 }

@@ -77,7 +77,8 @@ CREATE TABLE UnitFieldStruct (sUnitClsCode varchar(50), sFieldName varchar(40), 
 CREATE TABLE UnitForReload (sTaskCode varchar(50), sUnitCode varchar(50), bReloadAll bit DEFAULT 0, bReload bit DEFAULT 0, sPeriodID varchar(10))
 CREATE TABLE Status (sTaskCode varchar(50), sUnitCode varchar(50), sPeriodId varchar(10), nLevel int, bHaveData bit DEFAULT 0,
   bIsCheckForceAfter bit DEFAULT 0, bIsCheckForceBefore bit DEFAULT 0, nBalanceSign int, nCheckSignAfter int, nCheckSignBefore int, nRoundSign int)
-CREATE TABLE ForceCheck (sTaskCode varchar(50), sPeriodID varchar(10), nSampleLevel int, sUnitCode varchar(50))
+CREATE TABLE ForceCheck (sTaskCode varchar(50), sPeriodID varchar(10), nSampleLevel int, sUnitCode varchar(50), nRoundSign int, sSampleCode varchar(50),
+  sFormulaCheck varchar(4000), sCheckResult varchar(4000), sForceCause varchar(4000))
 CREATE TABLE Trade (sTradeCode varchar(50) PRIMARY KEY, nLevel int, sParentCode varchar(50), sTradeName varchar(100), sAssistant varchar(100), bIsSuper bit DEFAULT 0)
 CREATE TABLE District (sDistrictCode varchar(50) PRIMARY KEY, nLevel int, sParentCode varchar(50), sDistrictName varchar(100), sAssistant varchar(100), bIsSuper bit DEFAULT 0)
 CREATE TABLE EnumBigCls (sEnumBigClsCode varchar(50) PRIMARY KEY, sName varchar(255), bIsSuper bit DEFAULT 0)
@@ -834,7 +835,8 @@ SELECT * FROM PeriodTableMode WHERE sTaskCode = @sTaskCode AND sPeriodID = @sPer
 GO
 CREATE PROCEDURE spQueryRowFloatSampleTableInfo @sPeriodID varchar(10), @sSampleCode varchar(50), @nSampleType int
 AS
-SELECT * FROM PeriodTable WHERE sPeriodId = @sPeriodID AND sSampleCode = @sSampleCode AND nSampleType = @nSampleType AND isnull(sFloatRows, '') <> ''
+-- the row-float sheets of that code and their last rows
+SELECT sTaskCode, sSampleCode, nSampleLevel, nMaxRow, sFloatRows FROM PeriodTable WHERE sPeriodId = @sPeriodID AND sSampleCode = @sSampleCode AND nSampleType = @nSampleType
 GO
 CREATE PROCEDURE spQuerySampleTableDataCell @sTaskCode varchar(50)
 AS
@@ -894,6 +896,7 @@ GO
 CREATE PROCEDURE AddTargetCls @sTargetClsCode varchar(50), @sTargetClsName varchar(100), @sEnumBigClsCode varchar(50)
 AS
 INSERT INTO TargetCls (sTargetClsCode, sTargetClsName, bIsSuper, sEnumBigClsCode) VALUES (@sTargetClsCode, @sTargetClsName, 0, @sEnumBigClsCode)
+IF OBJECT_ID('TA' + @sTargetClsCode) IS NULL EXEC ('CREATE TABLE [TA' + @sTargetClsCode + '] (sTargetCode varchar(50), sTargetYear varchar(10))')
 GO
 CREATE PROCEDURE DelTargetCls @sTargetClsCode varchar(50)
 AS

@@ -1380,10 +1380,10 @@ namespace FenroRix.NetReport.Task
                         axF1Book1.set_TextRC(1, 2, "指标编码");
                         break;
                     case "nBrotherID":
-                        axF1Book1.set_TextRC(1, 3, "级次");
+                        axF1Book1.set_TextRC(1, 3, "胞ID");
                         break;
                     case "nLevel":
-                        axF1Book1.set_TextRC(1, 4, "胞ID");
+                        axF1Book1.set_TextRC(1, 4, "级次");
                         break;
                     case "sParentCode":
                         axF1Book1.set_TextRC(1, 5, "父编码");
@@ -1600,7 +1600,7 @@ namespace FenroRix.NetReport.Task
             pro.Show();
 
             string sTempDir = Application.StartupPath;//获取路径
-            sTempDir += "\\templates\\Target.mdb";
+            sTempDir = Path.Combine(sTempDir, "templates", "Target.mdb");
             //导出指标---首先拷贝空库
             File.Copy(sTempDir, @"Target.mdb", true); //把源文件拷贝出来
             File.SetAttributes(@"Target.mdb", FileAttributes.Normal); //让拷贝出的文件具有权限
@@ -1775,7 +1775,7 @@ namespace FenroRix.NetReport.Task
 
             #region 先处理Excel表中的枚举类编码问题
             int maxRow=axF1Book1.LastRow;
-            for(int maxLoop=2;maxLoop<maxRow;maxLoop++)
+            for(int maxLoop=2;maxLoop<=maxRow;maxLoop++)
             {
                 if(axF1Book1.get_TextRC(maxLoop,11)=="1")
                 {

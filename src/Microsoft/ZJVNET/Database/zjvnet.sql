@@ -1,5 +1,5 @@
 -- ZJVNET main catalog (DBConnectionStr): users, code tables, recharge locks, packages, subscriptions, monitor.
--- Money columns are integers in fen.
+-- Money columns are integers in fen; the fees that the SQL divides by 100 for display are float.
 CREATE TABLE [User] (UserID char(11) PRIMARY KEY, UserName varchar(48), UserAccount varchar(65), BroadBandwidthAccount varchar(40),
   EncryptedPassword varchar(50), PasswordReminder varchar(60), PasswordAnswer varchar(50), CityId char(3), IdentityCardNumber varchar(30),
   IdentityCardType char(2), Gender char(1), ContactAddress varchar(100), PostalCode varchar(6), ContactPhone varchar(20), ContactEmail varchar(50),

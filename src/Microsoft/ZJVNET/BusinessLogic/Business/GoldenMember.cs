@@ -688,13 +688,9 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
         {
             try
             {
-                // This overload selects the same columns as the one above except
-                // GoldenMember.LoginType. SetGoldenMemberData therefore cannot find a LoginType
-                // column, and LoginType is set to 0 whenever a member is loaded through this
-                // transactional query.
                 string strSql =
                     "SELECT [user].*, GoldenMember.NetbarCode, "
-                    + "GoldenMember.NetbarOwner, GoldenMember.VNetManager,GoldenMember.ManagerPhone,GoldenMember.NetbarIP,GoldenMember.ParentCreditLimit,GoldenMember.glevel  "
+                    + "GoldenMember.NetbarOwner, GoldenMember.VNetManager,GoldenMember.ManagerPhone,GoldenMember.NetbarIP,GoldenMember.LoginType,GoldenMember.ParentCreditLimit,GoldenMember.glevel  "
                     + "FROM GoldenMember INNER JOIN [user] ON GoldenMember.UserID = [user].UserID "
                     + "WHERE  [user].UserID = @userid ";
 

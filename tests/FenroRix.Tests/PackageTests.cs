@@ -1,0 +1,61 @@
+extern alias fx;
+using System.Data;
+using System.IO;
+using System.Text;
+using Common.BaseService;
+using FenroRix.NetReport.Task;
+using Xunit;
+using OleDbConnection = fx::System.Data.OleDb.OleDbConnection;
+
+namespace FenroRix.Tests
+{
+	/// <summary>DataPrepareCtrl: the client data package written from the data tables, and an uploaded unit's data loaded into them.</summary>
+	public class PackageTests : DbTest
+	{
+		static string Setup()
+		{
+			string task = Code("T");
+			Exec("insert into Task(sTaskCode,sTaskName,nTaskOrder,bIsGradeBaseTable) values('" + task + "','" + task + "',1,0)");
+			SheetTests.AddSheet(task);
+			Exec("insert into SampleTableVts(sTaskCode,sPeriodId,nSampleLevel,bIsBaseSample,bUseTarget) values('" + task + "','2024',0,1,1)");
+			new SampleTableCtrl().ModifyDataTable(task, "0", "1", 3, "2024");
+			return task;
+		}
+
+		[Fact]
+		public void PackageFilesCarryTheTaskAndTheUnitData()
+		{
+			string task = Setup(), dir = Path.Combine(Path.GetTempPath(), task) + Path.DirectorySeparatorChar;
+			Exec("insert into DataChar" + task + "_1_0_2024(sPeriodID,sUnitCode,nRow,nRowFloat,nFloatLevel,C2) values('2024','01',3,0,0,'甲公司')");
+			var ctrl = new DataPrepareCtrl();
+			ctrl.WriteTaskFile("2024", task, dir, 0);
+			Assert.Contains("sTaskCode=" + task, File.ReadAllText(dir + "Task2.gtk"));
+			using (var w = new StreamWriter(dir + "data.txt"))
+				ctrl.WriteUnitsDataFile(w, new StringBuilder(), 0, task, "2024", "01", 1, false, false);
+			string text = File.ReadAllText(dir + "data.txt");
+			Assert.Contains("[U\u00ff01]", text.Replace("\uFFFD", "\u00ff"));
+			Assert.Contains("甲公司", text);
+		}
+
+		[Fact]
+		public void UploadedUnitDataIsLoaded()
+		{
+			string task = Setup();
+			var rows = new DataTable();
+			foreach (string c in "sSampleCode sUnitCode nCol nContentType nRow nRowFloat nFloatLevel sDataChar sData sRoundData sBalanceData".Split(' ')) rows.Columns.Add(c);
+			rows.Rows.Add("1", "02", "2", "1", "3", "0", "0", "乙公司", "", "", "");
+			rows.Rows.Add("1", "02", "3", "3", "3", "0", "0", "", "42.5", "", "");
+			var unit = new DataTable();
+			foreach (string c in "sUnitCode nCheckSignBefore bIsCheckForceBefore sForceCauseBefore nCheckSignAfter bIsCheckForceAfter sForceCauseAfter nRoundSign nBalanceSign".Split(' ')) unit.Columns.Add(c);
+			unit.Rows.Add("02", "0", "0", "", "0", "0", "", "0", "0");
+			using (var cn = new OleDbConnection(ApplicationConfiguration.ConnectString))
+			{
+				cn.Open();
+				Assert.Equal(1, new DataPrepareCtrl().LoadUnitsData(rows.Select(), task, "2024", 0, "02", cn, cn.CreateCommand(), unit.DefaultView));
+			}
+			Assert.Equal("乙公司", Scalar("select C2 from DataChar" + task + "_1_0_2024 where sUnitCode='02'"));
+			Assert.Equal(42.5, Scalar("select C3 from DataNum" + task + "_1_0_2024 where sUnitCode='02'"));
+			Assert.Equal(1, Count("Status where sTaskCode='" + task + "' and sUnitCode='02' and bHaveData=1"));
+		}
+	}
+}

@@ -1,0 +1,85 @@
+using System.Collections;
+using System.Data;
+using System.IO;
+using System.Windows.Forms;
+using AxTTF160;
+using FenroRix.NetReport.Task;
+using Xunit;
+
+namespace FenroRix.Tests
+{
+	/// <summary>TargetAdminFlow: target classes, their extra fields, targets, paste, export and import.</summary>
+	public class TargetTests : DbTest
+	{
+		static string AddClass()
+		{
+			string cls = Code("K");
+			Assert.Equal(0, new TargetAdminFlow().Execute(1001, Data("sTargetClsCode", cls, "sTargetClsName", "N" + cls, "sEnumBigClsCode", "")));
+			return cls;
+		}
+
+		static Hashtable Target(string cls, string code, string name, string parent) => Data("sTargetClsCode", cls, "sTargetYear", "2024", "sTargetCode", code,
+			"sTargetName", name, "sParentCode", parent, "bIsTarget", 1, "sTargetRemark", "", "nDataType", 0, "bIsEnum", 0, "sAssistant", "");
+
+		[Fact]
+		public void ClassesAndExtraFields()
+		{
+			string cls = AddClass();
+			var flow = new TargetAdminFlow();
+			Assert.Equal(1, flow.Execute(1001, Data("sTargetClsCode", cls, "sTargetClsName", "x", "sEnumBigClsCode", "")));
+			Assert.Equal(2, flow.Execute(1001, Data("sTargetClsCode", "x" + cls, "sTargetClsName", "N" + cls, "sEnumBigClsCode", "")));
+			Assert.Equal(0, flow.Execute(1004, Data("sTargetClsCode", cls, "sFieldName", "单价", "sFieldType", "数值类型", "bIsEnum", false)));
+			Assert.Equal(0, flow.Execute(1006, Data("sTargetClsCode", cls, "sOldFieldName", "单价", "sFieldName", "价格", "sFieldType", "数值类型", "bIsEnum", false)));
+			var t = Target(cls, "01", "产值", "-1");
+			t["价格"] = "3.5";
+			Assert.Equal(0, flow.Execute(1007, t));
+			Assert.Equal(3.5m, Scalar("select 价格 from TA" + cls));
+			Assert.Equal(0, flow.Execute(1005, Data("sTargetClsCode", cls, "sFieldName", "价格")));
+			Assert.Equal(0, Count("TargetFieldStruct where sTargetClsCode='" + cls + "'"));
+			Assert.Equal(0, flow.Execute(1003, Data("sTargetClsCode", cls)));
+			Assert.Equal(0, Count("TargetCls where sTargetClsCode='" + cls + "'") + Count("sysobjects where name='TA" + cls + "'"));
+		}
+
+		[Fact]
+		public void TargetsAddEditStopDelete()
+		{
+			string cls = AddClass();
+			var flow = new TargetAdminFlow();
+			Assert.Equal(0, flow.Execute(1007, Target(cls, "01", "产值", "-1")));
+			Assert.Equal(1, flow.Execute(1007, Target(cls, "01", "x", "-1")));
+			Assert.Equal(2, flow.Execute(1007, Target(cls, "02", "产值", "-1")));
+			Assert.Equal(0, flow.Execute(1007, Target(cls, "0101", "工业产值", "01")));
+			Assert.Equal(1, Scalar("select nLevel from Target where sTargetCode='0101' and sTargetClsCode='" + cls + "'"));
+			var edit = Target(cls, "0101", "工业总产值", "01");
+			edit["SelectedNode"] = new TreeNode { Tag = "0101" };
+			flow.Execute(1008, edit);
+			Assert.Equal("工业总产值", Scalar("select sTargetName from Target where sTargetCode='0101' and sTargetClsCode='" + cls + "'"));
+			var node = new TreeNode { Tag = "01" };
+			node.Nodes.Add(new TreeNode { Tag = "0101" });
+			Assert.Equal(0, flow.Execute(1009, Data("SelectedNode", node, "sTargetClsCode", cls, "sTargetYear", "2024")));
+			Assert.Equal(0, Count("Target where sTargetClsCode='" + cls + "'"));
+		}
+
+		[Theory]
+		[InlineData("txt")]
+		[InlineData("xls")]
+		public void ExportAndImportThroughTheGrid(string ext)
+		{
+			string cls = AddClass(), to = AddClass(), file = Path.Combine(Path.GetTempPath(), cls + "." + ext);
+			var flow = new TargetAdminFlow();
+			flow.Execute(1007, Target(cls, "01", "产值", "-1"));
+			flow.Execute(1007, Target(cls, "0101", "工业产值", "01"));
+			DataTable dt = TargetCtrl.ExecDataSet("select * from Target where sTargetClsCode='" + cls + "' order by sTargetCode").Tables[0];
+			var book = new AxF1Book();
+			Assert.Equal(0, flow.Execute(1010, Data("fileName", file, "axF1Book1", book, "DataTable", dt)));
+			Assert.Equal(new[] { "胞ID", "级次" }, new[] { book.get_TextRC(1, 3), book.get_TextRC(1, 4) });
+			Assert.Equal(0, flow.Execute(1011, Data("fileName", file, "axF1Book1", new AxF1Book(), "sTargetClsCode", to, "sTargetYear", "2024")));
+			Assert.Equal("工业产值", Scalar("select sTargetName from Target where sTargetCode='0101' and sTargetClsCode='" + to + "'"));
+			Assert.Equal("01", Scalar("select sParentCode from Target where sTargetCode='0101' and sTargetClsCode='" + to + "'"));
+			Exec("update Target set sTargetName='改' where sTargetClsCode='" + to + "'");
+			Answer("全部覆盖");
+			Assert.Equal(0, flow.Execute(1011, Data("fileName", file, "axF1Book1", new AxF1Book(), "sTargetClsCode", to, "sTargetYear", "2024")));
+			Assert.Equal("工业产值", Scalar("select sTargetName from Target where sTargetCode='0101' and sTargetClsCode='" + to + "'"));
+		}
+	}
+}
