@@ -249,6 +249,8 @@ namespace SqlEngine
                     : "ALTER TABLE " + Rewrite.TSql(from) + " RENAME TO " + TSqlLex.Quote(to), null);
                 return 0;
             }
+            if (Regex.IsMatch(bare, "^(xp_.*|sp_attach_db|sp_detach_db)$", RegexOptions.IgnoreCase)) // server administration: no rights on the stand-in
+                throw new SqlEngineException("The EXECUTE permission was denied on the object '" + bare + "', database 'mssqlsystemresource', schema 'sys'.", 229);
             TRoutine r = Routine(bare);
             if (r == null) throw new SqlEngineException("Could not find stored procedure '" + bare + "'.", 2812);
             var c = new TSqlCtx(this, res) { Depth = depth, Proc = true };
@@ -472,6 +474,8 @@ namespace SqlEngine
                 case "ROLLBACK": Db.Rollback(); RowCount = 0; return 0;
                 case "SAVE": case "PRINT": case "USE": case "GOTO": return 0;
                 case "RAISERROR": case "THROW": Raise(t); return 0;
+                case "BACKUP": case "RESTORE": // the stand-in has no server administration: it answers as a login without those rights
+                    throw new SqlEngineException(s.K + " DATABASE permission denied in database '" + (t.Count > 2 ? t[2].T : "") + "'.", 262);
                 case "OPEN": case "FETCH": case "CLOSE": case "DEALLOCATE": Cursor(t); return 0;
                 case "CREATE": case "ALTER":
                     if (t.Count > 1 && Regex.IsMatch(t[1].U, "^(PROC|PROCEDURE|FUNCTION)$")) { Db.StoreRoutine("CREATE " + TSqlLex.Text(t, 1)); return 0; }

@@ -80,6 +80,14 @@ namespace FenroRix.Tests
 		}
 
 		[Fact]
+		public void ServerAdministrationIsRefused()
+		{
+			var ctrl = new SampleTableCtrl();
+			Assert.Contains("permission denied", Assert.ThrowsAny<Exception>(() => ctrl.BackupSQLServerDB("NetReport", "/tmp/n.bak")).Message);
+			Assert.Contains("permission was denied", Assert.ThrowsAny<Exception>(() => ctrl.QueryRemoteFixedDrives()).Message);
+		}
+
+		[Fact]
 		public void CodeLengthsComeFromTheDatabase()
 		{
 			Assert.Equal(50, new DanWeiFlow().Execute(1003, Data()));

@@ -16,8 +16,8 @@ namespace FenroRix.Tests
 		{
 			string task = Code("T");
 			Exec("insert into Task(sTaskCode,sTaskName,nTaskOrder,bIsGradeBaseTable) values('" + task + "','" + task + "',1,0)");
-			SheetTests.AddSheet(task);
-			Exec("insert into SampleTableVts(sTaskCode,sPeriodId,nSampleLevel,bIsBaseSample,bUseTarget) values('" + task + "','2024',0,1,1)");
+			Exec("insert into PeriodTable(sPeriodId,sTaskCode,sSampleCode,nSampleLevel,bIsBaseSample) values('2024N','" + task + "','1',0,1)");
+			Exec("insert into SampleTableVts(sTaskCode,sPeriodId,nSampleLevel,bIsBaseSample,bUseTarget) values('" + task + "','2024N',0,1,1)");
 			new SampleTableCtrl().ModifyDataTable(task, "0", "1", 3, "2024");
 			return task;
 		}
@@ -26,12 +26,12 @@ namespace FenroRix.Tests
 		public void PackageFilesCarryTheTaskAndTheUnitData()
 		{
 			string task = Setup(), dir = Path.Combine(Path.GetTempPath(), task) + Path.DirectorySeparatorChar;
-			Exec("insert into DataChar" + task + "_1_0_2024(sPeriodID,sUnitCode,nRow,nRowFloat,nFloatLevel,C2) values('2024','01',3,0,0,'甲公司')");
+			Exec("insert into DataChar" + task + "_1_0_2024(sPeriodID,sUnitCode,nRow,nRowFloat,nFloatLevel,C2) values('2024N','01',3,0,0,'甲公司')");
 			var ctrl = new DataPrepareCtrl();
-			ctrl.WriteTaskFile("2024", task, dir, 0);
+			ctrl.WriteTaskFile("2024N", task, dir, 0);
 			Assert.Contains("sTaskCode=" + task, File.ReadAllText(dir + "Task2.gtk"));
 			using (var w = new StreamWriter(dir + "data.txt"))
-				ctrl.WriteUnitsDataFile(w, new StringBuilder(), 0, task, "2024", "01", 1, false, false);
+				ctrl.WriteUnitsDataFile(w, new StringBuilder(), 0, task, "2024N", "01", 1, false, false);
 			string text = File.ReadAllText(dir + "data.txt");
 			Assert.Contains("[U\u00ff01]", text.Replace("\uFFFD", "\u00ff"));
 			Assert.Contains("甲公司", text);
@@ -51,7 +51,7 @@ namespace FenroRix.Tests
 			using (var cn = new OleDbConnection(ApplicationConfiguration.ConnectString))
 			{
 				cn.Open();
-				Assert.Equal(1, new DataPrepareCtrl().LoadUnitsData(rows.Select(), task, "2024", 0, "02", cn, cn.CreateCommand(), unit.DefaultView));
+				Assert.Equal(1, new DataPrepareCtrl().LoadUnitsData(rows.Select(), task, "2024N", 0, "02", cn, cn.CreateCommand(), unit.DefaultView));
 			}
 			Assert.Equal("乙公司", Scalar("select C2 from DataChar" + task + "_1_0_2024 where sUnitCode='02'"));
 			Assert.Equal(42.5, Scalar("select C3 from DataNum" + task + "_1_0_2024 where sUnitCode='02'"));

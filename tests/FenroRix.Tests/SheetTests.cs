@@ -47,8 +47,28 @@ namespace FenroRix.Tests
 			Assert.Equal(7, Scalar("select nMaxRow from PeriodTable where sTaskCode='" + task + "'"));
 			InTx((cn, tx) => ctrl.DelRowForPeriodTable(cn, tx, "2024", task, "1", 0, 2));
 			Assert.Equal("r3", Scalar("select sContent from PeriodTableMode where sTaskCode='" + task + "' and nRow=4"));
+			ctrl.UpdatePeriodTable("2024", "2025", task, 0, 0);
+			Assert.Equal("r3", Scalar("select sContent from PeriodTableMode where sTaskCode='" + task + "' and sPeriodID='2025' and nRow=4"));
 			Assert.Equal(2, ctrl.DeletePeriodTable(Data("sPeriodID", "2024", "sTaskCode", task, "sSampleCode", "1", "nSampleLevel", 0)));
-			Assert.Equal(0, Count("PeriodTable where sTaskCode='" + task + "'") + Count("PeriodTableMode where sTaskCode='" + task + "'"));
+			Assert.Equal(0, Count("PeriodTable where sPeriodId='2024' and sTaskCode='" + task + "'") + Count("PeriodTableMode where sPeriodId='2024' and sTaskCode='" + task + "'"));
+		}
+
+		[Fact]
+		public void RefreshMovesStoredDataToTheNewTemplate()
+		{
+			string task = Code("T"), cls = Code("K");
+			Exec("insert into Task(sTaskCode,sTaskName,nTaskOrder,sTargetClsCode) values('" + task + "','" + task + "',1,'" + cls + "')");
+			Exec("insert into Target(sTargetClsCode,sTargetCode,sTargetYear,bIsTarget,nDataType) values('" + cls + "','A','2024',1,0)");
+			foreach (string p in new[] { "2024", "2025" }) Exec("insert into PeriodTable(sPeriodId,sTaskCode,sSampleCode,nSampleLevel,bIsBaseSample) values('" + p + "','" + task + "','1',0,1)");
+			Exec("insert into TargetTable(sPeriodId,sTaskCode,sSampleCode,nSampleLevel,nRow,nCol,sTargetCode) values('2024','" + task + "','1',0,3,1,'A')");
+			Exec("insert into TargetTable(sPeriodId,sTaskCode,sSampleCode,nSampleLevel,nRow,nCol,sTargetCode) values('2025','" + task + "','1',0,5,2,'A')");
+			var ctrl = new SampleTableCtrl();
+			ctrl.ModifyDataTable(task, "0", "1", 3, "2024");
+			Exec("insert into DataNum" + task + "_1_0_2024(sPeriodID,sUnitCode,nRow,nRowFloat,nFloatLevel,C1) values('2024','01',3,0,0,7)");
+			Answer("OK");
+			Assert.True(ctrl.UpdatePeriodTableStyleAndData("2025", "2024", task, 0, 1));
+			Assert.Equal(7.0, Scalar("select C2 from DataNum" + task + "_1_0_2024 where sUnitCode='01' and nRow=5"));
+			Assert.Equal(5, Scalar("select nRow from TargetTable where sPeriodId='2024' and sTaskCode='" + task + "'"));
 		}
 
 		[Fact]

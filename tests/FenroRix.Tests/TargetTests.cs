@@ -60,6 +60,24 @@ namespace FenroRix.Tests
 			Assert.Equal(0, Count("Target where sTargetClsCode='" + cls + "'"));
 		}
 
+		[Fact]
+		public void PasteCopiesChildrenAndWarnsAboutExistingOnes()
+		{
+			string cls = AddClass();
+			var flow = new TargetAdminFlow();
+			flow.Execute(1007, Target(cls, "01", "产值", "-1"));
+			flow.Execute(1007, Target(cls, "0101", "工业产值", "01"));
+			flow.Execute(1007, Target(cls, "02", "增加值", "-1"));
+			var copy = new TreeNode { Tag = "01" };
+			copy.Nodes.Add(new TreeNode { Tag = "0101" });
+			var paste = Data("CopyNode", copy, "PasteNode", new TreeNode { Tag = "02" }, "maxCodeLength", 10, "sTargetClsCode", cls, "sTargetYears", "2024");
+			Assert.Equal(0, flow.Execute(1012, paste));
+			Assert.Equal("02", Scalar("select sParentCode from Target where sTargetCode='0201' and sTargetClsCode='" + cls + "'"));
+			Answer("OK");
+			Assert.Equal(0, flow.Execute(1012, paste));
+			Assert.Equal(1, Count("Target where sTargetCode='0201' and sTargetClsCode='" + cls + "'"));
+		}
+
 		[Theory]
 		[InlineData("txt")]
 		[InlineData("xls")]

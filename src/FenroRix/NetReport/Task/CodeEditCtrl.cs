@@ -254,7 +254,7 @@ namespace FenroRix.NetReport.Task
 		{
 			TreeNode node=(TreeNode)data["CurrentNode"];
 			string templatePath=Application.StartupPath;
-			templatePath=Path.Combine(templatePath,"templates","Trade.mdb");
+			templatePath+="\\templates\\Trade.mdb";
 			// Overwrites any earlier export in the current working directory. Clearing the
 			// attributes drops a read-only flag copied from the template, so Jet can write to the
 			// file.
@@ -754,7 +754,7 @@ namespace FenroRix.NetReport.Task
 			TreeNode node=(TreeNode)data["CurrentNode"];
 			//在templates下拷贝一个区划表到指定系统路径，复制内容到该表
 			string templatePath=Application.StartupPath;
-			templatePath=Path.Combine(templatePath,"templates","District.mdb");
+			templatePath+="\\templates\\District.mdb";
 			File.Copy(templatePath,"District.mdb",true);
 			File.SetAttributes("District.mdb",FileAttributes.Normal);
 			OleDbConnection districtPath=new OleDbConnection("Provider=Microsoft.Jet.OleDb.4.0;Data Source=District.mdb;");

@@ -1084,7 +1084,7 @@ namespace  FenroRix.NetReport.Task
         {
             string strSql;
             //拷贝枚举数据空MDB库到导出文件
-            string strTemplates = System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "templates", "Enum.mdb");
+            string strTemplates = System.Windows.Forms.Application.StartupPath + "\\templates\\Enum.mdb";
             System.IO.File.Copy(strTemplates, strFileName, true);
             string strConnectString = "Provider=Microsoft.Jet.OleDb.4.0;Data Source=" + strFileName + ";";
             OleDbConnection conn = new OleDbConnection(strConnectString);

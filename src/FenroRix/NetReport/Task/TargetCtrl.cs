@@ -1600,7 +1600,7 @@ namespace FenroRix.NetReport.Task
             pro.Show();
 
             string sTempDir = Application.StartupPath;//获取路径
-            sTempDir = Path.Combine(sTempDir, "templates", "Target.mdb");
+            sTempDir += "\\templates\\Target.mdb";
             //导出指标---首先拷贝空库
             File.Copy(sTempDir, @"Target.mdb", true); //把源文件拷贝出来
             File.SetAttributes(@"Target.mdb", FileAttributes.Normal); //让拷贝出的文件具有权限
