@@ -72,7 +72,7 @@ public class FileJobsTests
     {
         byte[] data = Encoding.UTF8.GetBytes(new string('x', 1000));
         Assert.Equal(data, FilesHelper.Decompress(FilesHelper.Compress(data)));
-        string f = Path.GetTempFileName();
+        string f = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "vm" + Guid.NewGuid().ToString("N"))).FullName, "a.txt");
         File.WriteAllText(f, "abc");
         Assert.Equal("900150983cd24fb0d6963f7d28e17f72", FilesHelper.GetFileMd5Value(f));
         Assert.Equal(f, FilesHelper.FindLocalFile(Path.GetDirectoryName(f), 3, "900150983cd24fb0d6963f7d28e17f72"));

@@ -32,6 +32,10 @@ public class CatalogTests
 		Env.Sql("INSERT INTO acc_bill VALUES (" + Q(id) + ", '201001', 1500, '00')", "zjvnetbilling");
 		Assert.True(UserAccountInfos.GetUserArrearage(id, out total, out err));
 		Assert.Equal(1500, total);
+		Env.Sql("INSERT INTO tmp_naturemonth_user_con_10 VALUES (" + Q(id) + ", 800, 500)", "zjvnetbilling");
+		int era;
+		Assert.True(UserAccountInfos.TempGetUserArrearage(id, out total, out era, out err), err);
+		Assert.Equal((800, 300), (total, era));
 	}
 
 	[Fact]

@@ -538,7 +538,7 @@ namespace Valnotix.Business.FileHelper
                 {
                     info = GetFileInfo(i);
 
-                    string entryName = System.Text.Encoding.Default.GetString(info.FileName).Trim();
+                    string entryName = System.Text.Encoding.Default.GetString(info.FileName).Trim('\0', ' ');
                     // initPath and the entry name are joined with no separator added. Replace
                     // removes ".img" wherever it occurs in the name, not only at the end.
                     newFileName = initPath + entryName;
@@ -614,7 +614,7 @@ namespace Valnotix.Business.FileHelper
                 {
                     info = GetFileInfo(i);
 
-                    string entryName = System.Text.Encoding.Default.GetString(info.FileName).Trim();
+                    string entryName = System.Text.Encoding.Default.GetString(info.FileName).Trim('\0', ' ');
                     newFileName = localInitPath + entryName;
                     newFileName = newFileName.Replace(".img", "");
                     //写入apk到本地文件
