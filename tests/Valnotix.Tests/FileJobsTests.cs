@@ -204,13 +204,37 @@ public class FileJobsTests
     }
 
     [Fact]
-    public void ImageComparer_SameImageScores100_DifferentLess()
+    public void ImageComparer_SameImageScores100_BlackAndWhite0()
     {
         using (Bitmap a = new Bitmap(8, 8), b = new Bitmap(8, 8))
         {
             using (var g = Graphics.FromImage(b)) g.Clear(Color.White);
             Assert.Equal(100, Valnotix.Android.Business.ScriptHelper.ImageComparer.Compare(a, a));
-            Assert.True(Valnotix.Android.Business.ScriptHelper.ImageComparer.Compare(a, b) < 100);
+            Assert.Equal(0, Valnotix.Android.Business.ScriptHelper.ImageComparer.Compare(a, b));
         }
+    }
+
+    [Theory]
+    [InlineData(20, 10, 20, 1)]
+    [InlineData(20, 10, 21, 2)]
+    [InlineData(20, 10, 31, 3)]
+    [InlineData(0, 0, 1, 3)]
+    public void EventPloy_Bands(int menu, int back, int seed, int band)
+    {
+        var p = new EventPloy { MenuPer = menu, BackPer = back };
+        var bounds = new[] { p.GetMenuBound(), p.GetBackBound(), p.GetClickBound() };
+        Assert.Equal(band, Array.FindIndex(bounds, b => EventPloy.Bound(seed, b)) + 1);
+    }
+
+    [Fact]
+    public void TaskFiler_FindsCachedTaskByUrlMd5()
+    {
+        string task = Path.GetTempFileName();
+        var cached = new LocalTaskInfo { TaskUrlMd5 = "t", AppUrlMd5 = "a", TaskLocalPath = task, AppLocalPath = task + ".none" };
+        lock (GlobalVars.LocalTaskInfos) GlobalVars.LocalTaskInfos.Add(cached);
+        var f = new Valnotix.Business.ScriptHelper.Runner.TaskFiler();
+        f.DoChain(new TaskInfo(), "t", task, "a", task + ".none");
+        Assert.Equal(new[] { true, true, false }, new[] { f.IsExistLocalTaskInfo(), f.IsExistTaskFile(), f.IsExistAppFile() });
+        Assert.Same(cached, f.GetLocalTaskInfo());
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the adb server and its Android devices: speaks the adb host protocol on 127.0.0.1 (host:version/devices/
 // features/transport, shell:, exec:, sync: SEND/RECV/STAT) to the Valnotix adb client and to Debian's adb program.
-// Each sub-folder <serial> of the data folder is one device: getprop.txt (getprop output), screen.png (the screen),
-// logcat.txt (its log), packages.txt (installed packages); pushed files live under <serial>/fs/. Shell commands act on
+// Each sub-folder <serial> of the data folder is one device: getprop.txt (getprop output), screen*.png (its screens, the
+// next one shown after each input), logcat.txt (its log), packages.txt (installed packages); pushed files live under
+// <serial>/fs/. Shell commands act on
 // that state: getprop, wm size, screencap, logcat (-c, -d, -s tag), log, id, ls, cat, rm, pm install/uninstall, am start/
 // force-stop, pidof, input, monkey -f (tap/press/sleep and Tap()/DispatchPress()/UserWait() lines), settings, svc, media.
 using System;
@@ -150,15 +151,22 @@ namespace AdbStandIn
         public string Fs(string p) => Path.Combine(root, "fs", p.TrimStart('/'));
         void Log(string tag, string msg) { lock (Gate) File.AppendAllText(F("logcat.txt"), $"{DateTime.Now:MM-dd HH:mm:ss.fff} I/{tag}: {msg}\n"); }
         string[] LogLines() { lock (Gate) return File.Exists(F("logcat.txt")) ? File.ReadAllLines(F("logcat.txt")) : new string[0]; }
+        static readonly Dictionary<string, int> Shown = new Dictionary<string, int>();
+        /// <summary>The screen shown: screen.png, or with screen1.png, screen2.png ... the next one after each input.</summary>
+        string Screen(int advance = 0)
+        {
+            string[] all = Directory.GetFiles(root, "screen*.png").OrderBy(f => f).ToArray();
+            lock (Shown) { Shown.TryGetValue(root, out int i); Shown[root] = i + advance; return all[(i + advance) % all.Length]; }
+        }
         List<string> Packages() => File.Exists(F("packages.txt")) ? File.ReadAllLines(F("packages.txt")).Where(l => l.Length > 0).ToList() : new List<string>();
 
         public void Shell(string cmdline, Stream s)
         {
             string cmd = cmdline.Split(';').Last().Trim();
             if (cmd.StartsWith("exec ")) cmd = cmd.Substring(5);
-            string[] a = cmd.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] a = cmd.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim('\'')).ToArray();   // adb quotes each argument
             if (a.Length == 0) return;
-            if (a[0] == "screencap") { byte[] png = File.ReadAllBytes(F("screen.png")); s.Write(png, 0, png.Length); return; }
+            if (a[0] == "screencap") { byte[] png = File.ReadAllBytes(Screen()); s.Write(png, 0, png.Length); return; }
             if (a[0] == "logcat" && !a.Contains("-c") && !a.Contains("-d")) { Stream(s, a); return; }
             byte[] o = Encoding.UTF8.GetBytes(Run(a, cmd));
             s.Write(o, 0, o.Length);
@@ -189,7 +197,7 @@ namespace AdbStandIn
                     if (a.Length == 1) return props;
                     return props.Split('\n').Where(l => l.StartsWith("[" + arg + "]")).Select(l => l.Substring(l.IndexOf("]: [") + 4).TrimEnd('\r', ']') + "\n").FirstOrDefault() ?? "\n";
                 case "wm":
-                    byte[] png = File.ReadAllBytes(F("screen.png"));
+                    byte[] png = File.ReadAllBytes(Screen());
                     Func<int, int> be = i => (png[i] << 24) | (png[i + 1] << 16) | (png[i + 2] << 8) | png[i + 3];
                     return $"Physical size: {be(16)}x{be(20)}\n";
                 case "logcat":
@@ -230,7 +238,7 @@ namespace AdbStandIn
                     return $"Starting: Intent {{ cmp={arg} }}\n";
                 case "pidof": return Packages().Contains(arg) ? "4242\n" : "";
                 case "dumpsys": return Packages().Contains(arg) ? $"** MEMINFO in pid 4242 [{arg}] **\n TOTAL 20480\n" : $"No process found for: {arg}\n";
-                case "input": Log("Input", cmd); return "";
+                case "input": Log("Input", cmd); Screen(1); return "";
                 case "monkey": return Monkey(a);
                 case "settings": case "svc": case "media": case "reboot": Log("Shell", cmd); return "";
             }

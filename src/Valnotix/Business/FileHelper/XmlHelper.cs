@@ -459,10 +459,8 @@ namespace Valnotix.Business.FileHelper
                     di.SummaryApplication.AppLocalPath = GetNodeValue(xmlSummary, "appLocalPath");
                     di.SummaryApplication.AppRemoteUrl = GetNodeValue(xmlSummary, "appRemoteUrl");
                     di.SummaryApplication.FileMd5Value = GetNodeValue(xmlSummary, "fileMd5Value");
-                    // appName is looked up across the whole document, so if LocalRequire holds an
-                    // appName element before Application does, that earlier value is what is
-                    // returned here.
-                    di.SummaryApplication.AppName = GetNodeValue(xmlSummary, "appName");
+                    // appName is read from the Application node, not LocalRequire's (the user e-mail).
+                    di.SummaryApplication.AppName = GetChildNodeByName(tmpNode, "appName")?.InnerText;
                     di.SummaryApplication.IosBundleName = GetNodeValue(xmlSummary, "iosBundleName");
                     di.SummaryApplication.AppVersion = GetNodeValue(xmlSummary, "appVersion");
                     try

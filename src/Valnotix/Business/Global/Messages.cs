@@ -27,11 +27,11 @@ namespace Valnotix.Business.Global
             SendMessage(GlobalVars.m_main_hwd, WM_INFORMATION_APPEND, new MessageData { Type = level, StrParam1 = msg });
 
         public const string FT_H_M_S = "HH:mm:ss", FT_Date = "yyyyMMddHHmmss", BSLASH = "\\", DL_Report_UploadType = "result";
-        public const string DL_Thread_Runner1 = "Device {0}, task {1}: run finished with code {2} {3}", DL_Thread_Runner2 = "Task run succeeded",
-            DL_Thread_Runner3 = "Installing the application failed", DL_Thread_Runner4 = "Starting the application failed",
-            DL_Thread_Runner5 = "Start path not found", DL_Thread_Runner6 = "Uninstalling the application failed",
-            DL_Thread_Runner7 = "Downloading the script failed", DL_Thread_Runner8 = "Downloading the application failed",
-            DL_Thread_Runner9 = "Task cancelled", DL_Thread_Runner10 = "Task run failed", DL_Thread_Runner11 = "Unknown error";
+        public const string DL_Thread_Runner1 = "Device {0}, task {1}: run finished with code {2} {3}", DL_Thread_Runner2 = "Task cancelled",
+            DL_Thread_Runner3 = "Task run finished", DL_Thread_Runner4 = "Installing the application failed", DL_Thread_Runner5 = "Starting the application failed",
+            DL_Thread_Runner6 = "Start path not found", DL_Thread_Runner7 = "Uninstalling the application failed",
+            DL_Thread_Runner8 = "Downloading the script failed", DL_Thread_Runner9 = "Downloading the application failed",
+            DL_Thread_Runner10 = "Task stopped", DL_Thread_Runner11 = "Unknown error";
         public const string DL_Thread_Error12 = "Device {0}, task {1}: report failed: {2}", DL_Thread_Error13 = "Saving the summary failed",
             DL_Thread_Error14 = "Device {0}, task {1}: saving the result failed: {2}", DL_Thread_Error61 = "exception";
         public const string DL_Report_Success = "Result uploaded", DL_Report_Save = "Saving the result...", DL_Report_Done = "Result saved",

@@ -412,7 +412,7 @@ namespace Valnotix.Business.ScriptHelper
                 {
                     if (paraIndex > 0)
                     {
-                        JsScript += "delayToShotAndAddNode(_0,".Replace("_0", log.Delay.ToString());
+                        JsScript += "delayToShotAndAddNode(_0);\r\n".Replace("_0", log.Delay.ToString());
                         JsScript += "timer_0.stop();\r\n".Replace("_0", paraIndex.ToString());
                     }
 
@@ -424,11 +424,11 @@ namespace Valnotix.Business.ScriptHelper
                 else
                 {
                     string cmd = GetJSCmd(log);
-                    JsScript += "while (!timer_0.isTimeout(_0));\r\n".Replace("_0", log.Delay.ToString());
+                    JsScript += "while (!timer_0.isTimeout(_1));\r\n".Replace("_0", paraIndex.ToString()).Replace("_1", log.Delay.ToString());
                     JsScript += "_1\r\n".Replace("_1", cmd);
                 }
             }
-            JsScript += "while (!timer_0.isTimeout(100));\r\n";
+            JsScript += "while (!timer_0.isTimeout(100));\r\n".Replace("_0", paraIndex.ToString());
             string strOld = "delayToShotAndAddNode(_0,".Replace("_0", paraIndex.ToString());
             JsScript = JsScript.Replace(strOld, "");
         }

@@ -73,9 +73,8 @@ namespace Valnotix.Business.ScriptHelper
         {
             ImageList = new List<ScriptImageInfo>();
             deviceInfo = di;
-            // The bracketed serial is the form put into the adb -s arguments. Messages use the
-            // bare serial.
-            SerialNumber = "[" + deviceInfo.SummaryDevice.SerialNumber + "]";
+            // The serial put into the adb -s arguments.
+            SerialNumber = deviceInfo.SummaryDevice.SerialNumber;
             scriptsFilePath = filesName;
             countTimes = times;
             DataSourceFlag = dataFlag;
@@ -257,7 +256,7 @@ namespace Valnotix.Business.ScriptHelper
                 Messages.SendRunScriptInfo((int)MessageType.TYPE_INFO, "解密脚本中...", deviceInfo.SummaryDevice.SerialNumber);
 
                 BinaryFile binFile = new BinaryFile();
-                _fileList = binFile.ReadAllFiles(_fileData, SysConst.SCRIPT_PASSWORD);
+                _fileList = binFile.ReadAllFiles(_fileData, Common.GetTempDirPath());
 
                 // Dropped once decoded so the encrypted bytes are not held through the run.
                 _fileData = null;
@@ -942,7 +941,7 @@ namespace Valnotix.Business.ScriptHelper
                 // shots finished.
                 foreach (ScriptImageInfo si in ImageList)
                 {
-                    bf.Image2Bytes(si.ShowImage, index.ToString() + ".png", 4);
+                    bf.Image2Bytes(si.ShowImage, index.ToString() + ".png", BinaryFile.FILE_TYPE_PNG);
                     index++;
                 }
 

@@ -87,15 +87,13 @@ namespace Valnotix.Android.Business.ScriptHelper
             // max(x1,x2)
             int totalNum = Math.Max(firstNum, secondNum);
             // This is the relative difference. For example, counts 30 and 40 give 10 / 40 = 0.25.
-            // When both counts are 0, the result is 0 / 1 = 0, so empty bins count as a full
-            // match.
+            // When both counts are 0, the result is 0 / 1 = 0; GetFinalResult skips such bins.
             return (float)res / (float)(totalNum == 0 ? 1 : totalNum);
         }
 
         /// <summary>
-        /// Averages 1 minus the relative difference over all bins, giving a value from 0 to 1. For
-        /// example, if one bin scores 0.75 and the other 255 bins score 1, the result is (255 +
-        /// 0.75) / 256 ≈ 0.999.
+        /// Averages 1 minus the relative difference over the bins used by either image, giving a
+        /// value from 0 to 1. For example, an all-black and an all-white image share no bin and score 0.
         /// </summary>
         private static float GetFinalResult(int[] actualHisogram, int[] expectedHisogram)
         {
@@ -103,9 +101,10 @@ namespace Valnotix.Android.Business.ScriptHelper
                 return 0;//代表完全不相符
             float result = 0;
             int length = actualHisogram.Length;
+            int used = 0;                                                        // bins empty in both images are skipped
             for (int j = 0; j < length; j++)
-                result += 1 - GetAbs(actualHisogram[j], expectedHisogram[j]);     // 各灰度统计数相符程度求和
-            return result / length;                                              // 除以统计数个数求平均
+                if (actualHisogram[j] + expectedHisogram[j] > 0) { result += 1 - GetAbs(actualHisogram[j], expectedHisogram[j]); used++; }     // 各灰度统计数相符程度求和
+            return used == 0 ? 1 : result / used;                                // 除以统计数个数求平均
         }
     }
 }

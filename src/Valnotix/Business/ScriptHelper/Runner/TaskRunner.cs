@@ -367,19 +367,21 @@ namespace Valnotix.Business.ScriptHelper.Runner
             }
         }
         #region AnalysisBinaryFile方法-辅助解析方法。
+        private static string SelectValue(XmlDocument doc, string xpath) => doc.SelectSingleNode(xpath)?.InnerText;
+
         private SummaryRequire getSummaryRequire(string summaryXml)
         {
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.InnerXml = summaryXml;
 
-            string testId = XmlHelper.GetNodeValue(xmlDoc, @"/TTesting/Information/TestId"); //任务ID
-            string testName = XmlHelper.GetNodeValue(xmlDoc, @"/TTesting/Information/TestName"); //任务名称
+            string testId = SelectValue(xmlDoc, @"/TTesting/Information/TestId"); //任务ID
+            string testName = SelectValue(xmlDoc, @"/TTesting/Information/TestName"); //任务名称
             // int.Parse throws when TestType is missing or not numeric, and that aborts the whole
             // package read.
-            int testType = int.Parse(XmlHelper.GetNodeValue(xmlDoc, @"/TTesting/Information/TestType")); //任务类型
-            string scriptVersion = XmlHelper.GetNodeValue(xmlDoc, @"/TTesting/Information/Version"); //任务脚本版本号
-            string submiter = XmlHelper.GetNodeValue(xmlDoc, @"/TTesting/Information/Submiter"); //任务提交者
-            string tester = XmlHelper.GetNodeValue(xmlDoc, @"/TTesting/Information/Tester"); //任务测试者
+            int testType = int.Parse(SelectValue(xmlDoc, @"/TTesting/Information/TestType")); //任务类型
+            string scriptVersion = SelectValue(xmlDoc, @"/TTesting/Information/Version"); //任务脚本版本号
+            string submiter = SelectValue(xmlDoc, @"/TTesting/Information/Submiter"); //任务提交者
+            string tester = SelectValue(xmlDoc, @"/TTesting/Information/Tester"); //任务测试者
 
             SummaryRequire summaryRequire = new SummaryRequire();
             summaryRequire.TestId = testId;
@@ -396,8 +398,8 @@ namespace Valnotix.Business.ScriptHelper.Runner
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.InnerXml = summaryXml;
 
-            string hash = XmlHelper.GetNodeValue(xmlDoc, @"/TTesting/Securities/Hash");
-            string encpend = XmlHelper.GetNodeValue(xmlDoc, @"/TTesting/Securities/Encpend");
+            string hash = SelectValue(xmlDoc, @"/TTesting/Securities/Hash");
+            string encpend = SelectValue(xmlDoc, @"/TTesting/Securities/Encpend");
 
             SummarySecurity summarySecurity = new SummarySecurity();
             summarySecurity.Hash = hash;
@@ -411,17 +413,17 @@ namespace Valnotix.Business.ScriptHelper.Runner
             xmlDoc.InnerXml = summaryXml;
 
             //AppInfo
-            string installAlways = XmlHelper.GetNodeValue(xmlDoc, "/TTesting/AppInfo/@install_always");
-            string packageName = XmlHelper.GetNodeValue(xmlDoc, @"/TTesting/AppInfo/PackageName"); //应用包名
-            string startPath = XmlHelper.GetNodeValue(xmlDoc, @"/TTesting/AppInfo/StartPath"); //启动路径
-            string appLocalPath = XmlHelper.GetNodeValue(xmlDoc, @"/TTesting/AppInfo/AppFile"); //应用路径
-            string appRemoteUrl = XmlHelper.GetNodeValue(xmlDoc, @"/TTesting/AppInfo/AppRemoteUrl");
-            string fileMd5Value = XmlHelper.GetNodeValue(xmlDoc, @"/TTesting/AppInfo/AppMd5"); //md5加密字符串
-            string appName = XmlHelper.GetNodeValue(xmlDoc, @"/TTesting/AppInfo/AppName"); //应用名称
-            string appVersion = XmlHelper.GetNodeValue(xmlDoc, @"/TTesting/AppInfo/AppVersion"); //应用版本
-            string appFileSize = XmlHelper.GetNodeValue(xmlDoc, @"/TTesting/AppInfo/AppFileSize"); //应用大小(单位B)
-            string appMinSdkVer = XmlHelper.GetNodeValue(xmlDoc, @"/TTesting/AppInfo/AppMinSdkVer");
-            string iosBundleName = XmlHelper.GetNodeValue(xmlDoc, @"/TTesting/AppInfo/IosBundleName"); //Ios BundleName
+            string installAlways = SelectValue(xmlDoc, "/TTesting/AppInfo/@install_always");
+            string packageName = SelectValue(xmlDoc, @"/TTesting/AppInfo/PackageName"); //应用包名
+            string startPath = SelectValue(xmlDoc, @"/TTesting/AppInfo/StartPath"); //启动路径
+            string appLocalPath = SelectValue(xmlDoc, @"/TTesting/AppInfo/AppFile"); //应用路径
+            string appRemoteUrl = SelectValue(xmlDoc, @"/TTesting/AppInfo/AppRemoteUrl");
+            string fileMd5Value = SelectValue(xmlDoc, @"/TTesting/AppInfo/AppMd5"); //md5加密字符串
+            string appName = SelectValue(xmlDoc, @"/TTesting/AppInfo/AppName"); //应用名称
+            string appVersion = SelectValue(xmlDoc, @"/TTesting/AppInfo/AppVersion"); //应用版本
+            string appFileSize = SelectValue(xmlDoc, @"/TTesting/AppInfo/AppFileSize"); //应用大小(单位B)
+            string appMinSdkVer = SelectValue(xmlDoc, @"/TTesting/AppInfo/AppMinSdkVer");
+            string iosBundleName = SelectValue(xmlDoc, @"/TTesting/AppInfo/IosBundleName"); //Ios BundleName
 
 
             SummaryApplication appInfo = new SummaryApplication();
@@ -721,9 +723,9 @@ namespace Valnotix.Business.ScriptHelper.Runner
             string appUrlMd5 = Encrypt.GetMD5Value(Encoding.UTF8.GetBytes(appUrl));
             string www_Ext;
             if (deviceInfo.SummaryDevice.SyspfName.Equals("iOS"))
-                www_Ext = ".IPA";
+                www_Ext = ".ipa";
             else
-                www_Ext = ".APK";
+                www_Ext = ".apk";
             string appLocalPath = Common.GetAppsDirPath() + appUrlMd5 + www_Ext;
 
              

@@ -356,9 +356,8 @@ namespace Valnotix.Business.ScriptHelper.Runner.JsEngin
                     StringBuilder bd = new StringBuilder();
                     string[] commandParts = part.Content.Split(Convert.ToChar("}"));
                     // The second pass walks the pieces between "}" from the end, splitting
-                    // trailing block text away from plain commands. Both partParts and the lines
-                    // inside each piece are collected in reverse, and then reversed again below to
-                    // restore the original order.
+                    // trailing block text away from plain commands. partParts are collected in
+                    // reverse and restored to the original order below; the lines of a piece keep theirs.
                     for (int i = commandParts.Length - 1; i >= 0; i--)
                     {
                         string commandPart = commandParts[i];
@@ -400,7 +399,7 @@ namespace Valnotix.Business.ScriptHelper.Runner.JsEngin
                         {
                             StringBuilder mksb = new StringBuilder();
                             string[] mkstrs = mk.Content.Split(Convert.ToChar("\n"));
-                            for (int j = mkstrs.Length - 1; j >= 0; j--)
+                            for (int j = 0; j < mkstrs.Length; j++)
                             {
                                 string str = mkstrs[j];
                                 if (!string.IsNullOrEmpty(str))
@@ -464,7 +463,7 @@ namespace Valnotix.Business.ScriptHelper.Runner.JsEngin
             {
                 string command=convertMonkey(commands, commands[i], i);
                 if (!String.IsNullOrEmpty(command))
-                    monkeyScript.Append(command);
+                    monkeyScript.Append(command + EOF);
             }
 
             return monkeyScript.ToString();
