@@ -19,8 +19,8 @@ static class Program
             month.SetVersion(first, last, version, "planner", "example");
             int planId = month.GetPlanID((int)PlanType.MonthPlan, first, version);
             var vehicles = Table("车型", "生产日期", "数量", "备注");
-            vehicles.Rows.Add("SC7150", first, 300, "");
-            vehicles.Rows.Add("SC7180", first.AddDays(10), 200, "");
+            vehicles.Rows.Add("MX150", first, 300, "");
+            vehicles.Rows.Add("MX180", first.AddDays(10), 200, "");
             string shop = common.GetAsmShopCode();
             month.SetMonthPlan(planId, shop, first, vehicles);
             common.CommitPlan(planId, "planner");

@@ -173,7 +173,7 @@ namespace Business
         /// <returns>角色HashTable</returns>
         public Hashtable GetRoleInfo(string UserId)
         {
-            string SQL = "select R.Role_User_Id as role_id from User_Role_Security R,Users U where U.User_Id=R.Role_User_Id and R.User_Id='"+(UserId ?? "").Replace("'","''")+"'";
+            string SQL = "select U.User_Id as role_id from User_Role_Security R,Users U where U.User_Id=R.Role_User_Id and R.User_Id='"+(UserId ?? "").Replace("'","''")+"'";
             
             DataSet ds = Tran.ExcuteSql(SQL);  
 			

@@ -489,7 +489,7 @@ namespace Business
 				{
 					XmlNode RootNode=objXmlDoc.SelectSingleNode("//Template[@name='" + ParentNodeName + "']");
 					XmlNode SubNode=RootNode.SelectSingleNode(".//Resource[@tag='" + ChildNodeName + "']");
-					// SubNode is found anywhere in the document. If it is not a direct child of
+					// SubNode is found anywhere under RootNode. If it is not a direct child of
 					// RootNode, RemoveChild throws and the method returns 0.
 					RootNode.RemoveChild(SubNode);
 					objXmlDoc.Save(HttpContext.Current.Server.MapPath(XmlFilePath));

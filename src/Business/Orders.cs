@@ -300,14 +300,14 @@ namespace Business
 		}
 
 		// GetOrderInfoSum
-		public Int32 GetOrderInfoSumUI( string OrderID )
+		public decimal GetOrderInfoSumUI( string OrderID )
 		{
 			string strSql = "select ProductPrice,Num from [OrderDetail] where OrderID = '" + SqlText(OrderID) + "'";
 			DataTable dt = DB.ExecuteSqlDt(strSql);
-			Int32 Sum = 0;
+			decimal Sum = 0;
 			for ( int i=0; i < dt.Rows.Count; i++ ) 
 			{
-				Sum += Convert.ToInt32( dt.Rows[i][0] ) * Convert.ToInt32( dt.Rows[i][1] );
+				Sum += Convert.ToDecimal( dt.Rows[i][0] ) * Convert.ToInt32( dt.Rows[i][1] );
 			}
 			
 			return(Sum);

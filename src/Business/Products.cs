@@ -763,7 +763,7 @@ namespace Business
             string sql = "select * from Products where id = " + ID;
             DataTable dt = DB.ExecuteSqlDt(sql);
             string CatalogID = dt.Rows[0]["CatalogID"].ToString();
-            sql = "select top 1 id from Products where Catalogid = " + CatalogID + " and id >" + ID + " order by id";
+            sql = "select top 1 id from Products where Catalogid = " + CatalogID + " and id >" + ID;
             dt = DB.ExecuteSqlDt(sql);
             try
             {

@@ -51,7 +51,6 @@ namespace System.Management
     {
         readonly string scope, query;
 
-        public ManagementObjectSearcher(string queryString) : this(@"root\CIMV2", queryString) { }
         public ManagementObjectSearcher(string scope, string queryString) { this.scope = scope; query = queryString; }
 
         public static string MachineDescription

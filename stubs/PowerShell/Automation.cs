@@ -9,15 +9,12 @@ namespace System.Management.Automation
 {
     public class PSPropertyInfo
     {
-        public PSPropertyInfo(string name, object value) { Name = name; Value = value; }
-        public string Name { get; }
         public object Value { get; set; }
     }
 
     public class PSMemberInfoCollection<T> : IEnumerable<T>
     {
         readonly List<T> items = new List<T>();
-        public void Add(T item) { items.Add(item); }
         public IEnumerator<T> GetEnumerator() { return items.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return items.GetEnumerator(); }
     }

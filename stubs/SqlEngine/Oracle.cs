@@ -25,9 +25,9 @@ namespace SqlEngine
                     m => "CREATE TABLE " + m.Groups[1].Value + " (VALUE INTEGER, STEP INTEGER); INSERT INTO " + m.Groups[1].Value + " VALUES (" +
                          (long.Parse(m.Groups[2].Success ? m.Groups[2].Value : "1") - long.Parse(m.Groups[3].Success ? m.Groups[3].Value : "1")) + ", " +
                          (m.Groups[3].Success ? m.Groups[3].Value : "1") + ")", RegexOptions.IgnoreCase);
-                s = Regex.Replace(s, @"\b(\w+)\.(NEXTVAL|CURRVAL)\b", m =>
+                s = Regex.Replace(s, @"\b(\w+)\.NEXTVAL\b", m =>
                 {
-                    if (m.Groups[2].Value.ToUpperInvariant() == "NEXTVAL" && !seqs.Contains(m.Groups[1].Value)) seqs.Add(m.Groups[1].Value);
+                    if (!seqs.Contains(m.Groups[1].Value)) seqs.Add(m.Groups[1].Value);
                     return "(SELECT VALUE FROM " + m.Groups[1].Value + ")";
                 }, RegexOptions.IgnoreCase);
                 s = Regex.Replace(s, @"\bFROM\s+DUAL\b", "", RegexOptions.IgnoreCase);
@@ -52,12 +52,6 @@ namespace SqlEngine
             }
             return sb.ToString();
         }
-    }
-
-    [SqliteFunction(Name = "nvl", Arguments = 2, FuncType = FunctionType.Scalar)]
-    public sealed class NvlFunction : SqliteFunction
-    {
-        public override object Invoke(object[] args) { return args[0] == null || args[0] is DBNull ? args[1] : args[0]; }
     }
 
     [SqliteFunction(Name = "lpad", Arguments = 3, FuncType = FunctionType.Scalar)]

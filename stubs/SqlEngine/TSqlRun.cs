@@ -480,6 +480,20 @@ namespace SqlEngine
                 case "CREATE": case "ALTER":
                     if (t.Count > 1 && Regex.IsMatch(t[1].U, "^(PROC|PROCEDURE|FUNCTION)$")) { Db.StoreRoutine("CREATE " + TSqlLex.Text(t, 1)); return 0; }
                     if (t.Count > 1 && t[1].Is("TRIGGER")) return 0;
+                    if (t.Count > 3 && t[0].Is("ALTER") && t[1].Is("TABLE") && TSqlLex.NameEnd(t, 2) < t.Count && t[TSqlLex.NameEnd(t, 2)].Is("ADD"))
+                    {   // ALTER TABLE t ADD a .., b ..: SQLite adds one column a statement
+                        int ne = TSqlLex.NameEnd(t, 2), st = ne + 1, d = 0;
+                        for (int i = st; i <= t.Count; i++)
+                        {
+                            if (i < t.Count) d += t[i].T == "(" ? 1 : t[i].T == ")" ? -1 : 0;
+                            if (i < t.Count && (d != 0 || t[i].T != ",")) continue;
+                            var x = t.GetRange(0, ne + 1);
+                            x.AddRange(t.GetRange(st, i - st));
+                            Sql(x);
+                            st = i + 1;
+                        }
+                        return 0;
+                    }
                     break;
                 case "DROP":
                     if (t.Count > 2 && Regex.IsMatch(t[1].U, "^(PROC|PROCEDURE|FUNCTION)$")) { Db.DropRoutine(TSqlLex.Unquote(t[TSqlLex.NameEnd(t, 2) - 1])); return 0; }

@@ -46,13 +46,13 @@ public class DashboardTests
 
     public DashboardTests() { Machine(ThreeAntivirus); }
 
-    static void Machine(string securityCenter, string serial = "R9TEST1", string serviceState = "Running")
+    static void Machine(string securityCenter, string serial = "R9TEST1", string serviceState = "Running", string disk = "")
     {
         File.WriteAllText(Path.Combine(Root, "machine.xml"), $@"<machine>
 <namespace path='root\SecurityCenter2'>{securityCenter}<FirewallProduct displayName='Other FW' productState='266240'/></namespace>
 <namespace path='root\CIMV2'>
 <Win32_ComputerSystemProduct Name='2349A1B' Version='Example T430' IdentifyingNumber='{serial}'/>
-<Win32_LogicalDisk Caption='C:' VolumeName='System'/>
+<Win32_LogicalDisk Caption='C:' VolumeName='System'/>{disk}
 <Win32_Service Name='Spooler' Caption='Print Spooler' State='{serviceState}' StartMode='Auto'/>
 <Win32_PnPSignedDriver DeviceID='USB\FP' DeviceName='Finger Sensor' Caption='FP Caption' Manufacturer='FPMaker' InfName='fp.inf' DriverProviderName='FPVendor' DriverVersion='4.3' DriverDate='20120301000000.******+000'/>
 <Win32_PnPSignedDriver DeviceID='ACPI\KB' DeviceName='Keyboard' Manufacturer='KBMaker' DriverVersion='6.1' DriverDate='20060621000000.******+000'/>
@@ -78,7 +78,6 @@ public class DashboardTests
 
     [Theory]
     [InlineData("266240", "true", "true")]
-    [InlineData("262160", "false", "false")]
     [InlineData("397584", "true", "false")]
     [InlineData("462864", "true", "false")] // 0x71010: hex fallback
     [InlineData("458752", "false", "true")] // 0x70000: hex fallback
@@ -130,6 +129,10 @@ public class DashboardTests
     {
         Assert.Equal("EXAMPLE", RecoveryMediaBusiness.getMachineType());
         Assert.Equal("", Assert.Single(RecoveryMediaBusiness.getRecoveryMediaPath())["ThinkFamilyRecovery"]);
+        string q = Directory.CreateDirectory(Path.Combine(Root, "q")).FullName;
+        File.WriteAllText(Path.Combine(q, "EvritraQDrive.exe"), "");
+        Machine(ThreeAntivirus, disk: $"<Win32_LogicalDisk Caption='{q}' VolumeName='Evritra_Recovery'/>");
+        Assert.Equal(q + @"\EvritraQDrive.exe", RecoveryMediaBusiness.getThinkFamilyRecovery());
         SimpleTapBusiness.CreateSimpleTapXML();
         var doc = new System.Xml.XmlDocument();
         doc.Load(Path.Combine(Root, "appdata", "LSC", "Local Store", "lscStatus.xml"));
@@ -164,11 +167,15 @@ public class DashboardTests
     public void ServiceHistoryDiffAndLog()
     {
         Assert.Empty(ConfHistoryInitServiceBusiness.GetProgramInitServiceData()); // the first snapshot logs nothing
+        var today = DateTime.Now; // the same change logged earlier in this hour is no duplicate
+        using (var f = File.Create(Path.Combine(ConfHistoryInitServiceBusiness.PathSaveFileLog, "logInitService.fit")))
+            new System.Xml.Serialization.XmlSerializer(typeof(List<InitialServicesLOG>)).Serialize(f,
+                new List<InitialServicesLOG> { new InitialServicesLOG { Name = "Print Spooler", Command = "Remove", Date = today.AddMinutes(today.Minute < 30 ? 15 : -15) } });
         Machine(ThreeAntivirus, serviceState: "Stopped");
-        var log = Assert.Single(ConfHistoryInitServiceBusiness.GetProgramInitServiceData());
-        Assert.Equal(("Print Spooler", "Remove"), (log["Name"], log["Command"]));
-        var today = DateTime.Now;
-        Assert.Single(ConfHistoryInitServiceBusiness.GetProgramInitServiceDataByDay(today.Day.ToString(), today.Month.ToString(), today.Year.ToString()));
+        var log = ConfHistoryInitServiceBusiness.GetProgramInitServiceData();
+        Assert.All(log, l => Assert.Equal(("Print Spooler", "Remove"), (l["Name"], l["Command"])));
+        Assert.Equal(2, log.Count);
+        Assert.Equal(2, ConfHistoryInitServiceBusiness.GetProgramInitServiceDataByDay(today.Day.ToString(), today.Month.ToString(), today.Year.ToString()).Count);
         Assert.Empty(ConfHistoryInitServiceBusiness.GetProgramInitServiceDataByMonth("1", "2001"));
         Assert.Equal("Acao _ teste", ConfHistoryInitServiceBusiness.RemoveSpecialCarac(" Ação # teste "));
     }

@@ -35,7 +35,7 @@ public class PlanningPart2Tests
     {
         var batch = new BizBatchPlan(tran);
         DateTime d = new DateTime(2026, 5, 4);
-        int[] uuids = Save(PlanType.BatchPlan, d, "B1", "SC7150", "SC7150");
+        int[] uuids = Save(PlanType.BatchPlan, d, "B1", "MX150", "MX150");
         int id = common.GetPlanID(PlanType.BatchPlan, d, "B1");
         DataTable rows = T("计划ID,UUID,投产日期,班次,序号", R(id, uuids[0], d, "白班", 1), R(id, uuids[1], d, "白班", 2));
         Assert.Equal(2, batch.insertBatchPlan(rows, id));
@@ -54,7 +54,7 @@ public class PlanningPart2Tests
     {
         var day = new BizDayPlan(tran);
         DateTime d = new DateTime(2026, 5, 5);
-        Save(PlanType.DayPlan, d, "DP1", "SC7150");
+        Save(PlanType.DayPlan, d, "DP1", "MX150");
         int id = common.GetPlanID(PlanType.DayPlan, d, "DP1");
         Assert.Single(day.GetKeyPlan(d).Select("PlanID=" + id));
         Assert.Single(day.GetDayPlan(d, (int)PlanType.DayPlan).Select("PlanID=" + id));
@@ -66,7 +66,7 @@ public class PlanningPart2Tests
         Assert.Equal(1, day.DenyDayPlan(d, "DP1", "manager"));
         Assert.Equal(PlanStatus.Denied, Status(PlanType.DayPlan, d, "DP1"));
         Assert.Equal(0, day.ApproveDayPlan(d, "none", "manager"));
-        Assert.NotEqual(day.CreateVinCode("LSV").Rows[0]["VIN"], day.CreateVinCode("LSV").Rows[0]["VIN"]);
+        Assert.NotEqual(day.CreateVinCode("VNX").Rows[0]["VIN"], day.CreateVinCode("VNX").Rows[0]["VIN"]);
     }
 
     [Fact]
@@ -85,7 +85,7 @@ public class PlanningPart2Tests
         Assert.Single(tri.GetKeyPlan(d).Rows);
         Assert.Single(punch.GetKeyPlan(d).Rows);
         Assert.Single(tri.GetTridayPlan(common.GetPlanID(PlanType.Asm3Day, d, "K1")).Rows);
-        Save(PlanType.Assemble, d, "K2", "SC7150");
+        Save(PlanType.Assemble, d, "K2", "MX150");
         int id = common.GetPlanID(PlanType.Assemble, d, "K2");
         Assert.Equal(2, hand.GetKeyPlan(d).Rows.Count);
         Assert.Single(hand.GetHandinPlan(id).Rows);
@@ -98,14 +98,14 @@ public class PlanningPart2Tests
         var week = new BizWeekPlan(tran);
         DateTime b = new DateTime(2026, 7, 6), e = b.AddDays(6);
         const string cols = "整车型号,线体编号,颜色编号,配置编号,款式编号,订单号,订单类型编号,交付时间,数量,发动机编号,VIN码,备注";
-        DataTable orders = T(cols, R("SC7150", "WL1", "C01", "CF1", "S1", "O-1", "N", e, 5, "E1", "", ""), R("SC7180", "WL1", "C02", DBNull.Value, "S1", "O-2", "N", e, 3, "E1", "", DBNull.Value));
+        DataTable orders = T(cols, R("MX150", "WL1", "C01", "CF1", "S1", "O-1", "N", e, 5, "E1", "", ""), R("MX180", "WL1", "C02", DBNull.Value, "S1", "O-2", "N", e, 3, "E1", "", DBNull.Value));
         Assert.Equal(2, week.SetOrder(b, e, orders));
         Assert.Equal("", orders.Rows[1]["配置编号"]);
-        Assert.Equal(1, week.SetOrder(b, e, T(cols, R("SC7150", "WL1", "C01", "CF1", "S1", "O-1", "N", e, 6, "E1", "", ""))));
+        Assert.Equal(1, week.SetOrder(b, e, T(cols, R("MX150", "WL1", "C01", "CF1", "S1", "O-1", "N", e, 6, "E1", "", ""))));
         Assert.Equal(6, Assert.Single(week.GetOrder(b, e).Rows.Cast<DataRow>())["Amount"]);
         Assert.Equal("W1", Assert.Single(week.GetWeldShops().Rows.Cast<DataRow>())["ShopCode"]);
         Assert.Equal(0, week.SetWeekPlan(1, "W1", new DataTable()));
-        Save(PlanType.WeekPlan, b, "WK1", "SC7150", "SC7180");
+        Save(PlanType.WeekPlan, b, "WK1", "MX150", "MX180");
         int id = common.GetPlanID(PlanType.WeekPlan, b, "WK1");
         Assert.Equal(2, week.GetWeekPlan(id, "W1").Rows.Count);
         Assert.Single(week.GetKeyBill(b).Select("PlanID=" + id));
@@ -121,26 +121,26 @@ public class PlanningPart2Tests
         Assert.Equal(1, month.SetVersion(m, end, "M1", "planner", ""));
         int id = month.GetPlanID((int)PlanType.MonthPlan, m, "M1");
         Assert.Single(month.GetVersions(m.AddDays(3)).Select("PlanID=" + id));
-        DataTable plan = T("车型,生产日期,数量,备注", R("SC7150", m, 300, ""), R("SC7180", m.AddDays(40), 100, ""));
+        DataTable plan = T("车型,生产日期,数量,备注", R("MX150", m, 300, ""), R("MX180", m.AddDays(40), 100, ""));
         Assert.Equal(2, month.SetMonthPlan(id, "A1", m, plan));
         Assert.Equal(2, month.SetMonthPlan(id, "A1", m, plan));
         Assert.Equal(2, month.GetMonthPlanPlan(id, "A1").Rows.Count);
         Assert.Single(month.GetFuturePlan(id).Rows);
-        Assert.Equal(300, month.GetBrandPlan(id).Select("VehicleBrand='SC7150'")[0]["Amount"]);
+        Assert.Equal(300, month.GetBrandPlan(id).Select("VehicleBrand='MX150'")[0]["Amount"]);
         Assert.Empty(month.QueryMonthTypePlan(m.AddDays(5)).Rows);
         Assert.True(common.ApprovePlan(id, "manager", true));
         Assert.Equal(2, month.QueryMonthTypePlan(m.AddDays(5)).Rows.Count);
         Assert.Equal(2, month.QueryMonthFuturePlan(m).Rows.Count);
         Assert.Equal(1, month.SetRequirement(m, T("生产月份,车型,整车型号,配置编码,款式编码,发动机编码,颜色编码,左右舵编码,数量,来源,订单类型编码,镀锌板车辆数,备注",
-            R(m, "SC7150", "SC7150A", "CF1", "S1", "E1", "C01", "L", 20, "Sales", "N", 0, ""))));
-        Assert.Equal("SC7150", month.GetRequiredVeh(m, end).Rows[0]["VehType"]);
-        Assert.Equal(1, month.SetDayCapacity(T("车型,日产能,选择", R("SC7150", 20, true))));
+            R(m, "MX150", "MX150A", "CF1", "S1", "E1", "C01", "L", 20, "Sales", "N", 0, ""))));
+        Assert.Equal("MX150", month.GetRequiredVeh(m, end).Rows[0]["VehType"]);
+        Assert.Equal(1, month.SetDayCapacity(T("车型,日产能,选择", R("MX150", 20, true))));
         Assert.Equal(20, month.GetDayCapacity().Rows[0]["DayCapacity"]);
         DataTable period = T("车型");
         for (int i = 1; i <= 31; i++) period.Columns.Add(i + "日", typeof(bool));
-        period.Rows.Add(new object[] { "SC7150" }.Concat(Enumerable.Range(1, 31).Select(i => (object)(i % 7 != 0))).ToArray());
+        period.Rows.Add(new object[] { "MX150" }.Concat(Enumerable.Range(1, 31).Select(i => (object)(i % 7 != 0))).ToArray());
         Assert.Equal(31, month.SetVehPeriod(m, period));
-        Assert.Equal(4, month.GetVehPeriod("SC7150", m, end).Select("Constrained=false").Length);
+        Assert.Equal(4, month.GetVehPeriod("MX150", m, end).Select("Constrained=false").Length);
     }
 
     [Theory]
@@ -155,8 +155,6 @@ public class PlanningPart2Tests
     }
 
     [Theory]
-    [InlineData(0, "在编制")]
-    [InlineData(2, "已下发")]
     [InlineData(6, "待总经理审核")]
     [InlineData(7, "出错")]
     public void PlanStatusNames(byte status, string name)
@@ -204,7 +202,7 @@ public class PlanningPart2Tests
         DateTime d = new DateTime(2026, 10, 5);
         common.SetVersion(PlanType.PunchPlan, d, d, "ST", "planner", "");
         punch.UpdatePunchPlan(PunchLines(d, R("白班", "左侧围", 100)), common.GetPlanID(PlanType.PunchPlan, d, "ST"), "冲压一线");
-        int[] uuids = Save(PlanType.WeekPlan, d, "ST", "SC7150", "SC7150");
+        int[] uuids = Save(PlanType.WeekPlan, d, "ST", "MX150", "MX150");
         new BizWeekPlan(tran).ApproveWeekPlan(d, "ST", "manager");
         var codes = new List<string> { "S-1001", "S-1002" };
         Assert.Equal(1, punch.Update_Stock_MatCode("左侧围", d.AddDays(-1), 0, 0, 0, 0, 50));

@@ -79,20 +79,20 @@ public class PlanningTests
     [Fact]
     public void SavePlanWritesVehiclesScheduleAndUuidsBack()
     {
-        DataTable dt = Vehicles(Day, "SC7150", "SC7180");
+        DataTable dt = Vehicles(Day, "MX150", "MX180");
         Assert.Equal(2, common.SavePlan(PlanType.DayPlan, "W1", "D1", Day, Day, dt, "planner", ""));
         int[] uuids = dt.Rows.Cast<DataRow>().Select(r => (int)r["UUID"]).ToArray();
         Assert.True(uuids[0] > 0 && uuids[1] > uuids[0]);
         int id = common.GetPlanID(PlanType.DayPlan, Day, "D1");
         DataRow[] plan = common.GetPlan(Day, PlanType.DayPlan).Select("PlanID=" + id, "Sequence");
         Assert.Equal(uuids, plan.Select(r => (int)r["UUID"]));
-        Assert.Equal("SC7180", plan[1]["VehicleModel"]);
+        Assert.Equal("MX180", plan[1]["VehicleModel"]);
         Assert.Single(common.GetPlanRange(Day, PlanType.DayPlan).Select("PlanID=" + id));
         Assert.Equal(2, common.GetCheckinVehicle(false, 0, 0, true, false, 0, true, id, false, 0, false, 0).Rows.Count);
-        dt.Rows[1]["整车型号"] = "SC7190";
+        dt.Rows[1]["整车型号"] = "MX190";
         Assert.Equal(2, common.SavePlan(PlanType.DayPlan, "W1", "D2", Day, Day, dt, "planner", ""));
         Assert.Equal(uuids, dt.Rows.Cast<DataRow>().Select(r => (int)r["UUID"]));
-        Assert.Equal("SC7190", common.GetPlan(Day, PlanType.DayPlan).Select("UUID=" + uuids[1])[0]["VehicleModel"]);
+        Assert.Equal("MX190", common.GetPlan(Day, PlanType.DayPlan).Select("UUID=" + uuids[1])[0]["VehicleModel"]);
     }
 
     [Fact]
@@ -122,15 +122,15 @@ public class PlanningTests
     [Fact]
     public void CapacitySettersReplaceTheirSet()
     {
-        Assert.Equal(1, common.SetCapacity("P1", T("车型,日产能,班次产能", R("SC7150", 300, 100))));
-        Assert.Equal(1, common.SetCapacity("P1", T("车型,日产能,班次产能", R("SC7150", 320, 110))));
+        Assert.Equal(1, common.SetCapacity("P1", T("车型,日产能,班次产能", R("MX150", 300, 100))));
+        Assert.Equal(1, common.SetCapacity("P1", T("车型,日产能,班次产能", R("MX150", 320, 110))));
         Assert.Equal(320, Assert.Single(common.GetCapacity("P1").Rows.Cast<DataRow>())["MaxDayCapacity"]);
         DataTable prop = T("ID,属性,符号,值,车辆数,最大值,最小值", R(1, "Color", "=", "R", 10, 4, 1), R(2, "Color", "=", "B", 10, 6, 2));
         Assert.Equal(2, common.SetProportion("P1", prop, PlanType.DayPlan));
         prop.Rows.RemoveAt(0);
         Assert.Equal(1, common.SetProportion("P1", prop, PlanType.DayPlan));
         Assert.Single(common.GetProportion("P1", PlanType.DayPlan).Rows);
-        DataTable interval = T("GroupID,属性,符号,值,2026-3-2白班,2026-3-2中班,2026-3-2夜班,2026-3-3白班,2026-3-3中班,2026-3-3夜班", R(1, "Model", "=", "SC7150", true, false, false, true, true, false));
+        DataTable interval = T("GroupID,属性,符号,值,2026-3-2白班,2026-3-2中班,2026-3-2夜班,2026-3-3白班,2026-3-3中班,2026-3-3夜班", R(1, "Model", "=", "MX150", true, false, false, true, true, false));
         Assert.Equal(6, common.SetProductInterval("P1", Day, Day.AddDays(1), interval, PlanType.DayPlan));
         Assert.Equal(3, common.GetProductInterval("P1", Day, Day.AddDays(1), PlanType.DayPlan).Select("IsProduct=true").Length);
         Assert.Equal(1, common.SetPaintAdjacent(T("ID,属性1,符号1,值1,属性2,符号2,值2,是否相邻", R(1, "Color", "=", "R", "Color", "=", "W", false)), PlanType.DayPlan));
@@ -148,7 +148,7 @@ public class PlanningTests
         Assert.Equal("蓝", Assert.Single(data.GetColor().Rows.Cast<DataRow>())["Color"]);
         Assert.Equal(1, data.InsertVersion(T("序号,编码,版本", R(1, "V01", "2026款"))));
         Assert.Equal("V01", ((string)data.GetVersion().Rows[0]["VersionCode"]).Trim());
-        Assert.Equal(1, data.InsertVehicleCategoryTree(T("品牌,车系,整车型号,生产配置代码", R("BrandA", "Sedan", "SC7150", "PC1"))));
+        Assert.Equal(1, data.InsertVehicleCategoryTree(T("品牌,车系,整车型号,生产配置代码", R("BrandA", "Sedan", "MX150", "PC1"))));
         Assert.Equal("Sedan", data.GetVehicleCategoryTree().Rows[0]["VehicleSeries"]);
         Assert.Equal(1, data.SetGroundLineInfo(T("地板线编码,地板线名称,焊装线体编码,地板线节拍时间,地板线工位数,备注", R("G1", "地板一线", "WL1", 60, 8, ""))));
         Assert.Equal("G1", data.GetGroundLine().Rows[0]["GroundLineCode"]);

@@ -88,6 +88,14 @@ public class ProbeHandler : IHttpHandler, IRequiresSessionState
                     f.ReadXmlNode("/x/t.xml", "b", "title"), f.DeleteNode("/x/t.xml", "a", "intro"), f.ReadXmlNode("/x/t.xml", "a", "intro"));
                 break;
             case "doc": f.OutPutDoc("report", "<p>中文</p>"); return;
+            case "shop":
+                var p = new Products();
+                new ProductCatalog().AddCatalog("tea", 0, 0);
+                p.AddProductInfo("G1", "green", 1, "", "", "", "10", "", "10", "1", "5", "", "", "10");
+                p.FlagProductInfo("1", 1);
+                new Business.Common().AddAllData();
+                Out = "|" + new User().GetUserGroupStatic() + "," + p.GetProductInfoCountUIA("", 1) + "," + p.GetProductListUI("", 1, 5).Rows.Count + "," + new NewsCatalog().GetCatalogTable().Rows.Count;
+                break;
             default: Out = "?"; break;
         }
         ctx.Response.Write(Out);
@@ -127,6 +135,14 @@ public class WebHostTests
         Assert.EndsWith("index.aspx", (string)login[2]);
         Assert.Equal("chief,0,,0,1,90", Text(Get("probe.axd", "job=whoami", (string)login[3])));
         Assert.Equal(302, Get("probe.axd", "job=login&id=nobody")[0]);
+    }
+
+    [Fact]
+    public void ShopPagesReadTheGroupCookie()
+    {
+        string body = Text(Get("probe.axd", "job=shop", "GroupID="));
+        Assert.EndsWith("|1,1,1,10", body);
+        Assert.Contains("新闻栏目9'", body);
     }
 
     [Fact]

@@ -58,6 +58,7 @@ public class WebShopTests : WebDb
         DataRow order = o.GetOrderList(1, 10, 0).Rows[0];
         Assert.Equal("1000242", order["OrderID"]);
         Assert.Equal(37.5m, order["ProductSum"]);
+        Assert.Equal(37.5m, o.GetOrderInfoSumUI("1000242"));
         Assert.Equal(1, Convert.ToInt32(One("select ordercount from Products")));
         Assert.Equal(1, o.UpdateState("1000242"));
         Assert.Equal(1, o.GetOrderReport(1, DateTime.Today.ToString("yyyy-M-d"), DateTime.Today.ToString("yyyy-M-d")).Rows.Count);
@@ -100,7 +101,7 @@ public class WebShopTests : WebDb
         Assert.Equal(1, p.GetRecycleCount("", -1));
         Assert.Equal(1, p.DeleteRecycle(b.ToString()));
         Assert.Equal(2, Convert.ToInt32(One("select sum(ProductHot) from Products")));
-        Assert.Equal(a.ToString(), p.GetProductPreviousInfo(b));
+        Assert.Equal(b.ToString(), p.GetProductPreviousInfo(d));
         Assert.Equal(d.ToString(), p.GetProductNextInfo(b));
     }
 }

@@ -77,6 +77,9 @@ namespace FenroRix.Tests
 			var dun = Data("sTaskCode", task, "sPeriodID", "2024", "sMessage", "请上报", "sEndDate", "2024-12-31");
 			Assert.Equal(1, flow.Execute(1019, dun));
 			Assert.Equal(1, flow.Execute(1020, dun));
+			GlobalVariable.nOperatorID = 987654;
+			Assert.Equal(0, new AuthorCtrl().InitialDunReport().Rows.Count + new AuthorCtrl().InitialTaskList_DunReport().Rows.Count);
+			GlobalVariable.nOperatorID = 0;
 			Assert.Equal(0, flow.Execute(1019, dun));
 			dun["sMessage"] = "催报";
 			Assert.Equal(1, flow.Execute(1021, dun));

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using FenroRix.NetReport.Task;
 using Xunit;
@@ -34,6 +35,7 @@ namespace FenroRix.Tests
 		{
 			string cls = AddClass();
 			var ctrl = new DanWeiCtrl();
+			Exec("delete from Unit");
 			Assert.Equal("01", ctrl.GetCurrentJcCode(cls, "-1"));
 			Assert.Equal(1, new DanWeiFlow().Execute(1011, Unit(cls, "01", "A" + cls, "-1", 0)));
 			Assert.Equal("02", ctrl.GetCurrentJcCode(cls, "-1"));
@@ -42,6 +44,42 @@ namespace FenroRix.Tests
 			Assert.Equal(-3, new DanWeiFlow().Execute(1010, Data("txtmch", "A" + cls, "txtBm", "02", "sUnitClsCode", cls, "sParentCode", "-1", "sUnitNameForShort", "z")));
 			Assert.Equal(-2, new DanWeiFlow().Execute(1010, Data("txtmch", "Z", "txtBm", "01", "sUnitClsCode", cls, "sParentCode", "-1", "sUnitNameForShort", "z")));
 			Assert.Equal(1, new DanWeiFlow().Execute(1010, Data("txtmch", "Z", "txtBm", "02", "sUnitClsCode", cls, "sParentCode", "-1", "sUnitNameForShort", "z")));
+			var f = Data("txtBm", "02", "sUnitClsCode", cls, "sUnitName", "A" + cls, "sParentCode", "-1", "sUnitNameForShort", "A" + cls, "nUnitID", 0);
+			Assert.Equal(-3, new DanWeiFlow().Execute(1018, f));
+			Assert.Equal(0, new DanWeiFlow().Execute(1019, f));
+			f["sUnitName"] = "Z";
+			Assert.Equal(-4, new DanWeiFlow().Execute(1018, f));
+			Assert.Equal(-1, new DanWeiFlow().Execute(1019, f));
+			f["sUnitNameForShort"] = "Z";
+			Assert.Equal(1, new DanWeiFlow().Execute(1018, f));
+			Assert.Equal(1, new DanWeiFlow().Execute(1019, f));
+			f["txtBm"] = "01";
+			Assert.Equal(0, new DanWeiFlow().Execute(1018, f));
+		}
+
+		[Fact]
+		public void UnitClassModifyImportAndCodeRuleChange()
+		{
+			string cls = AddClass(), other = AddClass();
+			var flow = new DanWeiFlow();
+			Assert.Equal(1, flow.Execute(1023, Data("txtmch", "N" + other, "sUnitClsCode", cls)));
+			Assert.Equal(0, flow.Execute(1023, Data("txtmch", "N" + cls, "sUnitClsCode", cls)));
+			Assert.Equal(1, flow.Execute(1008, Data("nUnitClsID", cls)));
+			Assert.Equal(0, flow.Execute(1022, Data("sUnitClsCode", cls)));
+			int id = 20000 + Math.Abs(cls.GetHashCode() % 9999);
+			var u = Unit(cls, "01", "A" + cls, "", 0);
+			u["nUnitID"] = id;
+			Assert.Equal(1, flow.Execute(1016, u));
+			Assert.Equal(1, flow.Execute(1017, u));
+			Assert.Equal(0, flow.Execute(1016, u));
+			Assert.Equal(id, flow.Execute(1006, Data("sUnitClsCode", cls)));
+			Assert.Equal(0, flow.Execute(1008, Data("nUnitClsID", cls)));
+			Exec("update UnitClsAndUnit set sUnitCode='0101' where nUnitID=" + id);
+			var ctrl = new DanWeiCtrl();
+			ctrl.UpdateDanWeiDaLei2("N" + cls, "2,2", "", cls, "");
+			ctrl.AlterCodeFormat(cls);
+			Assert.Equal("01", Scalar("select sParentCode from UnitClsAndUnit where nUnitID=" + id));
+			Assert.Equal(1, Scalar("select nLevel from UnitClsAndUnit where nUnitID=" + id));
 		}
 
 		[Fact]

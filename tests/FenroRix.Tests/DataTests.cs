@@ -50,8 +50,10 @@ namespace FenroRix.Tests
 					ctrl.ModifyUnitCls(c, name, "2,2", "", 0, cn, tx, "");
 					ctrl.ModifyEnumCls(Data("sEnumBigClsCode", c, "sEnumClsCode", "01", "sEnumClsValue", name), cn, tx);
 				}
+				ctrl.AddUnitClsAppend(Data("sUnitClsCode", c, "sUnitFields", "\t资产\t地址", "sUnitFieldTypes", "\tN1\tS2,0,,"), cn, tx);
 				tx.Commit();
 			}
+			Assert.Equal(2, Count("UnitFieldStruct where sUnitClsCode='" + c + "'") * Count("syscolumns where id=object_id('UA" + c + "') and name in ('资产','地址')") / 2);
 			Assert.Equal("乙", Scalar("select sTradeName from Trade where sTradeCode='" + c + "'"));
 			Assert.Equal("乙", Scalar("select sUnitClsName from UnitCls where sUnitClsCode='" + c + "'"));
 			Assert.Equal(1, Count("EnumCls where sEnumBigClsCode='" + c + "'") * Count("sysobjects where name='EA" + c + "_01'"));

@@ -40,6 +40,10 @@ namespace FenroRix.Tests
 			Assert.Equal(1, Count("sysobjects where name='EA" + big + "_01'"));
 			Assert.Equal(1, flow.Execute(1007, Data("sEnumCode", "1", "nEnumClsID", "01", "sEnumValue", "男", "nParentID", "-1", "nLevel", 0, "sEnumDispValue", "男", "sEnumBigClsCode", big)));
 			Assert.Equal(0, flow.Execute(1004, Data("sEnumClsCode", "01", "nEnumBigClsID", big)));
+			var check = Data("txtmch", "性别", "nEnumClsID", "01", "nEnumBigClsID", big, "nEnumBigClsIDNew", "X", "sEnumClsCodeNew", "01");
+			Assert.Equal(2, flow.Execute(1014, check));
+			check["nEnumBigClsIDNew"] = big;
+			Assert.Equal(1, flow.Execute(1014, check));
 			Assert.Equal(1, flow.Execute(1013, Data("sEnumClsValue", "性别2", "sDescription", "", "nEnumBigClsID", big, "nEnumClsID", "01", "nEnumBigClsIDNew", big, "sGsh", "1", "sEnumClsCodeNew", "01")));
 			Assert.Equal("性别2", new EnumCtrl().GetEnumClsName("01", big));
 		}

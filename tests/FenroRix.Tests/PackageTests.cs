@@ -38,6 +38,39 @@ namespace FenroRix.Tests
 		}
 
 		[Fact]
+		public void GenerateMarksUnitsAndReloadInfoAndLogAreKept()
+		{
+			string task = Setup();
+			var ctrl = new DataPrepareCtrl();
+			ctrl.GenerateData("2024N", task, "", "01,02");
+			Assert.Equal(2, Count("Status where sTaskCode='" + task + "' and bHaveData=1"));
+			Assert.True(ctrl.ModifyReInfo(1, 0, "2024N", task, "01") && ctrl.ModifyReInfo(0, 1, "2024N", task, "01"));
+			DataTable re = ctrl.GetReInfo(task, "01");
+			Assert.Equal(new object[] { 1, false, true }, new[] { re.Rows.Count, re.Rows[0]["bReloadAll"], re.Rows[0]["bReload"] });
+			Assert.Equal(1, ctrl.WriteLogFile("生成" + task, 1));
+			Assert.Equal(1, Count("Log where sContent='生成" + task + "' and bIsSuccess=1"));
+		}
+
+		[Fact]
+		public void UploadedUnitIsAddedUnderTheParentOfItsCodeRule()
+		{
+			string task = Setup(), cls = Code("C");
+			new DanWeiFlow().Execute(1004, Data("txtBm", cls, "txtmch", "N" + cls, "txtgsh", "2,2", "txtbz", "", "sEnumBigClsCode", ""));
+			Exec("update Task set sUnitClsCode='" + cls + "' where sTaskCode='" + task + "'");
+			Exec("delete from Unit where nUnitID > 30000 or nUnitID = 1");
+			Exec("insert into Unit(nUnitID) values(1)");
+			var units = new DataTable();
+			foreach (string c in "sUnitCode sUnitName sUnitNameForShort bIsCurUnit sTeleNumber sEmail sDistrictCode sTradeCode sAssistant bHaveData bIsStop".Split(' ')) units.Columns.Add(c);
+			units.Rows.Add("0101", "丙公司", "丙", "0", "", "", "", "", "", "1", "0");
+			using (var cn = new OleDbConnection(ApplicationConfiguration.ConnectString))
+			{
+				cn.Open();
+				Assert.Equal(1, new DataPrepareCtrl().LoadUnitInfo(units.Rows[0], task, "2024N", cn, cn.CreateCommand(), null));
+			}
+			Assert.Equal("01", Scalar("select sParentCode from UnitClsAndUnit where sUnitClsCode='" + cls + "' and sUnitCode='0101'"));
+		}
+
+		[Fact]
 		public void UploadedUnitDataIsLoaded()
 		{
 			string task = Setup();
@@ -52,10 +85,17 @@ namespace FenroRix.Tests
 			{
 				cn.Open();
 				Assert.Equal(1, new DataPrepareCtrl().LoadUnitsData(rows.Select(), task, "2024N", 0, "02", cn, cn.CreateCommand(), unit.DefaultView));
+				Assert.Equal(1, new DataPrepareCtrl().WriteUpDataList(task, "2024N", "02", cn, cn.CreateCommand()));
 			}
 			Assert.Equal("乙公司", Scalar("select C2 from DataChar" + task + "_1_0_2024 where sUnitCode='02'"));
 			Assert.Equal(42.5, Scalar("select C3 from DataNum" + task + "_1_0_2024 where sUnitCode='02'"));
-			Assert.Equal(1, Count("Status where sTaskCode='" + task + "' and sUnitCode='02' and bHaveData=1"));
+			Assert.Equal(1, Count("Status where sTaskCode='" + task + "' and sUnitCode='02' and bHaveData=1") * Count("UpDataList where sTaskCode='" + task + "'"));
+			using (var cn = new OleDbConnection(ApplicationConfiguration.ConnectString))
+			{
+				cn.Open();
+				Assert.Equal(1, new DataPrepareCtrl().DoDeleteData(task, "02", "2024N", 0, cn, cn.CreateCommand()));
+			}
+			Assert.Equal(new[] { 0, 0 }, new[] { Count("DataNum" + task + "_1_0_2024 where sUnitCode='02'"), Count("Status where sTaskCode='" + task + "' and bHaveData=1") });
 		}
 	}
 }

@@ -1,6 +1,8 @@
 extern alias fx;
 using System;
 using System.Data;
+using System.IO;
+using System.Linq;
 using Common.BaseService;
 using FenroRix.NetReport.Task;
 using Xunit;
@@ -51,6 +53,30 @@ namespace FenroRix.Tests
 			Assert.Equal("r3", Scalar("select sContent from PeriodTableMode where sTaskCode='" + task + "' and sPeriodID='2025' and nRow=4"));
 			Assert.Equal(2, ctrl.DeletePeriodTable(Data("sPeriodID", "2024", "sTaskCode", task, "sSampleCode", "1", "nSampleLevel", 0)));
 			Assert.Equal(0, Count("PeriodTable where sPeriodId='2024' and sTaskCode='" + task + "'") + Count("PeriodTableMode where sPeriodId='2024' and sTaskCode='" + task + "'"));
+			Assert.Equal(0, ctrl.SaveSampleTableInfo(7, "B", "基础" + task, 0, 0, false, true, false, false, 0));
+			Assert.Equal(1, Count("SampleTable where sTaskCode='7' and bIsBaseSample=1 and sSampleName='基础" + task + "'"));
+		}
+
+		[Fact]
+		public void VtsStreamAndDocumentsAreStored()
+		{
+			string task = AddSheet(Code("T")), dir = Path.Combine(Path.GetTempPath(), task);
+			Exec("insert into Task(sTaskCode,sTaskName,nTaskOrder) values('" + task + "','年报',1)");
+			Directory.CreateDirectory(dir);
+			File.WriteAllText(Path.Combine(dir, "[01]x(1).DOC"), "doc");
+			File.WriteAllText(Path.Combine(dir, "[02]x.DOC"), "doc");
+			var units = new DataTable();
+			foreach (string c in "sUnitCode bHaveThisUnit bSameUnitName".Split(' ')) units.Columns.Add(c);
+			units.Rows.Add("01", "1", "1");
+			var ctrl = new SampleTableCtrl();
+			InTx((cn, tx) =>
+			{
+				Assert.True(ctrl.SaveVtsToRecordset(task, "2024", 0, 1, 1, new byte[] { 1, 2, 3 }, cn, tx));
+				ctrl.ModifyPeriodTableDoc(task, "2024", 0, dir, cn, tx, 0, units, "");
+			});
+			Assert.Equal(new byte[] { 1, 2, 3 }, Scalar("select oleVts from SampleTableVts where sTaskCode='" + task + "'"));
+			Assert.Equal("年报(表1)", Scalar("select sDocName from PeriodTableDoc where sTaskCode='" + task + "' and sUnitCode='01'"));
+			Assert.Equal(1, Count("PeriodTableDoc where sTaskCode='" + task + "'"));
 		}
 
 		[Fact]
@@ -63,6 +89,8 @@ namespace FenroRix.Tests
 			Exec("insert into TargetTable(sPeriodId,sTaskCode,sSampleCode,nSampleLevel,nRow,nCol,sTargetCode) values('2024','" + task + "','1',0,3,1,'A')");
 			Exec("insert into TargetTable(sPeriodId,sTaskCode,sSampleCode,nSampleLevel,nRow,nCol,sTargetCode) values('2025','" + task + "','1',0,5,2,'A')");
 			var ctrl = new SampleTableCtrl();
+			Assert.Equal(new[] { 1, 2, 0 }, ctrl.QueryTarget(task, "2024").Tables.Cast<DataTable>().Select(t => t.Rows.Count));
+			Assert.Equal(new[] { false, true }, new[] { TargetCtrl.CanTargetBeDelete("A", cls, "2024"), TargetCtrl.CanTargetBeDelete("B", cls, "2024") });
 			ctrl.ModifyDataTable(task, "0", "1", 3, "2024");
 			Exec("insert into DataNum" + task + "_1_0_2024(sPeriodID,sUnitCode,nRow,nRowFloat,nFloatLevel,C1) values('2024','01',3,0,0,7)");
 			Answer("OK");
@@ -84,6 +112,13 @@ namespace FenroRix.Tests
 			Assert.Equal("select C1+C2", ctrl.GetDTCELLFormulaExplainSQL("C3=C1+C2", task));
 			Assert.Equal("C9", ctrl.GetDTCELLFormulaExplainSQL("C9", task));
 			Assert.Null(ctrl.QueryFormulas(task, 0, "2024", new int[0]));
+			InTx((cn, tx) =>
+			{
+				Assert.Equal(1, ctrl.ModifyFormulas(Data("nFormulaID", id, "sPeriodID", "2024", "sTaskCode", task, "sSampleCode", "1", "nSampleLevel", 0,
+					"nFormulaType", 1, "nRow", 3, "nCol", 2, "sFormula", "C3=C1*2"), cn, tx));
+				Assert.Equal(1, ctrl.UpdateFormulasSQL(cn, tx, id, "select C1*2", 4));
+			});
+			Assert.Equal("select C1*2", ctrl.GetDTCELLFormulaExplainSQL("C3=C1*2", task));
 			ctrl.DeleteFormulas(id);
 			Assert.Equal(0, Count("Formulas where nFormulaID=" + id));
 		}
@@ -103,6 +138,11 @@ namespace FenroRix.Tests
 			Assert.Equal(1, ctrl.ModifySampleAndDeptLevel(task, 1, 2));
 			Assert.Equal(1, ctrl.ModifyLevelName(task, 1, "县级"));
 			Assert.Equal("县级", ctrl.QueryLevelName(task).Tables[0].Rows[0]["sLevelName"]);
+			ctrl.CopySampleTableToLowLevel("2024", "2024", task, 0, 1, 1);
+			Assert.Equal(1, Count("PeriodTable where sTaskCode='" + task + "' and nSampleLevel=1"));
+			Assert.Equal(1, ctrl.ModifyTargetGrade(Data("nTargetGradeID", 5, "sPeriodID", "2024", "sTaskCode", task, "nSampleLevel", 0, "sFormulaLeft", "C1", "sFormulaRight", ">0")));
+			Assert.Equal("C1", ctrl.QueryTargetGrade(0, "2024", task).Tables[0].Rows[0]["sFormulaLeft"]);
+			Assert.Equal(1, ctrl.DeleteTargetGrade(5, "2024", task, 0));
 		}
 	}
 }

@@ -28,12 +28,15 @@ namespace FenroRix.Tests
 			var flow = new TargetAdminFlow();
 			Assert.Equal(1, flow.Execute(1001, Data("sTargetClsCode", cls, "sTargetClsName", "x", "sEnumBigClsCode", "")));
 			Assert.Equal(2, flow.Execute(1001, Data("sTargetClsCode", "x" + cls, "sTargetClsName", "N" + cls, "sEnumBigClsCode", "")));
+			Assert.Equal(0, flow.Execute(1002, Data("sTargetClsCode", cls, "sTargetClsName", "M" + cls, "sEnumBigClsCode", "", "oldEnumBigClsCode", "")));
+			Assert.Equal("M" + cls, Scalar("select sTargetClsName from TargetCls where sTargetClsCode='" + cls + "'"));
 			Assert.Equal(0, flow.Execute(1004, Data("sTargetClsCode", cls, "sFieldName", "单价", "sFieldType", "数值类型", "bIsEnum", false)));
 			Assert.Equal(0, flow.Execute(1006, Data("sTargetClsCode", cls, "sOldFieldName", "单价", "sFieldName", "价格", "sFieldType", "数值类型", "bIsEnum", false)));
 			var t = Target(cls, "01", "产值", "-1");
 			t["价格"] = "3.5";
 			Assert.Equal(0, flow.Execute(1007, t));
 			Assert.Equal(3.5m, Scalar("select 价格 from TA" + cls));
+			Assert.Equal(0, flow.Execute(1013, Data("sTargetClsCode", cls)));
 			Assert.Equal(0, flow.Execute(1005, Data("sTargetClsCode", cls, "sFieldName", "价格")));
 			Assert.Equal(0, Count("TargetFieldStruct where sTargetClsCode='" + cls + "'"));
 			Assert.Equal(0, flow.Execute(1003, Data("sTargetClsCode", cls)));
@@ -53,6 +56,11 @@ namespace FenroRix.Tests
 			var edit = Target(cls, "0101", "工业总产值", "01");
 			edit["SelectedNode"] = new TreeNode { Tag = "0101" };
 			flow.Execute(1008, edit);
+			Assert.Equal(0, flow.Execute(1014, edit));
+			Exec("update Target set bIsSuper=1 where sTargetCode='0101' and sTargetClsCode='" + cls + "'");
+			Assert.Equal(10, flow.Execute(1014, edit));
+			Assert.Equal(0, flow.Execute(1015, edit));
+			Assert.Equal(1, Count("Target where sTargetCode='0101' and sTargetClsCode='" + cls + "' and bIsStop=1"));
 			Assert.Equal("工业总产值", Scalar("select sTargetName from Target where sTargetCode='0101' and sTargetClsCode='" + cls + "'"));
 			var node = new TreeNode { Tag = "01" };
 			node.Nodes.Add(new TreeNode { Tag = "0101" });
@@ -87,6 +95,7 @@ namespace FenroRix.Tests
 			var flow = new TargetAdminFlow();
 			flow.Execute(1007, Target(cls, "01", "产值", "-1"));
 			flow.Execute(1007, Target(cls, "0101", "工业产值", "01"));
+			Exec("update Target set nDataType=1,bIsEnum=1,sEnumBigClsCode='ZZ',sEnumClsCode='ZZ' where sTargetCode='0101' and sTargetClsCode='" + cls + "'");
 			DataTable dt = TargetCtrl.ExecDataSet("select * from Target where sTargetClsCode='" + cls + "' order by sTargetCode").Tables[0];
 			var book = new AxF1Book();
 			Assert.Equal(0, flow.Execute(1010, Data("fileName", file, "axF1Book1", book, "DataTable", dt)));
@@ -94,6 +103,7 @@ namespace FenroRix.Tests
 			Assert.Equal(0, flow.Execute(1011, Data("fileName", file, "axF1Book1", new AxF1Book(), "sTargetClsCode", to, "sTargetYear", "2024")));
 			Assert.Equal("工业产值", Scalar("select sTargetName from Target where sTargetCode='0101' and sTargetClsCode='" + to + "'"));
 			Assert.Equal("01", Scalar("select sParentCode from Target where sTargetCode='0101' and sTargetClsCode='" + to + "'"));
+			Assert.Equal(false, Scalar("select bIsEnum from Target where sTargetCode='0101' and sTargetClsCode='" + to + "'"));
 			Exec("update Target set sTargetName='改' where sTargetClsCode='" + to + "'");
 			Answer("全部覆盖");
 			Assert.Equal(0, flow.Execute(1011, Data("fileName", file, "axF1Book1", new AxF1Book(), "sTargetClsCode", to, "sTargetYear", "2024")));

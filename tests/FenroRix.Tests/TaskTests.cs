@@ -46,6 +46,16 @@ namespace FenroRix.Tests
 		}
 
 		[Fact]
+		public void OrderIsSavedAndUsedTargetsCounted()
+		{
+			string code = AddTask(Code("T"));
+			new TaskCtrl().SaveTaskOrder(code, 7);
+			Assert.Equal(7, TaskCtrl.GetSign("select nTaskOrder from Task where sTaskCode='" + code + "'"));
+			Exec("insert into TargetTable(sTaskCode,sTargetCode) values('" + code + "','A')");
+			Assert.Equal(1, TaskCtrl.GetUsedTargetCount(code));
+		}
+
+		[Fact]
 		public void DeleteCascadesAndDropsDataTables()
 		{
 			string code = AddTask(Code("T"));

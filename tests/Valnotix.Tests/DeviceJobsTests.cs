@@ -105,9 +105,10 @@ public class DeviceJobsTests
         pack.MergeAllBytes(file);
         di.StartRun(new[] { Path.Combine(StandIns.Dir, "replay.tar") }, 1, (int)DataSource.SOURCE_LOCAL);
         Assert.True(StandIns.Wait(() => di.ScriptRuner.IsStopRun && di.Status == (int)DeviceStatus.STATUS_COMPLETE, 60));
-        Assert.Contains("I/Monkey: tap 0 10 5 6", StandIns.Log);
-        string result = Directory.GetFiles(results).Single();
-        Assert.Equal(new[] { "summary.xml", "record.xml", "log.log", "1.png" }, new BinaryFile().GetFileList(result).Select(f => Encoding.Default.GetString(f.FileName).TrimEnd('\0')));
+        List<MemFileInfo> entries = new BinaryFile().GetFileList(Directory.GetFiles(results).Single());
+        Assert.Equal(new[] { "summary.xml", "record.xml", "log.log", "1.png" }, entries.Select(f => Encoding.Default.GetString(f.FileName).TrimEnd('\0')));
+        Assert.Contains("I/Monkey: tap 0 10 5 6", Encoding.UTF8.GetString(entries[2].FileData));   // the device log, through adb logcat
+        Assert.Equal(BinaryFile.FILE_TYPE_PNG, entries[3].FileType);
     }
 
     static ScriptInfo Task(DeviceInfo di, int timeout, int images) => new ScriptInfo(new TaskInfo { TaskId = "t" }, di)
@@ -150,10 +151,11 @@ public class DeviceJobsTests
         File.WriteAllBytes(Path.Combine(files, "task1.COM"), pack.MergeAllBytes());
         var listener = new Listener();
         var notices = new List<string>();
-        Messages.Posted += (h, msg, d, sn) => { if (msg == (int)WinMsgOrder.WM_User_NotifyScriptHelper && sn == "dev1") lock (notices) notices.Add(d.StrParam1); };
+        Messages.Posted += (h, msg, d, sn) => { if (d != null && sn == "dev1") lock (notices) notices.Add(d.StrParam1); };
         di.StartTask(new TaskInfo { TaskId = "t1", TaskLevel = 0, CustomLogic = CAppDefineType.APP_ANALYZE_FOR_SISCTESTING, TaskUrl = "http://files.example/task1.COM", AppUrl = "http://files.example/app1.apk", TaskListener = listener });
         Assert.True(StandIns.Wait(() => !di.IsRunningTask(), 60));
-        Assert.Equal(new object[] { Messages.DL_Report_Success, "com.demo", 1 }, new object[] { notices.SingleOrDefault(), di.SummaryApplication.PackageName, di.SummaryApplication.InstallAlways });
+        Assert.Equal(new object[] { "com.demo", 1 }, new object[] { di.SummaryApplication.PackageName, di.SummaryApplication.InstallAlways });
+        Assert.Equal(new[] { Messages.DL_Thread_Runner3, Messages.DL_Report_Success }, notices.Where(n => n == Messages.DL_Thread_Runner3 || n == Messages.DL_Report_Success));
         Assert.Contains(StandIns.Cloud.Requests, r => r.Contains("op=Task.report"));
         Assert.NotEmpty(Directory.GetFiles(Path.Combine(StandIns.Dir, "cloud", "uploads")));
     }
@@ -168,7 +170,8 @@ public class DeviceJobsTests
     [Fact]
     public void IpAndLocation_ComeThroughTheProxySetting()
     {
-        Assert.Equal("127.0.0.1", Valnotix.Business.JSONHelper.JsonProxy.GetIpAddr());
+        Common.GetPCIPAddress();
+        Assert.True(StandIns.Wait(() => GlobalVars.m_pc_ipaddress == "127.0.0.1", 10));
         Common.GetPosition();
         Assert.Equal("Loopback", GlobalVars.m_Position.CountryName);
     }
@@ -209,12 +212,19 @@ public class DeviceJobsTests
             Assert.Equal(new object[] { "iPhone9,1", "35000", 64 }, new object[] { di.SummaryDevice.ModelName, di.SummaryDevice.Imei, di.SummaryDevice.DpiWidth });
             di.StartRecord();
             Thread.Sleep(1500);
+            ((Valnotix.Business.ScriptHelper.IosRecordCommand)di.ScriptRecorder.RecordCmd).AddDelayCmd();   // a screenshot marker
             di.StopRecord();
             ((Valnotix.Business.ScriptHelper.IosScriptRecorder)di.ScriptRecorder).Worker.Join(5000);
             string js = di.ScriptRecorder.RecordCmd.JsScript;
-            Assert.Contains("fs.TapXYIME(10, 20)", js);
-            Assert.Contains("fs.IBKeyPressIME(1008)", js);
-            Assert.DoesNotContain("timer_0", js);
+            Assert.Matches(@"timer1 = new Timer\(\);\r\nwhile \(!timer1\.isTimeout\(\d+\)\);\r\nwhile \(!fs\.TapXYIME\(10, 20\)\)[\s\S]*IBKeyPressIME\(1008\)[\s\S]*" +
+                @"\r\ndelayToShotAndAddNode\(\d+\);\r\ntimer1\.stop\(\);\r\ntimer2 = new Timer\(\);\r\nwhile \(!timer2\.isTimeout\(100\)\);\r\n$", js);
+            // i1 goes away; it comes back locked (its ports fail) together with a new device i2, which is still added
+            File.WriteAllText(Path.Combine(ios, "devices.txt"), "");
+            Assert.True(StandIns.Wait(() => !di.IsDeviceInitOk, 10));
+            File.WriteAllText(Path.Combine(ios, "i1.untrusted"), "");
+            File.WriteAllText(Path.Combine(ios, "devices.txt"), "uuid1_i1\nuuid2_i2\n");
+            Assert.True(StandIns.Wait(() => DevicesManager.Instance.GetDeviceInfo4Sn("i2") != null, 20));
+            Assert.Equal((int)EnumResultErrorCode.ExecCodeResultDeviceann, di.SummaryRunInfo.ErrorCode);
         }
         finally { IosDevicesManager.Instance.IsClose = true; }
     }

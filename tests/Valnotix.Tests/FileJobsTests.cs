@@ -33,6 +33,7 @@ public class FileJobsTests
         Assert.Equal("log", Encoding.UTF8.GetString(back[2].FileData));
         Assert.Equal(new[] { 0, 0, 2, 5 }, back.Select(f => f.IndexStart));
         using (var png = Image.FromStream(new MemoryStream(back[3].FileData))) Assert.Equal(4, png.Width);
+        Assert.Equal(0x82, back[3].FileData.Last());   // the PNG ends at its IEND trailer
         Assert.True(110 * 100 <= BinaryFile.INDEX_START_FILECONTEXT - BinaryFile.INDEX_START_INDEXLIST);
     }
 
@@ -92,6 +93,7 @@ public class FileJobsTests
         Assert.Equal(2, other.SummaryRequire.TestType);
         Assert.Equal("com.a", other.SummaryApplication.PackageName);
         Assert.Equal(7, other.SummaryApplication.AppFileSize);
+        Assert.Equal("A", other.SummaryApplication.AppName);
         var rec = new XmlDocument();
         Assert.True(XmlHelper.CreateRecord(rec, di, new List<ScriptImageInfo> { new ScriptImageInfo(), new ScriptImageInfo() }));
         Assert.Equal("2.png", rec.SelectNodes("//imageName")[1].InnerText);

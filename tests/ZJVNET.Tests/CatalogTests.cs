@@ -71,6 +71,17 @@ public class CatalogTests
 		Assert.Equal(0L, Convert.ToInt64(Env.Sql("SELECT count(*) FROM UserStatusChangedFromBBMS")));
 	}
 
+	[Fact]
+	public void BbmsRetriesFailedRowsUntilExpireDay()
+	{
+		string a, b, ida = Env.NewUser(out a), idb = Env.NewUser(out b);
+		foreach (var (acc, age) in new[] { (a, -1), (b, -10) }) // ExpireDay is 3
+			Env.Sql("INSERT INTO UserStatusChangedFromBBMS (AccountTimeStamp, AccountType, Account, AccountStatus, OperateTime, OperateFlag) VALUES ('1262304000000', '02', " + Q(acc + "@zj") + ", '01', dateadd(day, " + age + ", getdate()), 2)");
+		BBMSStatusChange.ChangeUserStatus();
+		Assert.Equal(new[] { "02", "00" }, new[] { Env.Sql("SELECT Status FROM [User] WHERE UserID = " + Q(ida)), Env.Sql("SELECT Status FROM [User] WHERE UserID = " + Q(idb)) });
+		Assert.Equal(1L, Convert.ToInt64(Env.Sql("SELECT count(*) FROM UserStatusChangedFromBBMSBackUp WHERE OperateFlag = 3 AND Account = " + Q(b + "@zj"))));
+	}
+
 	[Theory]
 	[InlineData("10.1.2.3", true, "001", true)]
 	[InlineData("10.1.255.255", true, "001", true)]

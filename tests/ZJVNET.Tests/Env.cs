@@ -35,11 +35,18 @@ static class Env
 	}
 
 	static int n;
-	/// <summary>A new broadband user (a new BBMS account of the node) registered through the portal's own registration; returns its user id.</summary>
+	/// <summary>A new BBMS account of the node (password "pw").</summary>
+	public static string Account(string node = "HZ")
+	{
+		string bb = node.ToLower() + (++n) + "x" + DateTime.Now.Ticks % 1000000;
+		lock (BbmsServer.Accounts) BbmsServer.Accounts.Add(new BbmsAccount { Account = bb, Password = "pw", UserNode = node, Name = "User " + n, IdcardType = IdentityType.IDT_ID_CARD });
+		return bb;
+	}
+
+	/// <summary>A new broadband user (a new BBMS account) registered through the portal's own registration; returns its user id.</summary>
 	public static string NewUser(out string bb, string node = "HZ")
 	{
-		bb = node.ToLower() + (++n) + "x" + DateTime.Now.Ticks % 1000000;
-		lock (BbmsServer.Accounts) BbmsServer.Accounts.Add(new BbmsAccount { Account = bb, Password = "pw", UserNode = node, Name = "User " + n, IdcardType = IdentityType.IDT_ID_CARD });
+		bb = Account(node);
 		string id, err, account = "";
 		if (!BroadBandWidthAccount.YdtBroadBandWidthAccountRegister(bb, "pw", "02", ref account, out id, out err)) throw new Exception("register: " + err);
 		return id;

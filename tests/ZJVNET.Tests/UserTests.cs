@@ -48,6 +48,7 @@ public class UserTests
 	public void StatusAndCreditChangesAreAudited()
 	{
 		string bb, id = Env.NewUser(out bb);
+		Env.Sql("UPDATE [User] SET RegistrationOperatorID = 7 WHERE UserID = '" + id + "'");
 		using (var cn = new SqlConnection(Env.Conn()))
 		{
 			cn.Open();
@@ -62,7 +63,7 @@ public class UserTests
 		Assert.Equal(new[] { "00", "01" }, new[] { s["PrevUserStatus"], s["NextUserStatus"] });
 		Assert.Equal("停机保号", new User().getUserStatusChangebyid(Convert.ToInt32(s["RecordID"])).Tables[0].Rows[0]["NextUserStatus"]);
 		Assert.Single(new User().UserCreditChangeInfoQuery(id, day, day, "001").Tables[0].Rows);
-		Assert.Equal("before", Env.Sql("SELECT Describe FROM UserHistory WHERE UserID = '" + id + "'"));
+		Assert.Equal(7, Env.Sql("SELECT RegistrationOperatorID FROM UserHistory WHERE Describe = 'before' AND UserID = '" + id + "'"));
 	}
 
 	[Fact]
@@ -81,7 +82,7 @@ public class UserTests
 	{
 		Env.Init();
 		string id = UserRule.GetSequenceID("User", "UserId");
-		var g = new GoldenMember { UserId = id, UserName = "bar", UserAccount = id + "@gm", CityId = "001", IdentityCardType = "01", UserType = "05", NetbarCode = "NB1", LoginType = 2, GLevel = "01" };
+		var g = new GoldenMember { UserId = id, UserName = "bar", UserAccount = id + "@gm", CityId = "001", IdentityCardType = "01", UserType = "05", NetbarCode = "NB1", LoginType = 2, GLevel = "01", RegistOperatorId = 7 };
 		Assert.Equal(1, g.GoldenMemberDetailInsert());
 		Assert.True(GoldenMember.IsGoldenMember(id));
 		var back = new GoldenMember { UserId = id };
@@ -94,6 +95,20 @@ public class UserTests
 			Assert.Equal(1, new GoldenMember { UserId = id }.GoldenMemberHistoryInsert(tr, "h"));
 			tr.Commit();
 		}
-		Assert.Equal(2, Env.Sql("SELECT LoginType FROM GoldenMemberHistory WHERE UserID = '" + id + "'"));
+		Assert.Equal(27, Env.Sql("SELECT LoginType * 10 + RegistrationOperatorID FROM GoldenMemberHistory h JOIN UserHistory u ON u.UserID = h.UserID WHERE h.UserID = '" + id + "'"));
+	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void RegistrationRollsBackWithItsOwnMessage(bool ydt)
+	{
+		Env.Init();
+		string bb = Env.Account(), acc = "", id, err;
+		string next = "121" + (Convert.ToInt32(Env.Sql("SELECT isnull(max(CurrentID), 0) FROM SequenceID WHERE TableName = 'User'")) + 1).ToString("D8");
+		Env.Sql("INSERT INTO UserExtension (userid) VALUES ('" + next + "')");
+		Assert.False(ydt ? BroadBandWidthAccount.YdtBroadBandWidthAccountRegister(bb, "pw", "02", ref acc, out id, out err) : BroadBandWidthAccount.BroadBandWidthAccountReg(bb, "pw", ref acc, out id, out err));
+		Assert.Equal("该用户扩展信息已经存在", err);
+		Assert.False(UserRule.IsExistBroadBandwidth(bb));
 	}
 }

@@ -1345,6 +1345,6 @@ INSERT INTO UDT_B_ShopInfo (ShopCode, ShopName, DayCapacity, ShiftCapacity) VALU
 INSERT INTO UDT_B_ShopInfo (ShopCode, ShopName, DayCapacity, ShiftCapacity) VALUES ('S1', N'冲压车间', 960, 320)
 INSERT INTO UDT_B_MatData (MatCode, MatName, IsPunch, MoldName) VALUES ('S-1001', N'左侧围', 1, 'M-01')
 INSERT INTO UDT_B_MatData (MatCode, MatName, IsPunch, MoldName) VALUES ('S-1002', N'右侧围', 1, 'M-01')
-INSERT INTO UDT_B_WBOM (VehicleModel, MatCode, MatQty) VALUES ('SC7150', 'S-1001', 1)
-INSERT INTO UDT_B_WBOM (VehicleModel, MatCode, MatQty) VALUES ('SC7150', 'S-1002', 2)
+INSERT INTO UDT_B_WBOM (VehicleModel, MatCode, MatQty) VALUES ('MX150', 'S-1001', 1)
+INSERT INTO UDT_B_WBOM (VehicleModel, MatCode, MatQty) VALUES ('MX150', 'S-1002', 2)
 GO

@@ -303,6 +303,24 @@ DELETE FROM UnitClsAndUnit WHERE nUnitID = @nUnitID AND sUnitClsCode = @sUnitCls
 IF NOT EXISTS (SELECT * FROM UnitClsAndUnit WHERE nUnitID = @nUnitID) DELETE FROM Unit WHERE nUnitID = @nUnitID
 SELECT 1
 GO
+-- Fits the units of the class to its code rule (segment lengths, e.g. '2,2,2'): level and parent code from the code's length.
+CREATE PROCEDURE AlterCodeFormat @sUnitClsCode varchar(50)
+AS
+DECLARE @sRule varchar(100), @nLen int, @nPrev int, @nLevel int, @nPos int
+SELECT @sRule = sUnitCodeRule + ',' FROM UnitCls WHERE sUnitClsCode = @sUnitClsCode
+SET @nLen = 0
+SET @nLevel = 0
+WHILE CHARINDEX(',', @sRule) > 0
+BEGIN
+  SET @nPos = CHARINDEX(',', @sRule)
+  SET @nPrev = @nLen
+  SET @nLen = @nLen + CAST(LEFT(@sRule, @nPos - 1) AS int)
+  UPDATE UnitClsAndUnit SET nLevel = @nLevel, sParentCode = CASE WHEN @nPrev = 0 THEN NULL ELSE LEFT(sUnitCode, @nPrev) END
+    WHERE sUnitClsCode = @sUnitClsCode AND LEN(sUnitCode) = @nLen
+  SET @sRule = SUBSTRING(@sRule, @nPos + 1, 100)
+  SET @nLevel = @nLevel + 1
+END
+GO
 CREATE PROCEDURE AlterUnitClsCode @sOld varchar(50), @sNew varchar(50)
 AS
 IF EXISTS (SELECT * FROM UnitCls WHERE sUnitClsCode = @sNew)
@@ -499,6 +517,12 @@ IF EXISTS (SELECT * FROM Period WHERE sPeriodID = @sPeriodID)
 ELSE
   INSERT INTO Period (sPeriodID, nPeriodType, sPeriodName) VALUES (@sPeriodID, @nPeriodType, @sPeriodName)
 GO
+-- A new base sheet: the first parameter is its new code (DBAccess.GetNewID), the caller's code string is not kept.
+CREATE PROCEDURE spAddNewBaseSampleTableInfo @nNewCode int, @sTaskCode varchar(50), @sCode varchar(50), @sSampleName varchar(60), @nSampleLevel int, @nParentID int, @bIsChange int, @bIsBaseSample int, @bIsStop int, @bIsSuper int
+AS
+INSERT INTO SampleTable (sSampleCode, sTaskCode, sSampleName, nSampleLevel, nParentID, bIsChange, bIsBaseSample, bIsStop, bIsSuper)
+  VALUES (@nNewCode, @sTaskCode, @sSampleName, @nSampleLevel, @nParentID, @bIsChange, @bIsBaseSample, @bIsStop, @bIsSuper)
+GO
 CREATE PROCEDURE spModifySampleTable @sSampleCode varchar(50), @sTaskCode varchar(50), @sSampleName varchar(60), @nSampleLevel int, @bIsChange int, @bIsBaseSample int, @bIsStop int, @bIsSuper int
 AS
 IF EXISTS (SELECT * FROM SampleTable WHERE sSampleCode = @sSampleCode AND sTaskCode = @sTaskCode AND nSampleLevel = @nSampleLevel)
@@ -541,6 +565,7 @@ IF EXISTS (SELECT * FROM UnitCls WHERE sUnitClsCode = @sUnitClsCode)
   UPDATE UnitCls SET sUnitClsName = @sUnitClsName, sUnitCodeRule = @sUnitCodeRule, sRemark = @sRemark, bIsSuper = @bIsSuper, sEnumBigClsCode = @sEnumBigClsCode WHERE sUnitClsCode = @sUnitClsCode
 ELSE
   INSERT INTO UnitCls (sUnitClsCode, sUnitClsName, sUnitCodeRule, sRemark, bIsSuper, sEnumBigClsCode) VALUES (@sUnitClsCode, @sUnitClsName, @sUnitCodeRule, @sRemark, @bIsSuper, @sEnumBigClsCode)
+IF OBJECT_ID('UA' + @sUnitClsCode) IS NULL EXEC ('CREATE TABLE [UA' + @sUnitClsCode + '] (sUnitCode varchar(50) PRIMARY KEY)')
 GO
 CREATE PROCEDURE spModifyUnitClsAndUnit @nUnitID int, @sUnitClsCode varchar(50), @sUnitCode varchar(50), @sParentCode varchar(50), @nLevel int, @bIsSuper int
 AS
@@ -942,7 +967,7 @@ GO
 CREATE PROCEDURE DeleteData @sTaskCode varchar(50), @sUnitCode varchar(50), @sPeriodID varchar(10), @nLevel int
 AS
 DECLARE @sName varchar(255)
-DECLARE c CURSOR FOR SELECT name FROM sysobjects WHERE xtype = 'U' AND (name LIKE 'DataNum' + @sTaskCode + '[_]%' OR name LIKE 'DataChar' + @sTaskCode + '[_]%' OR name LIKE 'DataRound' + @sTaskCode + '[_]%' OR name LIKE 'DataBalance' + @sTaskCode + '[_]%')
+DECLARE c CURSOR FOR SELECT name FROM sysobjects WHERE xtype = 'U' AND (name LIKE 'DataNum' + @sTaskCode + '!_%' ESCAPE '!' OR name LIKE 'DataChar' + @sTaskCode + '!_%' ESCAPE '!' OR name LIKE 'DataRound' + @sTaskCode + '!_%' ESCAPE '!' OR name LIKE 'DataBalance' + @sTaskCode + '!_%' ESCAPE '!')
 OPEN c
 FETCH NEXT FROM c INTO @sName
 WHILE @@FETCH_STATUS = 0

@@ -22,6 +22,6 @@ namespace Valnotix.Core
     {
         /// <summary>Base address of the cloud API: appSetting or environment variable API_DOMAIN_URL.</summary>
         public static string API_DOMAIN_URL = (ConfigurationManager.AppSettings["API_DOMAIN_URL"]
-            ?? Environment.GetEnvironmentVariable("API_DOMAIN_URL") ?? "https://mapi.cloudcheck.example").TrimEnd('/');
+            ?? Environment.GetEnvironmentVariable("API_DOMAIN_URL") ?? Valnotix.Business.Global.Constants.JSON_URL).TrimEnd('/');
     }
 }

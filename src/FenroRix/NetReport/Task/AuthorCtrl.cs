@@ -679,7 +679,7 @@ namespace FenroRix.NetReport.Task
                     }
                     strSql += " or C.sTaskCode='" + dt.Rows[i]["sTaskCode"].ToString() + "'";
                 }
-                strSql += ")";
+                strSql += dt.Rows.Count == 0 ? "1<0)" : ")";
             }
 			DataSet myDS=dbAccess.ExecuteDataset(true,OrganizeUnitType.SingleUnit,CommandType.Text,strSql);
 			return myDS.Tables[0];
@@ -810,7 +810,7 @@ namespace FenroRix.NetReport.Task
                     }
                     strSql += " or sTaskCode='" + dt.Rows[i]["sTaskCode"].ToString() + "'";
                 }
-                strSql += ")";
+                strSql += dt.Rows.Count == 0 ? "1<0)" : ")";
             }
             DataSet myDS = dbAccess.ExecuteDataset(true, OrganizeUnitType.SingleUnit, CommandType.Text, strSql);
             return myDS.Tables[0];

@@ -772,8 +772,6 @@ namespace FenroRix.NetReport.Task
             string strSql = "select Count(*),max(nUnitID)+1 from Unit";
             DataSet ds = dbAccess.ExecuteDataset(true,OrganizeUnitType.LocalServerOrBuilt, CommandType.Text, strSql);
             int icount = int.Parse(ds.Tables[0].Rows[0][0].ToString());
-            // On an empty Unit table max(nUnitID)+1 is NULL, so its string is "" and int.Parse
-            // throws before the empty-table branch below can run.
             int inUnitID = icount == 0 ? 0 : int.Parse(ds.Tables[0].Rows[0][1].ToString());
             // Falls back to ID 1 when the table has no rows, or has one row and max+1 came out as
             // 0.

@@ -189,7 +189,7 @@ namespace Valnotix.Business.DeviceController
         }
         public override ErrorInfo StopLog() { if (log != null) log.IsCancelled = true; return Ok; }
         public override ErrorInfo ClearLog() => ExecCommand("logcat -c");
-        public override ErrorInfo InsertLogcat(string text) => ExecCommand("log -t MAT \"" + text.Replace("\"", "'") + "\"");
+        public override ErrorInfo InsertLogcat(string text) => ExecCommand("log -t " + GlobalVars.m_product_name + " \"" + text.Replace("\"", "'") + "\"");
         public override ErrorInfo StartCpuMemMonitor(string packageName, string launchablePath) => InsertLogcat("monitor cpu/mem " + packageName + ": " + Sh("dumpsys meminfo " + packageName).Trim());
         public override ErrorInfo StartProcessStateMonitor(string packageName) => InsertLogcat("monitor process " + packageName + ": " + Sh("pidof " + packageName).Trim());
         public override ErrorInfo Reboot() => ExecCommand("reboot");

@@ -329,6 +329,7 @@ namespace Valnotix.Business.DeviceController
                 ret = deviceInfo.IosHelper.InitDevicePorts();//初始化设备连接端口
                 if (ret != 0)
                 {
+                    deviceInfo.SummaryRunInfo = deviceInfo.SummaryRunInfo ?? new SummaryRunInfo();   // null unless a task ran
                     deviceInfo.SummaryRunInfo.ErrorCode = (int)EnumResultErrorCode.ExecCodeResultDeviceann;
                     deviceInfo.SummaryRunInfo.ErrorMsg = "设备锁定！";
                     return;

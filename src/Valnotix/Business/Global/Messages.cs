@@ -49,7 +49,7 @@ namespace Valnotix.Business.Global
     /// <summary>MD5 naming and the DES decryption of stored passwords.</summary>
     public static class Encrypt
     {
-        public const string LOGIN_KEY = "MATlogin";
+        public const string LOGIN_KEY = "LoginKey";
         public static string GetMD5Value(byte[] data)
         {
             using (var md5 = System.Security.Cryptography.MD5.Create())

@@ -51,10 +51,10 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 				try
 				{
 					// This runs outside the transaction, and any error from it is swallowed, so
-					// the rest of the run goes on. Flag-2 rows whose OperateTime is less than
-					// ExpireDay days old become flag 3, and the archive step below then moves them
+					// the rest of the run goes on. Flag-2 rows whose OperateTime is ExpireDay or
+					// more days old become flag 3, and the archive step below then moves them
 					// out.
-					strSQL ="UPDATE UserStatusChangedFromBBMS SET  OperateTime=getdate(), OperateFlag=3 where OperateFlag=2 and dateadd(day,@ExpireDay,OperateTime)>getdate()";
+					strSQL ="UPDATE UserStatusChangedFromBBMS SET  OperateTime=getdate(), OperateFlag=3 where OperateFlag=2 and dateadd(day,@ExpireDay,OperateTime)<=getdate()";
 					SqlHelper.ExecuteReader(strDbCon,CommandType.Text,strSQL,new SqlParameter("@ExpireDay",ExpireDay));
 				}
 				catch
@@ -83,7 +83,7 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 		
 				// Only AccountType '02' rows are handled. They are ordered by AccountTimeStamp so
 				// that several changes for one account apply in the order they happened.
-				strSQL ="SELECT [RID], [AccountTimeStamp], [AccountType], [Account], [AccountStatus], [OperateTime], [OperateFlag] FROM [UserStatusChangedFromBBMS] where   [AccountType]='02'and ( [OperateFlag]=0 or (OperateFlag=2 and dateadd(day,@ExpireDay,OperateTime)<=getdate())) order by  AccountTimeStamp ";
+				strSQL ="SELECT [RID], [AccountTimeStamp], [AccountType], [Account], [AccountStatus], [OperateTime], [OperateFlag] FROM [UserStatusChangedFromBBMS] where   [AccountType]='02'and ( [OperateFlag]=0 or (OperateFlag=2 and dateadd(day,@ExpireDay,OperateTime)>getdate())) order by  AccountTimeStamp ";
 				DataSet ds=SqlHelper.ExecuteDataset(conn,CommandType.Text,strSQL,new SqlParameter("@ExpireDay",ExpireDay));
 				User olcpf =new User();
 				int i;

@@ -200,7 +200,6 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 					{
 						if( user.UserDetailInsert( myTrans ) < 1 )
 						{
-							myTrans.Rollback();
 							throw new Microsoft.ZJVNET.CommonFunction.ErrorHandling.DVAPException(-502,"数据库错误，操作失败",false);
 						}						
 
@@ -208,7 +207,6 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 						// user.
 						if( user.InsertUserExtension(myTrans,UserId,UserAccount,"03","02",CityId,"0000") == "2" )
 						{
-							myTrans.Rollback();
 							throw new Microsoft.ZJVNET.CommonFunction.ErrorHandling.DVAPException(-495,"该用户扩展信息已经存在",false);
 						}
 
@@ -462,14 +460,12 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 					{
 						if( user.UserDetailInsert( myTrans ) < 1 )
 						{
-							myTrans.Rollback();
 							throw new Microsoft.ZJVNET.CommonFunction.ErrorHandling.DVAPException(-502,"数据库错误，操作失败",false);
 						}						
 
 						// A return value of "2" means an extension record already exists.
 						if( user.InsertUserExtension(myTrans,UserId,UserAccount,"03","02",CityId,"0000") == "2" )
 						{
-							myTrans.Rollback();
 							throw new Microsoft.ZJVNET.CommonFunction.ErrorHandling.DVAPException(-495,"该用户扩展信息已经存在",false);
 						}
 
