@@ -44,6 +44,24 @@ public class RuleTests
 		Assert.Equal(account, acc ?? "");
 	}
 
+	[Theory]
+	[InlineData("10.1.2.3", "00", "hz001")]
+	[InlineData("10.7.7.7", "01", null)]
+	public void HpAccountLookupByIp(string ip, string code, string account)
+	{
+		Env.Init();
+		HPIPAuthResult r = new OneAllPass().UserInfoByHP(ip, "20261213120000");
+		Assert.Equal(new[] { code, account, account }, new[] { r.Result, r.Account, r.AccountName });
+	}
+
+	[Fact]
+	public void ConsumeGradeTakesServiceItemIds()
+	{
+		var ds = new SPConsumeGradeData();
+		ds.Tables[SPConsumeGradeData.TABLE_Name].Rows.Add("1", "SV01", "SI0001");
+		Assert.Equal("SI0001", ds.Tables[SPConsumeGradeData.TABLE_Name].Rows[0][SPConsumeGradeData.FIELD_ServiceItemID]);
+	}
+
 	[Fact]
 	public void MonitorLogsFourProbes()
 	{
@@ -112,6 +130,7 @@ public class RuleTests
 		Assert.Equal("18912345678$100", Encryption.CommonDecrypt(key, Encryption.CommonEncrypt(key, "18912345678$100")));
 		Assert.Equal("x", Encryption.Common3DESDecrypt(key, Encryption.Common3DESEncryptEx(key, "x")));
 		Assert.Equal("hvfkN/qlp/zhXR3cuerq6jd2Z7g=", Encryption.CommonEncryptSHA1("a"));
+		Assert.Equal(Encryption.CommonEncrypt(key, "x"), Encryption.CommonEncrypt(key.ToLower(), "x"));
 	}
 
 	[Fact]

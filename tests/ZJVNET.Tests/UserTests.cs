@@ -73,7 +73,7 @@ public class UserTests
 		var x = new UserExtensionAccess();
 		Assert.Equal("", x.UpdateUserExtension(id, "1980-01-01", "A", "", "", "13900000000", "", "01", 50m, "", "", "", "0", 0, "02", 20000));
 		DataRow r = x.GetUserExtension(id).Tables["UserExtension"].Rows[0];
-		Assert.Equal(new object[] { "13900000000", 50m }, new[] { r["mobile"], r["DayConsumeLimit"] });
+		Assert.Equal(new object[] { "13900000000", 50m, new DateTime(1980, 1, 1) }, new[] { r["mobile"], r["DayConsumeLimit"], r["birthday"] });
 		Assert.Equal("no extension", x.UpdateUserExtension("12999999999", "", "", "", "", "", "", "", 0m, "", "", "", "", 0, "", 0));
 	}
 

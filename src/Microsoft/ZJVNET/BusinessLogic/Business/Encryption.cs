@@ -224,7 +224,7 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 		}
 		private static byte chr2hex(string chr)
 		{
-			switch (chr)
+			switch (chr.ToUpper())
 			{
 				case "0":
 					return 0;

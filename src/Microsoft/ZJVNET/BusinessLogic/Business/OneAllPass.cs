@@ -31,7 +31,10 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
         {
 
             HPIPAuthResult result = new HPIPAuthResult();
-            
+            Microsoft.ZJVNET.Inteface.BBMSIF.IPAuthProfile profile = UserRule.VaildIPFromBBSys(IPAddress);
+            result.Result = profile.Result;
+            result.AccountType = profile.AccountType;
+            result.Account = result.AccountName = profile.Account;
             return result;
         }
         

@@ -46,9 +46,7 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 
             SPConsumeGradeTable.Columns.Add(FIELD_UserConsumeType,Type.GetType("System.String"));
             SPConsumeGradeTable.Columns.Add(FIELD_ServiceID,Type.GetType("System.String"));
-            // This column is typed DateTime. Values put into it must be dates or convertible to
-            // dates.
-            SPConsumeGradeTable.Columns.Add(FIELD_ServiceItemID,Type.GetType("System.DateTime"));
+            SPConsumeGradeTable.Columns.Add(FIELD_ServiceItemID,Type.GetType("System.String"));
             this.Tables.Add(SPConsumeGradeTable);
         }
 	}

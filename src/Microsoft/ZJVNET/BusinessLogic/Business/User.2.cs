@@ -84,9 +84,6 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 
 		public UserData()
 		{
-			    // The table built here is never added to the DataSet's Tables collection. The Fill
-			    // in FillUserExtensionData therefore creates the UserExtension table from the
-			    // result set's own schema, not from these column types.
 			    BuildUserExtensionTable();
 		}
 		//BuildUserExtensionTable:建立UserExtension
@@ -112,6 +109,7 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 			Table1.Columns.Add(FIELD_ServiceLimitSet ,typeof(string));
 			Table1.Columns.Add(FIELD_IPLimitFlag ,typeof(string));
 			Table1.Columns.Add(FIELD_UserConsumeType ,typeof(int));
+			this.Tables.Add(Table1);
 		}
 	}
 
