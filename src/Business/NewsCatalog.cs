@@ -267,6 +267,7 @@ namespace Business
         /// <returns></returns>
         private string [] GetBoardNameAndID()
         {
+        	boardNames.Clear();
         	return(this.GetLeverName(this.GetCatalogTable(),"0",0));
         }
 	}

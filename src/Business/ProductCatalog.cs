@@ -13,8 +13,7 @@ namespace Business
 	{
 		DBC DB=new DBC();
 		/// <summary>
-		/// This list is never cleared, so every tree or ID call on the same instance appends to
-		/// what earlier calls added and returns the whole accumulated list.
+		/// The entries of one tree or ID call; each such call clears it first.
 		/// </summary>
 		System.Collections.ArrayList boardNames=new ArrayList();
 
@@ -415,10 +414,12 @@ namespace Business
 		{
 			// Entries come out depth-first: each parent is followed at once by its whole subtree.
 			// Siblings keep the table's order, SortID descending and then CatalogID.
+			boardNames.Clear();
 			return GetLeverName(GetCatalogTable(0),"0",0);
 		}
 		private string [] GetBoardNameAndID2()
 		{
+			boardNames.Clear();
 			return GetLeverName(GetCatalogTable(1),"0",0);
 		}
 
@@ -426,6 +427,7 @@ namespace Business
 		{
 			// Starts from the given category rather than the root. The category itself is not
 			// included, only its descendants.
+			boardNames.Clear();
 			return GetLeverName2(GetCatalogTable(showorsale),CatalogID.ToString(),0);
 		}
 

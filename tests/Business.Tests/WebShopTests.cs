@@ -44,6 +44,20 @@ public class WebShopTests : WebDb
     }
 
     [Fact]
+    public void TreeAndIdCallsOnOneObjectStartAfresh()
+    {
+        int root = Catalog("root", 0), child = Catalog("child", root);
+        var pc = new ProductCatalog();
+        pc.GetCatalogTableTree1();
+        Assert.Equal(2, pc.GetCatalogTableTree1().Rows.Count);
+        Assert.Equal(new[] { child + "," }, pc.GetBoardNameAndID(0, root));
+        var news = new NewsCatalog();
+        news.AddCatalogInfo("company", 0);
+        news.GetCatalogTableTree();
+        Assert.Single(news.GetCatalogTableTree().Rows);
+    }
+
+    [Fact]
     public void CartCheckoutMakesOrderAndMovesStock()
     {
         int id = Product("G1", "green", Catalog("tea", 0), price: "12.5", stock: "10");
