@@ -33,6 +33,7 @@ public class WebHost : MarshalByRefObject
         public override string GetRemoteAddress() { return c.Request.RemoteEndPoint.Address.ToString(); }
         public override string GetKnownRequestHeader(int index) { return c.Request.Headers[GetKnownRequestHeaderName(index)]; }
         public override string GetUnknownRequestHeader(string name) { return c.Request.Headers[name]; }
+        public override int ReadEntityBody(byte[] buffer, int size) { return c.Request.InputStream.Read(buffer, 0, size); }
         public override void SendStatus(int statusCode, string statusDescription) { c.Response.StatusCode = statusCode; }
         public override void SendKnownResponseHeader(int index, string value) { SendUnknownResponseHeader(GetKnownResponseHeaderName(index), value); }
         public override void SendUnknownResponseHeader(string name, string value)
