@@ -63,7 +63,7 @@ public class DashboardTests
 <Win32_SoundDevice DeviceId='HDAUDIO\SND' Caption='HD Audio' Manufacturer='SndMaker'/>
 <Win32_VideoController Caption='HD Graphics' AdapterRAM='2147483648' AdapterCompatibility='Intel' DriverDate='20120620000000.000000-000' DriverVersion='9.17'/>
 <Win32_VideoConfiguration AdapterChipType='HD Family' AdapterCompatibility='Intel'/>
-</namespace></machine>");
+</namespace><updateHistory><entry Date='2012-08-14T12:00:00Z'/><entry Date='2012-07-10T12:00:00Z'/></updateHistory></machine>");
     }
 
     [Fact]
@@ -144,7 +144,7 @@ public class DashboardTests
     {
         Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\WindowsUpdate\Auto Update").SetValue("AUOptions", 4);
         var su = Assert.Single(SoftwareUpdateBusiness.GetSUData());
-        Assert.Equal(("4", "true", "", "false"), (su["winIDStatus"], su["winAutoDownloadUpdates"], su["winDtLastUpdate"], su["tvsuInstalled"]));
+        Assert.Equal(("4", "true", "08/14/2012", "false"), (su["winIDStatus"], su["winAutoDownloadUpdates"], su["winDtLastUpdate"], su["tvsuInstalled"]));
         Assert.False(su.ContainsKey("ERRO"));
         Assert.True(SoftwareUpdateBusiness.IsInvalidDate(DateTime.MinValue));
         Assert.False(SoftwareUpdateBusiness.IsInvalidDate(new DateTime(1980, 1, 1)));
