@@ -112,6 +112,18 @@ public class DashboardTests
     }
 
     [Fact]
+    public void OfflineMachineIsNotConnected()
+    {
+        Environment.SetEnvironmentVariable("WININET_CONNECTED", "0");
+        try
+        {
+            Assert.Equal("ProductRegistrationNotConnectedAlert", Assert.Single(new ProductRegistrationAlertBusiness().GetAlerts()).Description);
+            Assert.Equal("NotConnected", Assert.Single(WarrantyBusiness.GetWarrantyData())["statusCode"]);
+        }
+        finally { Environment.SetEnvironmentVariable("WININET_CONNECTED", null); }
+    }
+
+    [Fact]
     public void AlertFileRoundTrip()
     {
         var alert = new Entity.Alert { Id = "a1", Title = "T", Category = "C", Description = "D", Type = "NonCritical", Module = "m", Menu = "support", Img = "i", TargetPipe = "p", Visible = true, RemindDate = new DateTime(2026, 1, 2) };
