@@ -220,6 +220,7 @@ namespace SqlEngine
             if (transactionLevel == 0) return;
             transactionLevel = 0;
             RunRaw("ROLLBACK", null);
+            if (tsqlReady) { tsqlReady = false; Enter(() => { }); }   // the T-SQL views, if made in the transaction, went with it
         }
 
         /// <summary>Runs SQLite text as it is: every statement of it, each result set read into a typed table.</summary>

@@ -6,7 +6,7 @@
 //   (|| when an operand is a string, else tsql_add), convert/cast, dateadd, datediff, datepart, year/month/day, isdate,
 //   charindex, left/right, SCOPE_IDENTITY()/@@IDENTITY, DELETE t WHERE, DELETE [FROM] t FROM ..., UPDATE t SET .. FROM ..,
 //   INSERT t, TRUNCATE TABLE, sysobjects/syscolumns/object_id()/OBJECTPROPERTY, CREATE TABLE with IDENTITY(1,1) (text
-//   columns COLLATE NOCASE, as SQL Server's default collation).
+//   columns COLLATE NOCASE, as SQL Server's default collation), LIKE with its bracket classes (as REGEXP: LikeFunction).
 // - interpreter: statements split by keywords (';' optional), DECLARE (scalars, TABLE, CURSOR), SET, SELECT @v = ..,
 //   SELECT .. INTO, INSERT .. EXEC, IF/ELSE, WHILE/BREAK/CONTINUE, BEGIN/END, BEGIN TRY/CATCH, RETURN, EXEC proc (named/
 //   positional/OUTPUT, @rc =; a batch may omit EXEC), EXEC(@sql), sp_executesql, sp_rename, RAISERROR/THROW, PRINT,
@@ -159,6 +159,7 @@ namespace SqlEngine
             else if (first == "TRUNCATE" && t.Count > 1 && t[1].Is("TABLE")) { t[0] = new Tok('w', "DELETE", false); t[1] = new Tok('w', "FROM"); }
             else if (first == "SELECT") SelectInto(t);
             else if (first == "UPDATE") UpdateFrom(t);
+            for (int i = 0; i < t.Count; i++) if (t[i].Is("LIKE")) t[i] = new Tok('w', "REGEXP", t[i].Sp);   // T-SQL's LIKE: see LikeFunction
             string sql = Text(t);
             if (first == "CREATE" || first == "ALTER") sql = TableDdl(sql);
             return Functions(sql, c);

@@ -3,6 +3,7 @@
 using System;
 using System.Globalization;
 using System.Text;
+using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
 namespace SqlEngine
@@ -283,6 +284,33 @@ namespace SqlEngine
             if (TSqlF.Null(a[0])) return DBNull.Value;
             string s = Convert.ToString(a[0]).Replace("[", "").Replace("]", "").Replace("\"", "");
             return s.Substring(s.LastIndexOf('.') + 1);
+        }
+    }
+
+    /// <summary>T-SQL's LIKE, which TSql.cs writes as SQLite's REGEXP operator (it calls regexp(pattern, value[, escape])):
+    /// % and _, the bracket classes [_] [%] [[] [a-c] [^a], ESCAPE, case ignored as in SQL Server's default collation.</summary>
+    [SqliteFunction(Name = "regexp", Arguments = -1, FuncType = FunctionType.Scalar)]
+    public sealed class LikeFunction : SqliteFunction
+    {
+        public override object Invoke(object[] a)
+        {
+            if (TSqlF.Null(a[0]) || TSqlF.Null(a[1])) return DBNull.Value;
+            string p = Convert.ToString(a[0], TSqlF.Inv), esc = a.Length > 2 ? Convert.ToString(a[2], TSqlF.Inv) : "";
+            var re = new StringBuilder("^");
+            for (int i = 0, e; i < p.Length; i++)
+            {
+                if (esc.Length > 0 && p[i] == esc[0] && i + 1 < p.Length) re.Append(Regex.Escape(p[++i].ToString()));
+                else if (p[i] == '%') re.Append(".*");
+                else if (p[i] == '_') re.Append('.');
+                else if (p[i] == '[' && i + 2 < p.Length && (e = p.IndexOf(']', i + 2)) > 0)
+                {
+                    bool not = p[i + 1] == '^' && e > i + 2;
+                    re.Append(not ? "[^" : "[").Append(Regex.Escape(p.Substring(i + (not ? 2 : 1), e - i - (not ? 2 : 1)))).Append(']');
+                    i = e;
+                }
+                else re.Append(Regex.Escape(p[i].ToString()));
+            }
+            return Regex.IsMatch(Convert.ToString(a[1], TSqlF.Inv), re.Append("\\z").ToString(), RegexOptions.IgnoreCase | RegexOptions.CultureInvariant | RegexOptions.Singleline) ? 1L : 0L;
         }
     }
 

@@ -38,6 +38,17 @@ namespace FenroRix.Tests
 		}
 
 		[Fact]
+		public void AdministratorIsListedAndGroupRightsCarryTheirNames()
+		{
+			GlobalVariable.nOperatorID = 0;
+			Assert.Equal("无", new AuthorCtrl().IntialOperList().Rows.Find(0)["sUnitClsCode"]);
+			string grp = Code("G");
+			Assert.Equal(1, new AuthorFlow().Execute(1002, Data("mch", grp, "bz", "", "sPopID", "33,34", "sUnitClsCode", "C")));
+			int g = Id("select nOperGroupID from OperGroup where sOperGroupName='" + grp + "'");
+			Assert.Equal(2, new AuthorCtrl().GetOperGroupPopedom(g).Select("sPopedomName <> ''").Length);
+		}
+
+		[Fact]
 		public void OperatorUpdateAndPasswordChange()
 		{
 			string op = Code("O");

@@ -35,7 +35,7 @@ namespace FenroRix.Tests
 		{
 			string cls = AddClass();
 			var ctrl = new DanWeiCtrl();
-			Exec("delete from Unit");
+			Exec("delete from Unit where nUnitID <> 0");
 			Assert.Equal("01", ctrl.GetCurrentJcCode(cls, "-1"));
 			Assert.Equal(1, new DanWeiFlow().Execute(1011, Unit(cls, "01", "A" + cls, "-1", 0)));
 			Assert.Equal("02", ctrl.GetCurrentJcCode(cls, "-1"));

@@ -36,6 +36,26 @@ namespace FenroRix.Tests
 		}
 
 		[Fact]
+		public void DataTableRenameRunsAgainAfterARollbackOnTheSameConnection()
+		{
+			string task = Code("T");
+			Exec("create table DataNum" + task + "_2_0 (sPeriodID varchar(10))");
+			GlobalVariable.sCurrentTargetYear = 2025;
+			var ctrl = new SampleTableCtrl();
+			using (var cn = new OleDbConnection(ApplicationConfiguration.ConnectString))
+			{
+				cn.Open();
+				OleDbTransaction tx = cn.BeginTransaction();
+				ctrl.AlterDataTableName(task, "0", "2", cn, tx);
+				tx.Rollback();
+				tx = cn.BeginTransaction();
+				ctrl.AlterDataTableName(task, "0", "2", cn, tx);
+				tx.Commit();
+			}
+			Assert.Equal(1, Count("sysobjects where name='DataNum" + task + "_2_0_2025'"));
+		}
+
+		[Fact]
 		public void MasterDataWritersAddThenModify()
 		{
 			string c = Code("M");

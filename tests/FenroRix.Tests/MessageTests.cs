@@ -10,7 +10,7 @@ namespace FenroRix.Tests
 		[Fact]
 		public void AddEditStopDeleteNotice()
 		{
-			string root = Path.Combine(Path.GetTempPath(), Code("notices")), file = Code("notice") + ".txt";
+			string root = Path.Combine(Path.GetTempPath(), Code("notices")), file = Path.Combine(Path.GetTempPath(), Code("notice") + ".txt");
 			Exec("update SysSetup set sChar='" + root + "' where nSetupID=1");
 			File.WriteAllText(file, "通知");
 			var flow = new MessageAdminFlow();

@@ -71,6 +71,27 @@ namespace FenroRix.Tests
 		}
 
 		[Fact]
+		public void UploadedUnitIsLoadedIntoAnEmptyUnitTable()
+		{
+			string task = Setup(), cls = Code("C");
+			new DanWeiFlow().Execute(1004, Data("txtBm", cls, "txtmch", "N" + cls, "txtgsh", "2", "txtbz", "", "sEnumBigClsCode", ""));
+			Exec("update Task set sUnitClsCode='" + cls + "' where sTaskCode='" + task + "'");
+			var units = new DataTable();
+			foreach (string c in "sUnitCode sUnitName sUnitNameForShort bIsCurUnit sTeleNumber sEmail sDistrictCode sTradeCode sAssistant bHaveData bIsStop".Split(' ')) units.Columns.Add(c);
+			units.Rows.Add("01", "丁公司", "丁", "0", "", "", "", "", "", "1", "0");
+			using (var cn = new OleDbConnection(ApplicationConfiguration.ConnectString))
+			{
+				cn.Open();
+				var cmd = cn.CreateCommand();
+				cmd.Transaction = cn.BeginTransaction();
+				cmd.CommandText = "delete from Unit";   // a new database's empty Unit table, rolled back below
+				cmd.ExecuteNonQuery();
+				Assert.Equal(1, new DataPrepareCtrl().LoadUnitInfo(units.Rows[0], task, "2024N", cn, cmd, null));
+				cmd.Transaction.Rollback();
+			}
+		}
+
+		[Fact]
 		public void UploadedUnitDataIsLoaded()
 		{
 			string task = Setup();
@@ -96,6 +117,19 @@ namespace FenroRix.Tests
 				Assert.Equal(1, new DataPrepareCtrl().DoDeleteData(task, "02", "2024N", 0, cn, cn.CreateCommand()));
 			}
 			Assert.Equal(new[] { 0, 0 }, new[] { Count("DataNum" + task + "_1_0_2024 where sUnitCode='02'"), Count("Status where sTaskCode='" + task + "' and bHaveData=1") });
+		}
+
+		[Fact]
+		public void DeleteDataTakesTheUnitCodeAsAValue()
+		{
+			string task = Setup();
+			Exec("insert into DataNum" + task + "_1_0_2024(sPeriodID,sUnitCode,nRow,nRowFloat,nFloatLevel) values('2024N','0''3',3,0,0)");
+			using (var cn = new OleDbConnection(ApplicationConfiguration.ConnectString))
+			{
+				cn.Open();
+				Assert.Equal(1, new DataPrepareCtrl().DoDeleteData(task, "0'3", "2024N", 0, cn, cn.CreateCommand()));
+			}
+			Assert.Equal(0, Count("DataNum" + task + "_1_0_2024 where sUnitCode='0''3'"));
 		}
 	}
 }

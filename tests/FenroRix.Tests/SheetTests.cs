@@ -124,6 +124,17 @@ namespace FenroRix.Tests
 		}
 
 		[Fact]
+		public void GatheredSheetIsReadBackByTheSameNumber()
+		{
+			GlobalVariable.nSampleTableType = 0;
+			GlobalVariable.arStatTableInfo = new[] { new PeriodSampleTableInfo { sSampleCode = "A" }, new PeriodSampleTableInfo { sSampleCode = "B" } };
+			GlobalVariable.sSheetGather = "";
+			var ctrl = new SampleTableCtrl();
+			ctrl.SetSheetGather(1);
+			Assert.Equal(new[] { true, false }, new[] { ctrl.GetSheetGather(1), ctrl.GetSheetGather(2) });
+		}
+
+		[Fact]
 		public void SheetTargetsAndLevels()
 		{
 			string task = AddSheet(Code("T"));

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Data;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using AxTTF160;
 using FenroRix.NetReport.Task;
@@ -66,6 +67,16 @@ namespace FenroRix.Tests
 			node.Nodes.Add(new TreeNode { Tag = "0101" });
 			Assert.Equal(0, flow.Execute(1009, Data("SelectedNode", node, "sTargetClsCode", cls, "sTargetYear", "2024")));
 			Assert.Equal(0, Count("Target where sTargetClsCode='" + cls + "'"));
+		}
+
+		[Fact]
+		public void UnchangedTargetYearIsSeenAsUnchanged()
+		{
+			string cls = AddClass();
+			Exec("insert into TargetStatus(sTargetClsCode,sTargetYear,nTargetStatus) values('" + cls + "','2024',0)");
+			// TYearChanged is private, and its one caller (EditTargetYear) is private and called nowhere
+			MethodInfo changed = typeof(TargetCtrl).GetMethod("TYearChanged", BindingFlags.NonPublic | BindingFlags.Instance);
+			Assert.Equal(0, changed.Invoke(new TargetCtrl(), new object[] { cls, "2024", "2024" }));
 		}
 
 		[Fact]

@@ -58,12 +58,21 @@ namespace FenroRix.Tests
 		[Fact]
 		public void DeleteCascadesAndDropsDataTables()
 		{
-			string code = AddTask(Code("T"));
+			string code = AddTask(Code("T_"));
 			Exec("insert into Formulas(nFormulaID,sTaskCode) values(" + code.GetHashCode() + ",'" + code + "')");
 			Exec("create table DataNum" + code + "_1_0_2024 (sPeriodID varchar(10))");
 			Assert.Equal(0, new TaskAdminFlow().Execute(1002, Data("sTaskCode", code)));
 			Assert.Equal(0, Count("Task where sTaskCode='" + code + "'") + Count("Formulas where sTaskCode='" + code + "'"));
 			Assert.Equal(0, Count("sysobjects where name='DataNum" + code + "_1_0_2024'"));
+		}
+
+		[Fact]
+		public void DeleteKeepsTheDataTablesOfALongerCode()
+		{
+			string code = AddTask(Code("T"));
+			Exec("create table DataNum" + code + "X_1_0_2024 (sPeriodID varchar(10))");
+			Assert.Equal(0, new TaskAdminFlow().Execute(1002, Data("sTaskCode", code)));
+			Assert.Equal(1, Count("sysobjects where name='DataNum" + code + "X_1_0_2024'"));
 		}
 
 		[Theory]

@@ -114,6 +114,12 @@ INSERT INTO SysSetup (nSetupID, nType, sChar, nNum, bBool) VALUES (2, 2, '', 0, 
 INSERT INTO SysSetup (nSetupID, nType, sChar, nNum, bBool) VALUES (3, 1, '', 0, 0)
 INSERT INTO SysSetup (nSetupID, nType, sChar, nNum, bBool) VALUES (4, 3, '', 0, 0)
 INSERT INTO SysSetup (nSetupID, nType, sChar, nNum, bBool) VALUES (5, 1, '', 0, 0)
+-- the administrator (operator 0, the super user of AuthorCtrl) and his unit; the rights the code names, both per task
+-- (type below 10): 33 the dun reports (AuthorCtrl.InitialDunReport), 34 the data processing (DataPrepareCtrl.GetTask)
+INSERT INTO Unit (nUnitID, sUnitName, sUnitNameForShort) VALUES (0, '管理单位', '管理单位')
+INSERT INTO Operator (nOperatorID, sOperatorName, sPassword, nUnitID) VALUES (0, '管理员', '', 0)
+INSERT INTO Popedom (nPopedomID, sPopedomName, nPopedomType) VALUES (33, '催报', 1)
+INSERT INTO Popedom (nPopedomID, sPopedomName, nPopedomType) VALUES (34, '加工', 1)
 GO
 -- Operators, groups and permissions. sOperGroupID and sPopID are comma lists of ids, as the client passes them;
 -- the permissions of an operator are his own (OperAndPopedom) and those of his groups (OperGroupAndPopedom).
@@ -966,13 +972,14 @@ END
 GO
 CREATE PROCEDURE DeleteData @sTaskCode varchar(50), @sUnitCode varchar(50), @sPeriodID varchar(10), @nLevel int
 AS
-DECLARE @sName varchar(255)
+DECLARE @sName varchar(255), @sSql nvarchar(4000)
 DECLARE c CURSOR FOR SELECT name FROM sysobjects WHERE xtype = 'U' AND (name LIKE 'DataNum' + @sTaskCode + '!_%' ESCAPE '!' OR name LIKE 'DataChar' + @sTaskCode + '!_%' ESCAPE '!' OR name LIKE 'DataRound' + @sTaskCode + '!_%' ESCAPE '!' OR name LIKE 'DataBalance' + @sTaskCode + '!_%' ESCAPE '!')
 OPEN c
 FETCH NEXT FROM c INTO @sName
 WHILE @@FETCH_STATUS = 0
 BEGIN
-  EXEC ('DELETE FROM [' + @sName + '] WHERE sUnitCode = ''' + @sUnitCode + ''' AND sPeriodID = ''' + @sPeriodID + '''')
+  SET @sSql = N'DELETE FROM [' + @sName + N'] WHERE sUnitCode = @sUnitCode AND sPeriodID = @sPeriodID'
+  EXEC sp_executesql @sSql, N'@sUnitCode varchar(50), @sPeriodID varchar(10)', @sUnitCode = @sUnitCode, @sPeriodID = @sPeriodID
   FETCH NEXT FROM c INTO @sName
 END
 CLOSE c

@@ -457,14 +457,16 @@ namespace FenroRix.NetReport.Task
         public int GetMaxUnitID()
         {
             this.strSql = "select max(nUnitID) from Unit";
-            int nMaxUnitID = Convert.ToInt16(dbAccess.ExecuteScalar(true, OrganizeUnitType.None, CommandType.Text, strSql).ToString());
+            string strMax = dbAccess.ExecuteScalar(true, OrganizeUnitType.None, CommandType.Text, strSql).ToString();
+            int nMaxUnitID = strMax == "" ? 0 : Convert.ToInt16(strMax);
             return nMaxUnitID;
         }
         private int GetMaxUnitID(OleDbConnection cn, OleDbCommand cmd)
         {
             this.strSql = "select max(nUnitID) from Unit";
             cmd.CommandText = strSql;
-            int nMaxUnitID = Convert.ToInt16(cmd.ExecuteScalar().ToString());
+            string strMax = cmd.ExecuteScalar().ToString();
+            int nMaxUnitID = strMax == "" ? 0 : Convert.ToInt16(strMax);
             return nMaxUnitID;
         }
         public int GetMaxUnitOrder(string sUnitClsCode, string sParentCode)

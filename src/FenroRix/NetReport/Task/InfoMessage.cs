@@ -123,16 +123,12 @@ namespace FenroRix.NetReport.Task
             FileInfo fi = new FileInfo(sOldPath);
             string sFileName = sOldPath;
             string sNewDir;
-            int nPos;
             // The root folder comes from SysSetup row nSetupID=1, nType=0; the notice subfolder is
             // built under it.
             sNewDir = ACDB.ExecuteScalar(true, OrganizeUnitType.ReportUnit, CommandType.Text, "Select sChar from SysSetup where nSetupID=1 and nType=0").ToString();
 
             //只取附件的文件名，不带路径
-            nPos = sFileName.LastIndexOf("\\");
-            // Keeps only the text after the last backslash, so a path like C:\a\b.doc gives b.doc;
-            // a path with no backslash yields LastIndexOf -1 and keeps the whole string.
-            sFileName = sFileName.Substring(nPos + 1, sFileName.Length - nPos - 1);
+            sFileName = Path.GetFileName(sFileName);
 
             if (!Directory.Exists(sNewDir + "\\通讯\\信息发布"))
             {
@@ -183,7 +179,6 @@ namespace FenroRix.NetReport.Task
 
             string newDir;
             string sFileName = sOldPath;
-            int nPos;
 
             DBAccess ACDB = new DBAccess();
             // ToString throws if no row matches nMessageID, because ExecuteScalar then returns
@@ -203,8 +198,7 @@ namespace FenroRix.NetReport.Task
 
 
             //只取附件的文件名，不带路径
-            nPos = sFileName.LastIndexOf("\\");
-            sFileName = sFileName.Substring(nPos + 1, sFileName.Length - nPos - 1);
+            sFileName = Path.GetFileName(sFileName);
 
             //移到应用服务器的临时文件夹下
             newDir = ACDB.ExecuteScalar(true, OrganizeUnitType.ReportUnit, CommandType.Text, "Select sChar from SysSetup where nSetupID=1 and nType=0").ToString();

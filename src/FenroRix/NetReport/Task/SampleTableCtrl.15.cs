@@ -348,6 +348,7 @@ namespace FenroRix.NetReport.Task
         /// <returns></returns>
         public bool GetSheetGather(int nSheet)
         {
+            nSheet--;
             string strSampleCode;
             if (GlobalVariable.nSampleTableType == 0)//阶层表样
             {

@@ -227,7 +227,7 @@ namespace FenroRix.NetReport.Task
             int nReturn=4;
             if(nRows1!=0)
             {
-                string strOldTargetYear2=ds1.Tables[0].Columns["sTargetYear"].ToString();
+                string strOldTargetYear2=ds1.Tables[0].Rows[0]["sTargetYear"].ToString();
                 if ( strOldTargetYear2 == sTargetYear )
                 {
                     nReturn=0;

@@ -196,17 +196,17 @@ namespace FenroRix.NetReport.Task
 				DataSet ds= new DataSet();
 				string likeCode = LikeText(taskCode);
 				// Finds the per-task data tables by name prefix plus the task code plus an
-				// underscore. The trailing "_%" needs at least one character after the underscore,
-				// and the escaped code keeps code "A" from matching tables of task "AB".
-				cmd.CommandText = "SELECT name FROM  dbo.sysobjects WHERE name like 'DataNum"+likeCode+"_%' "+
+				// underscore. The escaped code and the "[_]" (an underscore, not a wildcard) keep
+				// code "A" from matching tables of task "AB".
+				cmd.CommandText = "SELECT name FROM  dbo.sysobjects WHERE name like 'DataNum"+likeCode+"[_]%' "+
 					"UNION ALL "+
-					"SELECT name FROM  dbo.sysobjects WHERE name like 'DataRound"+likeCode+"_%' "+
+					"SELECT name FROM  dbo.sysobjects WHERE name like 'DataRound"+likeCode+"[_]%' "+
 					"UNION ALL "+
-					"SELECT name FROM  dbo.sysobjects WHERE name like 'DataBalance"+likeCode+"_%' "+
+					"SELECT name FROM  dbo.sysobjects WHERE name like 'DataBalance"+likeCode+"[_]%' "+
 					"UNION ALL "+
-					"SELECT name FROM  dbo.sysobjects WHERE name like 'DataChar"+likeCode+"_%' "+
+					"SELECT name FROM  dbo.sysobjects WHERE name like 'DataChar"+likeCode+"[_]%' "+
 					"UNION ALL "+
-					"SELECT name FROM  dbo.sysobjects WHERE name like 'DE"+likeCode+"_%'";
+					"SELECT name FROM  dbo.sysobjects WHERE name like 'DE"+likeCode+"[_]%'";
 				
 				OleDbDataAdapter myDA = new OleDbDataAdapter(cmd);
 				myDA.Fill(ds, "Sample");
