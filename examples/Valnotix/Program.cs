@@ -40,7 +40,7 @@ class Program
             File.WriteAllText(Path.Combine(device, "logcat.txt"), "I/log4device: log4device:-:MemTotal{2048 MB\n");
             img.Save(Path.Combine(device, "screen.png"), ImageFormat.Png);
         }
-        string file = dir + @"\script.tar"; // BinaryFile.SaveFile expects a Windows path (MONO_IOMAP=all maps it)
+        string file = Path.Combine(dir, "script.tar");
         pack.MergeAllBytes(file);
         Console.WriteLine("package " + file + " (" + new FileInfo(file).Length + " bytes)");
         Print(file);
@@ -59,7 +59,7 @@ class Program
         for (int i = 0; i < 100 && (android = DevicesManager.Instance.GetDeviceInfo4Sn("emulator-5554")) == null; i++) Thread.Sleep(100);
         Console.WriteLine($"device {android.SummaryDevice.SerialNumber}: {android.SummaryDevice.BrandName} {android.SummaryDevice.ModelName}, " +
             $"{android.SummaryDevice.DpiWidth}x{android.SummaryDevice.DpiHeight}, memory {android.SummaryDevice.MemTotal} MB");
-        android.StartRun(new[] { Path.GetFullPath(file.Replace('\\', '/')) }, 1, (int)DataSource.SOURCE_LOCAL);
+        android.StartRun(new[] { Path.GetFullPath(file) }, 1, (int)DataSource.SOURCE_LOCAL);
         done.WaitOne(60000);
         string result = Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RunResult", "demo")).OrderBy(File.GetLastWriteTime).LastOrDefault();
         Console.WriteLine("result " + result);

@@ -160,6 +160,31 @@ public class DeviceJobsTests
         Assert.NotEmpty(Directory.GetFiles(Path.Combine(StandIns.Dir, "cloud", "uploads")));
     }
 
+    [Fact]
+    public void CloudTask_DefaultMode_ParsesTheApkWithAapt()
+    {
+        // a real APK made with aapt alone: a framework package pinning the attribute ids of the manifest, then the app
+        string src = Path.Combine(StandIns.Dir, "apk");
+        void W(string f, string text) { Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(src, f))); File.WriteAllText(Path.Combine(src, f), text); }
+        void Aapt(string args) { using (var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("aapt", args) { UseShellExecute = false, WorkingDirectory = src })) p.WaitForExit(); }
+        W("fw/AndroidManifest.xml", "<manifest package=\"android\"/>");
+        W("fw/res/values/attrs.xml", "<resources><attr name=\"label\" format=\"string\"/><attr name=\"name\" format=\"string\"/><attr name=\"minSdkVersion\" format=\"integer\"/>" +
+            "<attr name=\"versionCode\" format=\"integer\"/><attr name=\"versionName\" format=\"string\"/></resources>");
+        W("fw/res/values/public.xml", "<resources><public type=\"attr\" name=\"label\" id=\"0x01010001\"/><public type=\"attr\" name=\"name\" id=\"0x01010003\"/>" +
+            "<public type=\"attr\" name=\"minSdkVersion\" id=\"0x0101020c\"/><public type=\"attr\" name=\"versionCode\" id=\"0x0101021b\"/><public type=\"attr\" name=\"versionName\" id=\"0x0101021c\"/></resources>");
+        W("app/res/values/strings.xml", "<resources><string name=\"app\">Demo</string></resources>");
+        W("app/AndroidManifest.xml", "<manifest xmlns:android=\"http://schemas.android.com/apk/res/android\" package=\"com.vx.demo\" android:versionCode=\"3\" android:versionName=\"1.2\">" +
+            "<uses-sdk android:minSdkVersion=\"15\"/><application android:label=\"@string/app\"><activity android:name=\".Main\"><intent-filter>" +
+            "<action android:name=\"android.intent.action.MAIN\"/><category android:name=\"android.intent.category.LAUNCHER\"/></intent-filter></activity></application></manifest>");
+        Aapt("package -x -M fw/AndroidManifest.xml -S fw/res -F fw.apk");
+        Aapt("package -M app/AndroidManifest.xml -S app/res -I fw.apk -F " + Path.Combine(StandIns.Dir, "cloud", "files", "vxdemo.apk"));
+        DeviceInfo di = StandIns.Android;
+        di.StartTask(new TaskInfo { TaskId = "t2", TaskLevel = 0, CustomLogic = CAppDefineType.CMD_MODE_DEFAULT, AppUrl = "http://files.example/vxdemo.apk", TaskListener = new Listener() });
+        Assert.True(StandIns.Wait(() => !di.IsRunningTask(), 60));
+        SummaryApplication app = di.SummaryApplication;
+        Assert.Equal(new object[] { "com.vx.demo", "com.vx.demo.Main", "Demo", "1.2", 15 }, new object[] { app.PackageName, app.StartPath, app.AppName, app.AppVersion, app.AppMinSdkVer });
+    }
+
     class Listener : ITaskListener
     {
         public void OnExit(int errorCode, string errorMessage) { }
@@ -230,6 +255,26 @@ public class DeviceJobsTests
     }
 
     [Fact]
+    public void IosCloudTask_ParsesTheIpaInfoPlist()
+    {
+        var di = new DeviceInfo();
+        di.SummaryDevice.SyspfName = "iOS";
+        di.DeviceShell = new IosShell(di);
+        string ipa = Path.Combine(Path.GetTempPath(), "vx" + Guid.NewGuid().ToString("N") + ".ipa");
+        byte[] plist = Claunia.PropertyList.BinaryPropertyListWriter.WriteToArray(new Claunia.PropertyList.NSDictionary { { "CFBundleIdentifier", "com.vx.ios" }, { "CFBundleDisplayName", "Vx" }, { "CFBundleShortVersionString", "2.0" } });
+        using (var zip = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(File.Create(ipa)))
+        {
+            zip.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry("Payload/Vx.app/Info.plist"));
+            zip.Write(plist, 0, plist.Length);
+        }
+        Assert.Equal(0, di.DeviceShell.ParseApp(ipa, false).ErrorCode);   // as TaskRunner's default mode calls it
+        SummaryApplication app = di.SummaryApplication;
+        Assert.Equal(new object[] { "com.vx.ios", "Vx", "2.0", ipa, new FileInfo(ipa).Length, FilesHelper.GetFileMd5Value(ipa) }, new object[] { app.PackageName, app.AppName, app.AppVersion, app.AppLocalPath, app.AppFileSize, app.FileMd5Value });
+        using (var zip = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(File.Create(ipa + "2"))) zip.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry("Payload/Vx.app/Vx"));
+        Assert.Equal(ErrorInfo.ANALYZE_SCRIPT_ERROR, di.DeviceShell.ParseApp(ipa + "2", false).ErrorCode);
+    }
+
+    [Fact]
     public void JsEngine_Ios_FoldsKeyDownIntoTimedKeyRelease()
     {
         var di = new DeviceInfo();
@@ -244,6 +289,15 @@ public class DeviceJobsTests
     {
         List<JSEngine.MonkeyCommand> cmds = new JsConverter().convertAndroidCommands("{\nJMobileProxy.sendCommand('TD 10 20');\nJMobileProxy.delay(100);\nJMobileProxy.sendCommand('TR 11 21');\n}\n");
         Assert.Equal("#1\ntap 0 10 10 20\nsleep 100\ntap 0 10 11 21\n", cmds[0].Content);
+    }
+
+    [Fact]
+    public void JsEngine_Android_LinesAfterABlockReachTheDeviceOneByOne()
+    {
+        var si = new ScriptInfo(null, StandIns.Android);
+        new JSEngine(si, new Valnotix.Business.ScriptHelper.Runner.Fast.FastJsCmdHandler(si)).ExecJsCommands(
+            "{JMobileProxy.sendCommand('TD 7 8');}\nJMobileProxy.sendCommand('TD 60 70');\nJMobileProxy.sendCommand('TR 61 90');\n");
+        Assert.Contains("I/Input: input swipe 60 70 61 90", StandIns.Log);
     }
 
     class Recorder : JsCmdHandler

@@ -53,6 +53,20 @@ public class FileJobsTests
     }
 
     [Fact]
+    public void Package_WithApkEntry_ListsEveryEntry_AndUnpacksIntoSlashFolder()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "vx" + Guid.NewGuid().ToString("N"));
+        var bf = new BinaryFile();
+        bf.Summary2Bytes("<a/>");
+        bf.Text2Bytes("apk", "vxslip.apk", BinaryFile.FILE_TYPE_APK);
+        bf.Text2Bytes("js", BinaryFile.FILE_NAME_JS, BinaryFile.FILE_TYPE_JS);
+        File.WriteAllBytes(dir + ".pkg", bf.MergeAllBytes());
+        Assert.Equal(new[] { "summary.xml", "vxslip.apk", "record.js" }, new BinaryFile().GetFileList(dir + ".pkg").Select(Name));
+        new BinaryFile().ReadAllFilesFromFile(dir + ".pkg", dir + "/");
+        Assert.Equal("js", File.ReadAllText(Path.Combine(dir, "record.js")));
+    }
+
+    [Fact]
     public void ByteUtil_And_Zip_RoundTrip()
     {
         Assert.Equal(new byte[] { 0, 0, 1, 2 }, ByteUtil.IntToByte(258));

@@ -165,7 +165,7 @@ namespace Valnotix.Business.DeviceController
         public override ErrorInfo GetProp() => new GetpropProcess().GetProp(di);
         public override ErrorInfo ParseApp(string localPath, bool findLocalFile = true) => Try(() =>
         {
-            var p = Process.Start(new ProcessStartInfo(AaptLocation, "dump badging \"" + localPath + "\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            var p = Process.Start(new ProcessStartInfo(AaptLocation, "dump badging \"" + localPath.Replace('\\', '/') + "\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
             string text = p.StandardOutput.ReadToEnd();
             p.WaitForExit();
             var r = new AaptBrandingCommandResult(text);
@@ -225,7 +225,7 @@ namespace Valnotix.Business.DeviceController
         }
     }
 
-    /// <summary>iOS device actions through the native helper.</summary>
+    /// <summary>iOS device actions through the native helper; the app facts from the Info.plist of the .ipa.</summary>
     public class IosShell : DeviceShellBase
     {
         global::IosManager.IosHelper H => di.IosHelper;
@@ -242,6 +242,22 @@ namespace Valnotix.Business.DeviceController
             di.IsReadPropsOk = true;
             return Ok;
         }
+        public override ErrorInfo ParseApp(string localPath, bool findLocalFile = true) => Try(() =>
+        {
+            using (var zip = new ICSharpCode.SharpZipLib.Zip.ZipFile(localPath))
+            {
+                var e = zip.Cast<ICSharpCode.SharpZipLib.Zip.ZipEntry>().FirstOrDefault(z => System.Text.RegularExpressions.Regex.IsMatch(z.Name, @"^Payload/[^/]+\.app/Info\.plist$"));
+                if (e == null) return Fail(ErrorInfo.ANALYZE_SCRIPT_ERROR, "ipa: no Payload/<name>.app/Info.plist");
+                var plist = (Claunia.PropertyList.NSDictionary)Claunia.PropertyList.PropertyListParser.Parse(zip.GetInputStream(e));
+                string P(string key) => plist.ObjectForKey(key)?.ToString();
+                di.SummaryApplication = new SummaryApplication
+                {
+                    PackageName = P("CFBundleIdentifier"), AppName = P("CFBundleDisplayName") ?? P("CFBundleName"), AppVersion = P("CFBundleShortVersionString"), AppLocalPath = localPath,
+                    AppFileSize = new FileInfo(localPath).Length, FileMd5Value = FileHelper.FilesHelper.GetFileMd5Value(localPath)
+                };
+            }
+            return Ok;
+        });
         public override ErrorInfo InstallApp(string localPath, bool reinstall = true, bool sdcard = false, bool rmUserPacks = false, bool inputKeyHome = false) =>
             File.Exists(localPath) ? Send("install " + localPath) : Fail(ErrorInfo.INSTALL_APP_FAILED, localPath);
         public override ErrorInfo StartApp(string packageName, string launchablePath) => Send("launch " + packageName);

@@ -79,15 +79,15 @@ namespace Valnotix.Business.FileHelper
         /// <returns>无返回</returns>
         public void SaveFile(string fileName, byte[] data)
         {
-            // The path must contain a backslash, otherwise LastIndexOf gives -1 and Substring
-            // throws, which is logged and rethrown.
+            // The folder part ends at the last backslash or slash; a name with neither is written
+            // where it is, and no folder is created.
             if (string.IsNullOrEmpty(fileName)) return;
             try
             {
                 //截取文件路径
-                string newFileName = fileName.Substring(0, fileName.LastIndexOf(@"\"));
+                int cut = fileName.LastIndexOfAny(new[] { '\\', '/' });
                 //创建路径
-                Common.CreateDir(newFileName);
+                if (cut >= 0) Common.CreateDir(fileName.Substring(0, cut));
                 //写入数据
                 FileStream fs = new FileStream(fileName, FileMode.Create);
                 fs.Write(data, 0, data.Length);

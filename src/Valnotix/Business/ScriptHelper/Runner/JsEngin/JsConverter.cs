@@ -356,8 +356,8 @@ namespace Valnotix.Business.ScriptHelper.Runner.JsEngin
                     StringBuilder bd = new StringBuilder();
                     string[] commandParts = part.Content.Split(Convert.ToChar("}"));
                     // The second pass walks the pieces between "}" from the end, splitting
-                    // trailing block text away from plain commands. partParts are collected in
-                    // reverse and restored to the original order below; the lines of a piece keep theirs.
+                    // trailing block text away from plain commands, one item per plain line.
+                    // partParts are collected in reverse and restored to the original order below.
                     for (int i = commandParts.Length - 1; i >= 0; i--)
                     {
                         string commandPart = commandParts[i];
@@ -365,15 +365,20 @@ namespace Valnotix.Business.ScriptHelper.Runner.JsEngin
                         {
                             if (String.IsNullOrEmpty(bd.ToString()) && !commandPart.StartsWith("{"))
                             {
-                                bd.Append(commandPart);
-                                bd.Append("}");
+                                string[] lines = commandPart.Split(Convert.ToChar("\n"));
+                                for (int k = lines.Length - 1; k >= 0; k--)
+                                {
+                                    if (String.IsNullOrEmpty(lines[k])) continue;
+                                    bd.Append(lines[k]);
+                                    bd.Append("}");
 
-                                JSEngine.MonkeyCommand pc = new JSEngine.MonkeyCommand();
-                                pc.Content = bd.ToString();
-                                pc.Type = 1;
+                                    JSEngine.MonkeyCommand pc = new JSEngine.MonkeyCommand();
+                                    pc.Content = bd.ToString();
+                                    pc.Type = 1;
 
-                                partParts.Add(pc);
-                                bd = new StringBuilder();
+                                    partParts.Add(pc);
+                                    bd = new StringBuilder();
+                                }
                             }
                             else
                             {
