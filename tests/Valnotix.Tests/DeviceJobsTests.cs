@@ -183,6 +183,7 @@ public class DeviceJobsTests
         Assert.True(StandIns.Wait(() => !di.IsRunningTask(), 60));
         SummaryApplication app = di.SummaryApplication;
         Assert.Equal(new object[] { "com.vx.demo", "com.vx.demo.Main", "Demo", "1.2", 15 }, new object[] { app.PackageName, app.StartPath, app.AppName, app.AppVersion, app.AppMinSdkVer });
+        Assert.Contains("Start proc com.vx.demo/", StandIns.Log);
     }
 
     class Listener : ITaskListener

@@ -3,7 +3,7 @@
 // Each sub-folder <serial> of the data folder is one device: getprop.txt (getprop output), screen*.png (its screens, the
 // next one shown after each input), logcat.txt (its log), packages.txt (installed packages); pushed files live under
 // <serial>/fs/. Shell commands act on
-// that state: getprop, wm size, screencap, logcat (-c, -d, -s tag), log, id, ls, cat, rm, pm install/uninstall, am start/
+// that state: getprop, wm size, screencap, logcat (-c, -d, -s tag), log, id, ls, cat, rm, pm install (an APK named by aapt)/uninstall, am start/
 // force-stop, pidof, input, monkey -f (tap/press/sleep and Tap()/DispatchPress()/UserWait() lines), settings, svc, media.
 using System;
 using System.Collections.Generic;
@@ -185,6 +185,16 @@ namespace AdbStandIn
                 s.Write(new byte[0], 0, 0);
             }
         }
+        /// <summary>The package that a real APK (a zip) names in its manifest, read by aapt; null for the stand-in's package files.</summary>
+        static string ApkPackage(string file)
+        {
+            using (var f = File.OpenRead(file)) if (f.ReadByte() != 'P' || f.ReadByte() != 'K') return null;
+            var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("aapt", "dump badging \"" + file + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            var m = System.Text.RegularExpressions.Regex.Match(p.StandardOutput.ReadToEnd(), "package: name='([^']+)'");
+            p.WaitForExit();
+            return m.Success ? m.Groups[1].Value : null;
+        }
+
         static string Tag(string[] a) { int i = Array.IndexOf(a, "-s"); return i >= 0 && i + 1 < a.Length ? a[i + 1] : null; }
 
         string Run(string[] a, string cmd)
@@ -217,7 +227,7 @@ namespace AdbStandIn
                     if (a[1] == "install")
                     {
                         if (!File.Exists(Fs(arg)) || new FileInfo(Fs(arg)).Length == 0) return "Failure [INSTALL_FAILED_INVALID_APK]\n";
-                        string name = File.ReadLines(Fs(arg)).First().Trim();   // the stand-in's package files name their package on line 1
+                        string name = ApkPackage(Fs(arg)) ?? File.ReadLines(Fs(arg)).First().Trim();   // an APK's from its manifest, the stand-in's package files name it on line 1
                         if (pk.Contains(name) && !a.Contains("-r")) return "Failure [INSTALL_FAILED_ALREADY_EXISTS]\n";
                         File.WriteAllLines(F("packages.txt"), pk.Where(x => x != name).Concat(new[] { name }));
                         Log("PackageManager", "installed " + name);
