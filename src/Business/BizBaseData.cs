@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 using AutoDA;
 namespace Business
 {
@@ -786,10 +787,9 @@ namespace Business
         /// <returns></returns>
         public DataTable GetWieldLineWorkTime(DateTime BeginTime, DateTime EndTime)
         {
-            // Unlike the other reads, the dates are inlined as text. DateTime.ToString() uses the
-            // current culture's format, so the server must be able to parse the format of the
-            // machine running this.
-            string str = "exec spLocal_B_WieldLineWorkTime_Select '" + BeginTime.ToString() + "','" + EndTime.ToString() + "'";
+            // Unlike the other reads, the dates are inlined as text. They are written in the ISO 8601
+            // form, which the server parses the same way whatever its language or date format.
+            string str = "exec spLocal_B_WieldLineWorkTime_Select '" + BeginTime.ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture) + "','" + EndTime.ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture) + "'";
             DataSet ds = this.Tran.ExcuteSql(str);
             return ds.Tables[0];
         }
