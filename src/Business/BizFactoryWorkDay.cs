@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using System.Data;
 using System.Data.SqlClient;
@@ -38,9 +39,10 @@ namespace Business
 				new SqlParameter("@TeamID", SqlDbType.Int),
 				new SqlParameter("@ShiftID", SqlDbType.Int),
 			};
-            // These parameters are typed DateTime and Int but get strings; the provider converts
+            // These parameters are typed DateTime and Int but may get strings; the provider converts
             // them when the command runs, so text that cannot convert throws then, not here.
-            parameters[0].Value = strYYYYMM;
+            DateTime dtMonth;
+            parameters[0].Value = DateTime.TryParseExact(strYYYYMM, "yyyyMM", CultureInfo.InvariantCulture, DateTimeStyles.None, out dtMonth) ? (object)dtMonth : strYYYYMM;
             parameters[1].Value = strDepartment;
             parameters[2].Value = strProcess;
             parameters[3].Value = strTeam;
