@@ -103,9 +103,9 @@ namespace Business
 		{
 			string strSql = "";
 			if(s == 0)
-				strSql = "select count(ID) from SysMaster  order by ID ";
+				strSql = "select count(ID) from SysMaster ";
 			else
-				strSql = "select count(ID) from SysMaster where MasterID != 'admin'  order by ID ";
+				strSql = "select count(ID) from SysMaster where MasterID != 'admin' ";
 			DataTable dt = DB.ExecuteSqlDt(strSql);
 			if(dt.Rows.Count > 0)
 				return Convert.ToInt32(dt.Rows[0][0]);
