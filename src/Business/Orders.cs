@@ -9,6 +9,7 @@ namespace Business
 	public class Orders
 	{			
 		DBC DB = new DBC();
+		private static readonly object OrderIdLock = new object();
 		public Orders()
 		{
 		}
@@ -220,6 +221,7 @@ namespace Business
 		//contract orders
 		public int AddOrders(string UserID )
 		{
+			lock (OrderIdLock)
 			try
 			{
 				 double maxOrders = 1000242;
