@@ -217,7 +217,7 @@ namespace Business
             }
             catch (Exception ex)
             {
-                suSummary.Add("ERRO", ex.Message + " - " + ex.StackTrace);
+                suSummary["ERRO"] = ex.Message + " - " + ex.StackTrace;
                 suData.Add(suSummary);
                 return suData;
             }
