@@ -81,8 +81,8 @@ namespace Evvenex.Business
 				this._parentList.Items.Add(tmpListItem);
                 
 				this._parentArray = this._parentArray +  
-					" pId[" + i.ToString() + "] " + "= \"" + tmpListItem.Value + "\";\n" +
-					" pText[" + i.ToString() + "] " + "= \"" + tmpListItem.Text + "\";\n";
+					" pId[" + i.ToString() + "] " + "= \"" + JsEscape(tmpListItem.Value) + "\";\n" +
+					" pText[" + i.ToString() + "] " + "= \"" + JsEscape(tmpListItem.Text) + "\";\n";
 			}
 		}
 
@@ -119,9 +119,9 @@ namespace Evvenex.Business
 			for(int i = 0; i < iDataCount; ++ i)
 			{
 				this._childArray = this._childArray + " childId[" + i.ToString() + "] " + "= \"" +
-					dsList.Tables[0].Rows[i][valueField].ToString() + "\";\n" +
-					" childText[" + i.ToString() + "] " + "= \"" + dsList.Tables[0].Rows[i][textField].ToString() + "\";\n" +
-					" parentId[" + i.ToString() + "] " + "= \"" + dsList.Tables[0].Rows[i][associateField].ToString() + "\";\n";
+					JsEscape(dsList.Tables[0].Rows[i][valueField].ToString()) + "\";\n" +
+					" childText[" + i.ToString() + "] " + "= \"" + JsEscape(dsList.Tables[0].Rows[i][textField].ToString()) + "\";\n" +
+					" parentId[" + i.ToString() + "] " + "= \"" + JsEscape(dsList.Tables[0].Rows[i][associateField].ToString()) + "\";\n";
 			}
 		}
 		/// <summary>
@@ -157,10 +157,23 @@ namespace Evvenex.Business
 			for(int i = 0; i < iDataCount; ++ i)
 			{
 				this._childArray2 = this._childArray2 + " childId2[" + i.ToString() + "] " + "= \"" +
-					dsList.Tables[0].Rows[i][valueField].ToString() + "\";\n" +
-					" childText2[" + i.ToString() + "] " + "= \"" + dsList.Tables[0].Rows[i][textField].ToString() + "\";\n" +
-					" parentId2[" + i.ToString() + "] " + "= \"" + dsList.Tables[0].Rows[i][associateField].ToString() + "\";\n";
+					JsEscape(dsList.Tables[0].Rows[i][valueField].ToString()) + "\";\n" +
+					" childText2[" + i.ToString() + "] " + "= \"" + JsEscape(dsList.Tables[0].Rows[i][textField].ToString()) + "\";\n" +
+					" parentId2[" + i.ToString() + "] " + "= \"" + JsEscape(dsList.Tables[0].Rows[i][associateField].ToString()) + "\";\n";
 			}
+		}
+
+		private static string JsEscape(string s)
+		{
+			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			foreach(char c in s)
+			{
+				if(c == '\\' || c == '"' || c == '\'' || c == '<' || c == '>' || c == '&' || c < ' ' || c == '\u2028' || c == '\u2029')
+					sb.Append("\\u" + ((int)c).ToString("x4"));
+				else
+					sb.Append(c);
+			}
+			return sb.ToString();
 		}
 		/// <summary>
 		/// 级联二级列表：父列和一个子列
