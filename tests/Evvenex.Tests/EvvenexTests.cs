@@ -98,7 +98,7 @@ public class EvvenexTests
     public void SelectData_FillsThePage()
     {
         Assert.Equal("True", Save("S1"));
-        Assert.Equal("True:Acme|1250.5|2009/3/5|20001", Read("S1"));
+        Assert.Equal("True:Acme|1250.5|2009-03-05|20001", Read("S1"));
         Assert.Equal("False:|||10001", Read("nothing"));
     }
 
@@ -111,7 +111,7 @@ public class EvvenexTests
             CustomerForm(p, "Acme Ltd", "", "2010/4/6", "20002");
             return DataOperator.UpdateData(Operator, "T_COMP_CUSTOMER", p, "CUST_ID", "U1").ToString();
         }));
-        Assert.Equal("True:Acme Ltd||2010/4/6|20002", Read("U1"));
+        Assert.Equal("True:Acme Ltd||2010-04-06|20002", Read("U1"));
     }
 
     [Fact]

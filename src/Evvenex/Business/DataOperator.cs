@@ -18,8 +18,9 @@ namespace Evvenex.Business
 		}
 		/// <summary>
 		/// Holds the key of the last successful insert by the key-generating SaveData overloads; it
-		/// is static, so every request shares it and a later insert overwrites it.
+		/// is kept per thread and cleared at the start of each of those saves.
 		/// </summary>
+		[ThreadStatic]
 		public static string pk=string.Empty;
 		public static void BindDBDropDownList(DBDropDownList ddl,string valueField)
 		{
@@ -139,6 +140,7 @@ namespace Evvenex.Business
 			bool blnResult=false;
 			//数据操作类型-插入
 			//主键字段名,依据主键字段名得到新的主键字段值
+			pk=string.Empty;
 
 			string strSQL="";	
 			string strPKValue="";
@@ -188,6 +190,7 @@ namespace Evvenex.Business
 			bool blnResult=false;
 			//数据操作类型-插入
 			//主键字段名,主键值为空时依据主键字段名得到新的主键字段值
+			pk=string.Empty;
 
 			string strSQL="";	
 			try
@@ -368,8 +371,8 @@ namespace Evvenex.Business
 							// A visible box shows only the date, while a hidden box keeps the full
 							// date and time so it survives a round trip.
 							if(strDate==null || strDate.Trim().ToString()=="") txt.Text="";
-							else if(txt.Visible) txt.Text=DateTime.Parse(strDate).ToShortDateString();						
-							else txt.Text=DateTime.Parse(strDate).ToString();						
+							else if(txt.Visible) txt.Text=DateTime.Parse(strDate).ToString("yyyy-MM-dd",CultureInfo.InvariantCulture);						
+							else txt.Text=DateTime.Parse(strDate).ToString("yyyy-MM-dd HH:mm:ss",CultureInfo.InvariantCulture);						
 
 						}
 						else
