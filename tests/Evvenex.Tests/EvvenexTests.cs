@@ -47,8 +47,8 @@ public class EvvenexTests
     [InlineData("T_SYS_USERS", PkFormatType.NoDateFourByte, "", "^0004$", 1)]
     [InlineData("T_COMP_VISIT", PkFormatType.HasDateFiveByte, "", "^{d}\\d{6}$", 1)]
     [InlineData("T_COMP_VISIT", PkFormatType.HasPostalcodeDateFiveByte, "", "^063000{d}\\d{6}$", 1)]
-    [InlineData("T_COMP_MANAGER", PkFormatType.HasDepIDTwoByte, "20001", "^2000101$", 0)]
-    [InlineData("T_COMP_MANAGER", PkFormatType.HasDepIDTwoByte, "20002", "^2000201$", 0)]
+    [InlineData("T_COMP_MANAGER", PkFormatType.HasDepIDTwoByte, "20001", "^2000101$", 1)]
+    [InlineData("T_COMP_MANAGER", PkFormatType.HasDepIDTwoByte, "20002", "^2000201$", 1)]
     [InlineData("T_COMP_VISIT", PkFormatType.KeyGenDateThreeEx, "VISIT_NO", "^{d}001$", 1)]
     public void KeysFactory_GivesConsecutiveKeysOfEachFormat(string table, PkFormatType type, string dep, string pattern, int step)
     {

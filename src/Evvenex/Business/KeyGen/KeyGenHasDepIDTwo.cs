@@ -18,6 +18,7 @@ namespace Evvenex.Business.KeyGen
 		private string maxValue = string.Empty;
 		private string strTableName = string.Empty;
 		private string strDepID = string.Empty;
+		private string strMaxDate = string.Empty;
 
 
 		public KeyGenHasDepIDTwo(string tableName,string DepID)
@@ -28,8 +29,11 @@ namespace Evvenex.Business.KeyGen
 
 		public string GetKey()
 		{
-			if(maxValue == string.Empty || this.MakeDate() != (maxValue.Length >= 8 ? maxValue.Substring(0,8) : maxValue))
+			if(maxValue == string.Empty || this.MakeDate() != strMaxDate)
+			{
+				strMaxDate = this.MakeDate();
 				maxValue = ReturnPkValue(MakePk(strTableName,strDepID));
+			}
 			else
 				maxValue = ReturnPkValue(maxValue.Substring(strDepID.Length));
 			return maxValue.ToString();
