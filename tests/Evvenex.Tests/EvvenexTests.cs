@@ -147,6 +147,7 @@ public class EvvenexTests
     [InlineData("", "", "", "错误：\\r\\n客户名称不能为空！\\r\\n|0")]
     [InlineData("Acme", "1a", "2009-13-05", "错误：\\r\\n1:注册资本输入有误！\\r\\n2:成立日期输入有误！\\r\\n|1a")]
     [InlineData("Acme", "1234567890123", "2009/3/5", "错误：\\r\\n注册资本超出允许输入长度！\\r\\n|1234567890123")]
+    [InlineData("Acme", "12.5", "2009-3-32", "错误：\\r\\n1:成立日期输入有误！\\r\\n|12.5")]
     public void PageValidator_ReportsEachBadField(string name, string capital, string date, string expected)
     {
         Assert.Equal(expected, Run((p, a) =>

@@ -93,12 +93,13 @@ namespace Evvenex.Business
 								break;
 							
 							case TableFieldType.Date:
+								DateTime dtValue;
 
 
 								//允许为空且为空时就不检查错误，也不指出错误
 								if(txtBox.Text.Trim().Length==0 &&txtBox.IsEmpty) strMessage += "";
 
-								else if(TextValidatorMethod.ReturnErrMessage(txtBox.Text,txtBox.CommentText,txtBox.FieldSize,txtBox.DecimalDigits,PageValidatorType.DateValidator)!=string.Empty && txtBox.Text.Trim().Length==10)
+								else if(TextValidatorMethod.ReturnErrMessage(txtBox.Text,txtBox.CommentText,txtBox.FieldSize,txtBox.DecimalDigits,PageValidatorType.DateValidator)!=string.Empty && (txtBox.Text.Trim().Length==10 || !DateTime.TryParse(txtBox.Text.Trim(),System.Globalization.CultureInfo.InvariantCulture,System.Globalization.DateTimeStyles.None,out dtValue)))
 								{
 									strMessage=strMessage+intErrorNumber.ToString()+":"+TextValidatorMethod.ReturnErrMessage(txtBox.Text,txtBox.CommentText,txtBox.FieldSize,txtBox.DecimalDigits,PageValidatorType.DateValidator)+"\\r\\n";
 									intErrorNumber++;
