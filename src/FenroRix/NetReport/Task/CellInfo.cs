@@ -47,6 +47,8 @@ namespace FenroRix.NetReport.Task
         {
             return new CellFormulaInfo()
             {
+                bIsFinance = this.bIsFinance,
+                nFormulaOrder = this.nFormulaOrder,
                 bIsCheck = this.bIsCheck,
                 bIsDelete = this.bIsDelete,
                 bIsEdit = this.bIsEdit,
@@ -129,6 +131,10 @@ namespace FenroRix.NetReport.Task
                 nSheet = this.nSheet,
                 nRow = this.nRow,
                 nCol = this.nCol,
+                bIsFinance = this.bIsFinance,
+                nFormulaOrder = this.nFormulaOrder,
+                nOldFormulaID = this.nOldFormulaID,
+                nOldBaseCheckFormulaID = this.nOldBaseCheckFormulaID,
                 bIsCheck = this.bIsCheck,
                 bIsDelete = this.bIsDelete,
                 bIsEdit = this.bIsEdit,
