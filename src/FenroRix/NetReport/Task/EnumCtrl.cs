@@ -117,7 +117,7 @@ namespace  FenroRix.NetReport.Task
                 string sqlStr;
                 sqlStr = "Delete from Enum where sEnumClsCode='" + EscapeSql(sEnumClsCode)
                                      + "' and sEnumBigClsCode='" + EscapeSql(sEnumBigClsCode) + "'";
-                dbAccess.ExecuteNonQuery(true, OrganizeUnitType.Unit, CommandType.Text, sqlStr);
+                dbAccess.ExecuteNonQuery(true, OrganizeUnitType.Unit, conn, tran, CommandType.Text, sqlStr);
                 // Unlike DeleteEnum, a missing extra-attribute table here is not caught. The error
                 // rolls back and is rethrown to the caller.
                 sqlStr = "delete from " + EnumAppendTableName(sEnumBigClsCode, sEnumClsCode);
@@ -239,6 +239,14 @@ namespace  FenroRix.NetReport.Task
                 if (Convert.ToInt32(dbAccess.ExecuteScalar(true, OrganizeUnitType.Unit, CommandType.Text, strSql).ToString()) > 0)
                 {
                     return 2;
+                }
+                if (nEnumClsID.ToUpper() == strEnumClsCodeNew.ToUpper())
+                {
+                    strSql = "Select count(*) from EnumCls where sEnumClsCode='" + EscapeSql(nEnumClsID) + "' and sEnumBigClsCode='" + EscapeSql(sEnumBigClsCodeNew) + "'";
+                    if (Convert.ToInt32(dbAccess.ExecuteScalar(true, OrganizeUnitType.Unit, CommandType.Text, strSql).ToString()) > 0)
+                    {
+                        return 3;
+                    }
                 }
             }
             if (nEnumClsID.ToUpper() != strEnumClsCodeNew.ToUpper())
