@@ -456,6 +456,9 @@ namespace FenroRix.NetReport.Task
 			OleDbConnection oleCon = new OleDbConnection(ApplicationConfiguration.ConnectString);
 			oleCon.Open();
 			OleDbTransaction oleTs = oleCon.BeginTransaction();
+			bool bWaitReplaced = false;
+			try
+			{
 
 			// When the target period has no sheets of this level and type, the data step is
 			// skipped and only the template refresh at the end runs.
@@ -514,6 +517,8 @@ namespace FenroRix.NetReport.Task
 									// opened above.
 									oleTs.Rollback();
 									oleCon.Close();
+									wp.wPBarClose();
+									Cursor.Current = Cursors.Default;
 									return false;
 								}
 								else
@@ -545,6 +550,7 @@ namespace FenroRix.NetReport.Task
 
 						//显示进度条
 						wp = new WaitPorcess(arrayLstDataSampleCodes.Length * 5);
+						bWaitReplaced = true;
 						wp.setAllLabel("正在更新数据,请稍候......");
 						wp.Show();
 
@@ -579,10 +585,21 @@ namespace FenroRix.NetReport.Task
 			// style change and the data change commit together.
 			thisDBAccess.ExecuteNonQuery(true,OrganizeUnitType.系统级,oleCon,oleTs,CommandType.StoredProcedure,"spUpdatePeriodTable",parm);
 
+			if(!bWaitReplaced)
+			{
+				wp.wPBarClose();
+			}
 			Cursor.Current = Cursors.Default;
 			// The commit is reached whether or not any data tables were processed.
 			oleTs.Commit();
 			oleCon.Close();
+			}
+			catch(Exception)
+			{
+				oleTs.Rollback();
+				oleCon.Close();
+				throw;
+			}
 
 			return true;
 		}
