@@ -779,8 +779,7 @@ namespace FenroRix.NetReport.Task
 			StringBuilder sbIDs = new StringBuilder();
 			if(strFormulaIDs != null)
 			{
-				// A null list is not iterated and leaves sbIDs empty, so the statement becomes
-				// "... in ()".
+				// A null list is not iterated and leaves sbIDs empty, so nothing is deleted.
 				foreach(char c in strFormulaIDs)
 				{
 					if((c >= '0' && c <= '9') || c == ',' || c == ' ' || c == '-')
@@ -789,11 +788,16 @@ namespace FenroRix.NetReport.Task
 					}
 				}
 			}
+			string sIDs = sbIDs.ToString().Trim(' ', ',');
+			if(sIDs.Length == 0)
+			{
+				return nReturn;
+			}
 			SQLBuilder.Remove(0,SQLBuilder.Length);
 			// Only digits, commas, spaces and minus signs survive the filter. For example,
 			// "1,2,x3;" becomes "1,2,3". The caller must pass a comma-separated list of IDs,
 			// because any other character is dropped, not rejected.
-			SQLBuilder.Append("delete Formulas from Formulas where nFormulaID in (").Append(sbIDs.ToString()).Append(")");
+			SQLBuilder.Append("delete Formulas from Formulas where nFormulaID in (").Append(sIDs).Append(")");
 			try
 			{
 				// Returns the number of formulas deleted, which is 0 when none of the IDs exist.
