@@ -384,9 +384,10 @@ namespace FenroRix.NetReport.Task
             try
             {
                 string strSql = "sp_attach_db";
-                // This connection is opened but never closed here, so it stays open until it is
-                // finalized.
-                OleDbConnection conn = new OleDbConnection(ApplicationConfiguration.ConnectString);
+                // This connection is closed when the using block ends, including when the call
+                // throws.
+                using (OleDbConnection conn = new OleDbConnection(ApplicationConfiguration.ConnectString))
+                {
                 conn.Open();
                 OleDbCommand cmd = new OleDbCommand(strSql, conn);
                 cmd.CommandType = CommandType.StoredProcedure;
@@ -395,6 +396,7 @@ namespace FenroRix.NetReport.Task
                 cmd.Parameters.AddWithValue("filename1", oldDataFile);
                 cmd.ExecuteNonQuery();
                 cmd.Dispose();
+                }
                 if (strErrorMessage != "")
                 {
                     throw new Exception(strErrorMessage);
@@ -417,7 +419,8 @@ namespace FenroRix.NetReport.Task
             try
             {
                 string strSql = "sp_detach_db";
-                OleDbConnection conn = new OleDbConnection(ApplicationConfiguration.ConnectString);
+                using (OleDbConnection conn = new OleDbConnection(ApplicationConfiguration.ConnectString))
+                {
                 conn.Open();
                 OleDbCommand cmd = new OleDbCommand(strSql, conn);
                 cmd.CommandType = CommandType.StoredProcedure;
@@ -425,6 +428,7 @@ namespace FenroRix.NetReport.Task
                 cmd.Parameters.AddWithValue("dbname", strDBName);
                 cmd.ExecuteNonQuery();
                 cmd.Dispose();
+                }
                 if (strErrorMessage != "")
                 {
                     throw new Exception(strErrorMessage);
