@@ -521,10 +521,11 @@ namespace FenroRix.NetReport.Task
 			conmmand.CommandText=sSql;
 			conmmand.Parameters.Add(TextParameter("@sStatFormula", strStatFormula));
 			conmmand.Parameters.Add(TextParameter("@sTaskCode", strTaskCode));
+			OleDbDataReader oleDbDataReader = null;
 			try
 			{
 				// SingleRow reads only the first row of the scalar result.
-				OleDbDataReader oleDbDataReader= conmmand.ExecuteReader(System.Data.CommandBehavior.SingleRow);
+				oleDbDataReader= conmmand.ExecuteReader(System.Data.CommandBehavior.SingleRow);
 				if (oleDbDataReader.Read())
 				{
 					conmmand.Dispose();
@@ -540,6 +541,12 @@ namespace FenroRix.NetReport.Task
 			{
 				conmmand.Dispose();
 				throw exp;
+			}
+			finally
+			{
+				if (oleDbDataReader != null)
+					oleDbDataReader.Close();
+				con.Close();
 			}
 		}
 		
@@ -656,7 +663,7 @@ namespace FenroRix.NetReport.Task
 			SQLBuilder.Append(" and nSampleLevel=");
 			SQLBuilder.Append(nSampleLevel);
 			SQLBuilder.Append(" and ((sSampleCode=?");
-			SQLBuilder.Append(" and (nRow=");
+			SQLBuilder.Append(" and ((nRow=");
 			SQLBuilder.Append(nRow);
 			// The parameters bind in order of the ? marks: the sample code, then the bare cell
 			// reference (column letters plus row, e.g. "C" and 12 give "C12") for the formula and
@@ -700,7 +707,7 @@ namespace FenroRix.NetReport.Task
 			SQLBuilder.Append(" and nSampleLevel=");
 			SQLBuilder.Append(nSampleLevel);
 			SQLBuilder.Append(" and ((sSampleCode=?");
-			SQLBuilder.Append(" and (nCol=");
+			SQLBuilder.Append(" and ((nCol=");
 			SQLBuilder.Append(nCol);
 			// The cell reference still joins strCol with nRow, so a formula that names any cell of
 			// the column other than row nRow is not matched by the text tests; only the nCol test
