@@ -167,9 +167,9 @@ namespace FenroRix.NetReport.Task
 		{
 			SQLBuilder.Remove(0,SQLBuilder.Length);
 			// Only formulas of statistical, non-super sub-tables are removed. This join matches
-			// task, sample code and level. The period is filtered through A.sPeriodID only.
+			// task, sample code, level and period.
 			SQLBuilder.Append("delete Formulas from Formulas A inner join PeriodTable B ");
-			SQLBuilder.Append("on A.sTaskCode=B.sTaskCode and A.sSampleCode=B.sSampleCode and A.nSampleLevel=B.nSampleLevel ");
+			SQLBuilder.Append("on A.sTaskCode=B.sTaskCode and A.sSampleCode=B.sSampleCode and A.nSampleLevel=B.nSampleLevel and A.sPeriodID=B.sPeriodID ");
 			SQLBuilder.Append("where A.sTaskCode=?");
 			SQLBuilder.Append(" and A.nSampleLevel=");
 			SQLBuilder.Append(nSampleLevel);
