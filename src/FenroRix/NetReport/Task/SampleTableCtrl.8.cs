@@ -324,9 +324,9 @@ namespace FenroRix.NetReport.Task
 		{
 			SQLBuilder=new StringBuilder(1024);
 			int isSupper = bIsSupper?1:0;
-			// The appended flag follows "bit" directly, e.g. bIsSupper=true gives "Alter Table
-			// Formulas Add bIsSupper bit 1".
-			SQLBuilder.Append("Alter Table Formulas Add bIsSupper bit ");
+			// The appended flag becomes the column default, e.g. bIsSupper=true gives "Alter Table
+			// Formulas Add bIsSupper bit Default 1".
+			SQLBuilder.Append("Alter Table Formulas Add bIsSupper bit Default ");
 			SQLBuilder.Append(isSupper.ToString());
 			try
 			{
