@@ -99,14 +99,14 @@ namespace FenroRix.NetReport.Task
            
             
             //判断指标类是否存在
-            int num=Convert.ToInt32(accObj.ExecuteScalar(true,OrganizeUnitType.LocalDataBase,CommandType.Text,"select count(*) from TargetCls where sTargetClsCode='" + sTargetClsCode +"'", new OleDbParameter[]{}));
+            int num=Convert.ToInt32(accObj.ExecuteScalar(true,OrganizeUnitType.LocalDataBase,CommandType.Text,"select count(*) from TargetCls where sTargetClsCode='" + sTargetClsCode.Replace("'", "''") +"'", new OleDbParameter[]{}));
 
             if(num!=0)
             {
                 return 1;
             }
 
-            num=Convert.ToInt32(accObj.ExecuteScalar(true,OrganizeUnitType.LocalDataBase,CommandType.Text,"select count(*) from TargetCls where sTargetClsName='" + sTargetClsName +"'", new OleDbParameter[]{}));
+            num=Convert.ToInt32(accObj.ExecuteScalar(true,OrganizeUnitType.LocalDataBase,CommandType.Text,"select count(*) from TargetCls where sTargetClsName='" + sTargetClsName.Replace("'", "''") +"'", new OleDbParameter[]{}));
             if(num!=0)
             {
                 return 2;
@@ -788,7 +788,7 @@ namespace FenroRix.NetReport.Task
                 return 1;
             }
 
-            string sTargetName=data["sTargetName"].ToString();
+            string sTargetName=data["sTargetName"].ToString().Replace("'", "''");
             string sParentCode = Convert.ToString(data["sParentCode"]);
             int nLevel;
             if(sParentCode=="-1")
@@ -840,11 +840,11 @@ namespace FenroRix.NetReport.Task
             }
 
             short bIsTarget=Convert.ToInt16(data["bIsTarget"]);
-            string sTargetRemark=data["sTargetRemark"].ToString();
+            string sTargetRemark=data["sTargetRemark"].ToString().Replace("'", "''");
             short nDataType=Convert.ToInt16(data["nDataType"]);
             short nDataLength=0;
             short bIsEnum=Convert.ToInt16(data["bIsEnum"]);
-            string sAssistant=data["sAssistant"].ToString();
+            string sAssistant=data["sAssistant"].ToString().Replace("'", "''");
 
 
 
@@ -1155,6 +1155,8 @@ namespace FenroRix.NetReport.Task
                 {
                     if(nDataType!=oldDataType)
                     {
+                        alterTargetClsCode=sTargetClsCode;
+                        alterTargetYear=sTargetYear;
                         foreach(TreeNode node in SelectedNode.Nodes)
                         {
                             AlterDataType(node,cmd,nDataType);
@@ -1193,7 +1195,7 @@ namespace FenroRix.NetReport.Task
             {
                 if(node.Nodes.Count==0)
                 {
-                    cmd.CommandText="Update Target set nDataType="+nDataType+"  where sTargetCode='"+System.Convert.ToString(node.Tag)+"'";
+                    cmd.CommandText="Update Target set nDataType="+nDataType+"  where sTargetCode='"+System.Convert.ToString(node.Tag)+"' and sTargetClsCode='"+alterTargetClsCode+"' and sTargetYear='"+alterTargetYear+"'";
                     cmd.ExecuteNonQuery();
                 }
                 else
@@ -1202,8 +1204,8 @@ namespace FenroRix.NetReport.Task
                     {
                         AlterDataType(node1,cmd,nDataType);
                     }
-                    node.Nodes.Clear();
-                    AlterDataType(node,cmd,nDataType);
+                    cmd.CommandText="Update Target set nDataType="+nDataType+"  where sTargetCode='"+System.Convert.ToString(node.Tag)+"' and sTargetClsCode='"+alterTargetClsCode+"' and sTargetYear='"+alterTargetYear+"'";
+                    cmd.ExecuteNonQuery();
                 }
             }
             catch(Exception)
@@ -1803,7 +1805,7 @@ namespace FenroRix.NetReport.Task
                             strEnumClsCode=axF1Book1.get_TextRC(maxLoop,13);
                         }
                     }
-                    int count=Convert.ToInt32(accObj.ExecuteScalar(true,OrganizeUnitType.LocalDataBase,CommandType.Text,"select count(*) from EnumCls where sEnumBigClsCode='" + strEnumBigClsCode + "' and sEnumClsCode='" + strEnumClsCode +"'"));
+                    int count=Convert.ToInt32(accObj.ExecuteScalar(true,OrganizeUnitType.LocalDataBase,CommandType.Text,"select count(*) from EnumCls where sEnumBigClsCode='" + strEnumBigClsCode.Replace("'", "''") + "' and sEnumClsCode='" + strEnumClsCode.Replace("'", "''") +"'"));
                     if(count==0)
                     {
                         axF1Book1.set_TextRC(maxLoop,11,"0");
@@ -1831,11 +1833,11 @@ namespace FenroRix.NetReport.Task
                     {
                         if (bTxt)
                         {
-                            sTargetCode = axF1Book1.get_TextRC(i, 2).Substring(1);
+                            sTargetCode = axF1Book1.get_TextRC(i, 2).Substring(1).Replace("'", "''");
                         }
                         else
                         {
-                            sTargetCode = axF1Book1.get_TextRC(i, 2);
+                            sTargetCode = axF1Book1.get_TextRC(i, 2).Replace("'", "''");
                         }
                     }
                     #endregion
@@ -1859,6 +1861,7 @@ namespace FenroRix.NetReport.Task
                             sParentCode = sParentCode.Substring(1);
                         }
                     }
+                    sParentCode = sParentCode.Replace("'", "''");
                     #endregion
 
                     #region 得到当前指标的兄弟节点编码
@@ -1917,11 +1920,11 @@ namespace FenroRix.NetReport.Task
                         {
                             if (bTxt)
                             {
-                                strEnumBigClsCode = axF1Book1.get_TextRC(i, 12).Substring(1);
+                                strEnumBigClsCode = axF1Book1.get_TextRC(i, 12).Substring(1).Replace("'", "''");
                             }
                             else
                             {
-                                strEnumBigClsCode = axF1Book1.get_TextRC(i, 12);
+                                strEnumBigClsCode = axF1Book1.get_TextRC(i, 12).Replace("'", "''");
                             }
                         }
                         strEnumClsCode = axF1Book1.get_TextRC(i, 13);
@@ -1929,11 +1932,11 @@ namespace FenroRix.NetReport.Task
                         {
                             if (bTxt)
                             {
-                                strEnumClsCode = axF1Book1.get_TextRC(i, 13).Substring(1);
+                                strEnumClsCode = axF1Book1.get_TextRC(i, 13).Substring(1).Replace("'", "''");
                             }
                             else
                             {
-                                strEnumClsCode = axF1Book1.get_TextRC(i, 13);
+                                strEnumClsCode = axF1Book1.get_TextRC(i, 13).Replace("'", "''");
                             }
                         }
                     }
@@ -2782,7 +2785,7 @@ namespace FenroRix.NetReport.Task
             }
 
             int nLevel=Convert.ToInt32(currentRow["nLevel"])+diffLevel2;
-            sParentCode=destCode;
+            sParentCode=Convert.ToString(PasteedNode.Tag)=="-1" ? "-1" : destCode;
             short bIsTarget=Convert.ToInt16(currentRow["bIsTarget"]);
             sTargetName=currentRow["sTargetName"].ToString();
 
@@ -2983,6 +2986,8 @@ namespace FenroRix.NetReport.Task
         #endregion
 
         private short operationType=-1;
+        private string alterTargetClsCode;
+        private string alterTargetYear;
 		
         #region 转拼音码
         /// <summary>
