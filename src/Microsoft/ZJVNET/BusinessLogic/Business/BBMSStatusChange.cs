@@ -233,7 +233,7 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 								trans.Commit();
 								continue;
 							}
-							if( FrozenChargePay=="On" && paymenttype=="03" ) //冻结强制缴费，且为预存费
+							if( WriteOffChargePay=="On" && paymenttype=="03" ) //销户强制缴费，且为预存费
 							{
 								olcpf.UserId=userid;
 								if(  olcpf.UserHistoryInsert(trans,"销户前状态") <1)
