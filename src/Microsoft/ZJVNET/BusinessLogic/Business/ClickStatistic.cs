@@ -158,18 +158,24 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 
 				ClickStatistic clickStatistic = new ClickStatistic();
 				SqlDataReader dr = Microsoft.ApplicationBlocks.MCSChina.DataAccess.SqlHelper.ExecuteReader(strDbCon,CommandType.Text,strSql,paraArry);
-				// If several rows match, the last one wins. If none match, the default instance is
-				// returned, not null.
-				while(dr.Read())
+				try
 				{
-					clickStatistic.StatDate = dr.GetDateTime(0);
-					clickStatistic.Term = dr.GetString(1);
-					clickStatistic.SPID = dr.GetString(2);
-					clickStatistic.CPID = dr.GetString(3);
-					clickStatistic.CID = dr.GetString(4);
-					clickStatistic.ClickCount = dr.GetInt64(5);
-				}				
-				dr.Close();
+					// If several rows match, the last one wins. If none match, the default instance is
+					// returned, not null.
+					while(dr.Read())
+					{
+						clickStatistic.StatDate = dr.GetDateTime(0);
+						clickStatistic.Term = dr.GetString(1);
+						clickStatistic.SPID = dr.GetString(2);
+						clickStatistic.CPID = dr.GetString(3);
+						clickStatistic.CID = dr.GetString(4);
+						clickStatistic.ClickCount = dr.GetInt64(5);
+					}
+				}
+				finally
+				{
+					dr.Close();
+				}
 	
 				return clickStatistic;
 			}
