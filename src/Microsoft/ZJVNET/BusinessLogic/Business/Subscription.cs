@@ -234,8 +234,8 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
             // An ID is the SPID, then "555", then the current tick count, padded or cut to exactly
             // 36 characters. For example, "123" plus "555" plus 18 ticks digits makes 24
             // characters, and 12 zeros are added. A long SPID pushes ticks digits off the end, and
-            // two calls within the same tick give the same ID.
-            string transactionID = SPID + "555" + System.DateTime.Now.Ticks.ToString();
+            // calls that read the same tick count are given successive tick values.
+            string transactionID = SPID + "555" + nextTicks().ToString();
             if(transactionID == null) transactionID = "";
             int length = transactionID.Length;
             if(length > 36)
@@ -246,6 +246,20 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
                 transactionID = transactionID+zeroString;
             }
             return transactionID;
+        }
+
+        private static long lastTicks = 0;
+        private static readonly object ticksLock = new object();
+
+        private static long nextTicks()
+        {
+            lock (ticksLock)
+            {
+                long ticks = System.DateTime.Now.Ticks;
+                if (ticks <= lastTicks) ticks = lastTicks + 1;
+                lastTicks = ticks;
+                return ticks;
+            }
         }
 	}
 }
