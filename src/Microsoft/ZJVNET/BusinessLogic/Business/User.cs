@@ -570,6 +570,15 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 				}
 				try
 				{
+					if (UserDetailData.Columns.Contains("DayConsumeLimit"))
+						DayConsumeLimit = Convert.ToInt64(UserDetailData.DefaultView[0]["DayConsumeLimit"]);
+				}
+				catch
+				{
+					DayConsumeLimit=0;
+				}
+				try
+				{
 					// An empty HomeId column is read back as null through the getter.
 					HomeId = UserDetailData.DefaultView[0]["HomeId"].ToString();
 				}
