@@ -27,17 +27,16 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business {
         /// <summary>
         /// Both caches are filled once, when the type is first touched, and never reloaded while
         /// the process lives. Range changes in the database need a restart to take effect. If a
-        /// load fails, the exception escapes as a TypeInitializationException and every later use
-        /// of this class throws.
+        /// load fails, that cache stays empty until the process restarts.
         /// </summary>
         static UserConsumeIPCheck() {
             IPList = new Hashtable();
             TelComIPArray = new ArrayList();
             strDbCon = ConfigurationSettings.AppSettings["DBConnectionStr"];
             IPList.Clear();
-            // InitalIPList and InitalTelIPList iterate the result's Rows without a null check.
-            // BBIPScrope and TelcomIP return null on any database error, so a failed load fails
-            // the type initializer.
+            // InitalIPList and InitalTelIPList skip a null result.
+            // BBIPScrope and TelcomIP return null on any database error, so a failed load leaves
+            // that cache empty.
             InitalIPList();
             TelComIPArray.Clear();
             InitalTelIPList();
@@ -96,9 +95,9 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business {
         /// 初始化Telcom的IP地址数据到链表中
         /// </summary>
         public static void InitalTelIPList() {
-            // The result may be null when the procedure failed; the foreach below then throws
-            // NullReferenceException.
+            // The result may be null when the procedure failed; the list is then left empty.
             DataTable dt = TelcomIP();
+            if (dt == null) return;
             string strFloor;
             string strCell;
             ArrayList ar;
@@ -121,6 +120,7 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business {
         /// </summary>
         public static void InitalIPList() {
             DataTable dt = BBIPScrope();
+            if (dt == null) return;
             string strCityID;
             string strFloor;
             string strCell;
@@ -294,9 +294,9 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business {
             if (UserConsumeIP == null) UserConsumeIP = "127.0.0.0";
             if (UserConsumeIP.Trim() == "") UserConsumeIP = "127.0.0.0";
             UserConsumeIP = IPConvert(UserConsumeIP);
-            // If CityID is not a key of IPList, this yields null, and ar.Count then throws
-            // NullReferenceException. Nothing here catches it, so it reaches the caller.
+            // If CityID is not a key of IPList, this yields null, and the method returns false.
             ArrayList ar = (ArrayList)IPList[CityID];
+            if (ar == null) return false;
             ArrayList ar1;
             for (int i = 0; i < ar.Count; i++) {
                 ar1 = (ArrayList)ar[i];
