@@ -270,6 +270,11 @@ namespace Valnotix.Business.DeviceController
                         ShowDeviceLoadInfo4Form(string.Format("设备：{0}没有信任计算机，请电话确认。", s), string.Empty);
                         continue;
                     }
+                    if (ret != 0)
+                    {
+                        Log4.LogError(this, string.Format("IosHelperInit failed for {0}: {1}", s, ret));
+                        continue;
+                    }
                     // A device seen before keeps its DeviceInfo object and gets a fresh helper and
                     // shell. Only unseen devices are added to DevicesManager.
                     DeviceInfo di = DevicesManager.Instance.GetDeviceInfo4Sn(data[1]);
