@@ -39,9 +39,9 @@ namespace Valnotix.Business.Entitys
                 int pos;
                 string t = "";
                 string value = "";
-                // A "." anywhere in the line selects the "seconds.micro [device] payload" layout;
-                // otherwise the line must start with "[" and hold the timestamp inside brackets.
-                if (msg.IndexOf(".") > 0)
+                // A "." in a line that does not start with "[" selects the "seconds.micro [device] payload"
+                // layout; otherwise the line must start with "[" and hold the timestamp inside brackets.
+                if (msg.IndexOf(".") > 0 && msg.IndexOf("[") > 0)
                 {
                     #region device path中包含"."时，timestamp用“.”分割
                     pos = msg.IndexOf("[");
