@@ -73,6 +73,7 @@ namespace Valnotix.Business.FileHelper
 			}
 			catch (Exception)
 			{
+				throw;
 			}
 		}
 
@@ -148,6 +149,7 @@ namespace Valnotix.Business.FileHelper
 
 						// File.Create overwrites an existing file with the same path; a later
 						// duplicate entry replaces the earlier one.
+						Directory.CreateDirectory(Path.GetDirectoryName(fileFullpath));
 						FileStream fileStream = File.Create(fileFullpath);
 
 						int sourceBytes = 2048; byte[] buffer = new byte[2048];
@@ -171,6 +173,7 @@ namespace Valnotix.Business.FileHelper
 			}
 			catch (Exception)
 			{
+				throw;
 			}
 
 			return returnAppFile;
