@@ -447,13 +447,15 @@ namespace Valnotix.Business.FileHelper
         {
             try
             {
-                FileStream file = new FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read);//文件流
-                MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();//MD5加密服务
-                byte[] retval = md5.ComputeHash(file);//这就是以流的形式得到的MD5值
-                string s = System.BitConverter.ToString(retval);
-                s = s.Replace("-", "").ToLower();
+                using (FileStream file = new FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))//文件流
+                using (MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider())//MD5加密服务
+                {
+                    byte[] retval = md5.ComputeHash(file);//这就是以流的形式得到的MD5值
+                    string s = System.BitConverter.ToString(retval);
+                    s = s.Replace("-", "").ToLower();
 
-                return s;
+                    return s;
+                }
             }
             catch (Exception ex)
             {
