@@ -173,7 +173,7 @@ namespace Valnotix.Business.Global
         #region 文件常量字段
         public const int FILE_TYPE_APP = 1;
         public const int FILE_TYPE_RECORD_SCRIPT = 2;
-        public const int FILE_TYPE_RUN_SCRIPT = 2;
+        public const int FILE_TYPE_RUN_SCRIPT = 3;
         #endregion
 
         #region 系统平台
