@@ -53,7 +53,7 @@ namespace Valnotix.Business.JSONHelper.FastJson
                         {
                             quoteState = current;
                         }
-                        else if (!IsEscaped(stringBuilder, stringBuilder.Length - 1))
+                        else if (current == quoteState && !IsEscaped(stringBuilder, stringBuilder.Length - 1))
                         {
                             quoteState = null;
                         }
