@@ -118,11 +118,11 @@ namespace Valnotix.Business.ScriptHelper.Runner.Fast
                         for (int i = 0; i < tempStepsImageInfo.Count && i < scriptInfo.RunTaskPloy.RunTask_ImageCount - imageCount; i++)
                         {
                             stepsImageInfo.Add(tempStepsImageInfo[i]);
-                            // ScriptId was jsInfos.Count when the shot was taken, so it indexes
-                            // the first script entry added after that capture. Marking it as an
+                            // ScriptId was jsInfos.Count when the shot was taken, so ScriptId - 1
+                            // indexes the last script entry added before that capture. Marking it as an
                             // end step makes the generated script split there, which lines each
                             // merged image up with its own step segment.
-                            jsInfos[tempStepsImageInfo[i].ScriptId].IsEndStep = true;
+                            jsInfos[tempStepsImageInfo[i].ScriptId - 1].IsEndStep = true;
                         }
                         diffAfterInfo = stepsImageInfo.ToArray();
                         // The merged list is re-ordered with ShotImgComparator, so the added
