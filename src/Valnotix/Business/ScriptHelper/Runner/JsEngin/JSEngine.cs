@@ -144,9 +144,8 @@ namespace Valnotix.Business.ScriptHelper.Runner.JsEngin
                     errorInfo = this.jsCmdHandler.sendCommand(jsCmdInfo.command);
                     break;
                 case JsCmd.CmdType.Tr:
-                    // The result of this call is not kept, so this case always returns the default
-                    // ErrorInfo.
-                    jsCmdHandler.sendCommand(jsCmdInfo.command);
+                    // The result of this call is returned like the other command cases.
+                    errorInfo = this.jsCmdHandler.sendCommand(jsCmdInfo.command);
                     break;
                 case JsCmd.CmdType.Tm:
                     errorInfo = this.jsCmdHandler.sendCommand(jsCmdInfo.command);
