@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using AutoDA;
 using System.Data.SqlClient;
 
@@ -209,9 +210,9 @@ namespace Business
         //查询总车型计划函数
         public DataTable QueryMonthTypePlan(DateTime indate)
         {
-            // The date is written into the SQL text through ToString, so its format follows the
-            // thread culture and the server must parse it the same way.
-            string strSQL = "exec spLocal_B_QueryMonthTypePlan '" + indate.ToString() + "'";
+            // The date is written into the SQL text in the ISO 8601 form, which the server parses
+            // the same way whatever its language or date format.
+            string strSQL = "exec spLocal_B_QueryMonthTypePlan '" + indate.ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture) + "'";
             DataSet ds = Tran.ExcuteSql(strSQL);
             return ds.Tables[0];
         }
@@ -219,8 +220,8 @@ namespace Business
         //查询未来月各个分厂月产量计划
         public DataTable QueryMonthFuturePlan(DateTime indate)
         {
-            // Uses the same culture-dependent date formatting as QueryMonthTypePlan.
-            string strSQL = "exec spLocal_B_QueryMonthFuturePlan '" + indate + "'";
+            // Uses the same date formatting as QueryMonthTypePlan.
+            string strSQL = "exec spLocal_B_QueryMonthFuturePlan '" + indate.ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture) + "'";
             DataSet ds = Tran.ExcuteSql(strSQL);
             return ds.Tables[0];
         }
