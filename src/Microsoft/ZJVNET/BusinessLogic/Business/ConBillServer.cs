@@ -143,7 +143,7 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
     /// </summary>
     public string getTransactionID(string SPID)
     {
-        string id = SPID + "555" + DateTime.Now.Ticks.ToString();
+        string id = SPID + "555" + Subscription.nextTicks().ToString();
         // Always false, because string concatenation never yields null.
         if (id == null) id = "";
         int j = id.Length;

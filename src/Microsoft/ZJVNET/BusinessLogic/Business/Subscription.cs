@@ -251,7 +251,7 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
         private static long lastTicks = 0;
         private static readonly object ticksLock = new object();
 
-        private static long nextTicks()
+        internal static long nextTicks()
         {
             lock (ticksLock)
             {
