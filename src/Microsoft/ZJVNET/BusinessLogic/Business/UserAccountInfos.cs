@@ -713,12 +713,18 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 				// If the procedure returns several rows, the charge from the last row wins; no
 				// rows leaves 0. The decimal in column 1 is converted to int, rounding to nearest
 				// even at .5.
-				while(dr.Read())
+				try
 				{
-					arrearage1 =System.Convert.ToInt32(dr.GetDecimal(1));
+					while(dr.Read())
+					{
+						arrearage1 =System.Convert.ToInt32(dr.GetDecimal(1));
+					}
+				}
+				finally
+				{
+					dr.Close();
 				}
 				arrearage = arrearage1;
-				dr.Close();
 				return true;
 			}
 			catch(Exception ex)
@@ -757,13 +763,19 @@ namespace Microsoft.ZJVNET.BusinessLogic.Business
 				// is qualified by database name, so the query works only if both databases share a
 				// server.
 				SqlDataReader dr = SqlHelper.ExecuteReader(strDbCon, CommandType.Text, strSQLCommand,paraUserID);
-				while(dr.Read())
+				try
 				{
-					arrearage1 =System.Convert.ToInt32(dr.GetDecimal(0));
-					erafee = System.Convert.ToInt32(dr.GetDecimal(1));
+					while(dr.Read())
+					{
+						arrearage1 =System.Convert.ToInt32(dr.GetDecimal(0));
+						erafee = System.Convert.ToInt32(dr.GetDecimal(1));
+					}
+				}
+				finally
+				{
+					dr.Close();
 				}
 				arrearage = arrearage1;
-				dr.Close();
 				return true;
 			}
 			catch(Exception ex)
