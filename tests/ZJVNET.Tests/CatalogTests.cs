@@ -72,6 +72,18 @@ public class CatalogTests
 	}
 
 	[Fact]
+	public void BbmsWriteOffFollowsTheWriteOffSetting()
+	{
+		var frozen = typeof(BBMSStatusChange).GetField("FrozenChargePay", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+		string bb, id = Env.NewUser(out bb);
+		Env.Sql("INSERT INTO UserStatusChangedFromBBMS (AccountTimeStamp, AccountType, Account, AccountStatus) VALUES ('1262304000000', '02', " + Q(bb + "@zj") + ", '04')");
+		frozen.SetValue(null, "Off");
+		try { BBMSStatusChange.ChangeUserStatus(); }
+		finally { frozen.SetValue(null, "On"); }
+		Assert.Equal("05", Env.Sql("SELECT Status FROM [User] WHERE UserID = " + Q(id)));
+	}
+
+	[Fact]
 	public void BbmsRetriesFailedRowsUntilExpireDay()
 	{
 		string a, b, ida = Env.NewUser(out a), idb = Env.NewUser(out b);
@@ -97,6 +109,13 @@ public class CatalogTests
 		Assert.Equal(cityOk, UserConsumeIPCheck.QueryUserCityByIP(ip, UserConsumeIPCheck.IPList["001"], out c));
 		Assert.Equal(city, c);
 		Assert.Equal(cityOk, UserConsumeIPCheck.VerifyUserConsumeIP("001", ip));
+	}
+
+	[Fact]
+	public void ConsumeIpOfUnknownCityIsNotInternal()
+	{
+		Env.Init();
+		Assert.False(UserConsumeIPCheck.VerifyUserConsumeIP("", "10.1.2.3"));
 	}
 
 	[Fact]
@@ -163,6 +182,16 @@ public class CatalogTests
 		Assert.Equal(-1, s.CancelSubscriptService(new CancelOrderDetail { UserID = "12100000088", TransactionID = "tx88" }).Result);
 		Assert.Single(new QuerySerivce().PackageServiceQuery("12100000088", "S1", "I1", "2020-06-01 00:00:00").Tables[0].Rows);
 		Assert.Empty(new QueryPacketService().PackageServiceQuery("12100000088", "S1", "I1", "2009-06-01 00:00:00").Tables[0].Rows);
+	}
+
+	[Fact]
+	public void TransactionIdsAreDistinct()
+	{
+		var s = new Subscription();
+		var ids = new System.Collections.Generic.HashSet<string>();
+		var p = new RechargePreparer();
+		for (int i = 0; i < 1000; i++) { ids.Add(s.getTransactionID("SP1")); ids.Add(p.getTransactionID("SP1")); }
+		Assert.Equal(2000, ids.Count);
 	}
 
 	[Fact]

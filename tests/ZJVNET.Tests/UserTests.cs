@@ -74,6 +74,9 @@ public class UserTests
 		Assert.Equal("", x.UpdateUserExtension(id, "1980-01-01", "A", "", "", "13900000000", "", "01", 50m, "", "", "", "0", 0, "02", 20000));
 		DataRow r = x.GetUserExtension(id).Tables["UserExtension"].Rows[0];
 		Assert.Equal(new object[] { "13900000000", 50m, new DateTime(1980, 1, 1) }, new[] { r["mobile"], r["DayConsumeLimit"], r["birthday"] });
+		var u = new User { UserId = id };
+		Assert.True(u.UserDetailInfoQuery());
+		Assert.Equal(50L, u.DayConsumeLimit);
 		Assert.Equal("no extension", x.UpdateUserExtension("12999999999", "", "", "", "", "", "", "", 0m, "", "", "", "", 0, "", 0));
 	}
 
