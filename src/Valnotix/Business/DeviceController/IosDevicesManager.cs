@@ -352,6 +352,11 @@ namespace Valnotix.Business.DeviceController
                     ShowDeviceLoadInfo4Form(string.Format("设备：{0}没有信任计算机，请电话确认。", helper.Device.DeviceUUID), string.Empty);
                     return;
                 }
+                if (ret != 0)
+                {
+                    Log4.LogError(this, string.Format("IosHelperInit failed for {0}: {1}", id, ret));
+                    return;
+                }
 
                 deviceInfo.IosHelper = helper;
                 IosShell iosshell = new IosShell(deviceInfo);
