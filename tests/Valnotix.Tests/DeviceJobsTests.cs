@@ -286,6 +286,17 @@ public class DeviceJobsTests
     }
 
     [Fact]
+    public void JsEngine_Ios_FailedTouchReleaseStopsTheScript()
+    {
+        var di = new DeviceInfo();
+        di.SummaryDevice.SyspfName = "iOS";
+        var h = new Recorder { FailOn = "TR 1 2" };
+        ErrorInfo e = new JSEngine(new ScriptInfo(null, di), h).ExecJsCommands("JMobileProxy.sendCommand('TD 1 2');\nJMobileProxy.sendCommand('TR 1 2');\nJMobileProxy.stepEnd(3);\n");
+        Assert.Equal(ErrorInfo.DEVICE_ERROR, e.ErrorCode);
+        Assert.Equal(new[] { "TD 1 2", "TR 1 2" }, h.Calls);
+    }
+
+    [Fact]
     public void JsConverter_Android_MonkeyBatchKeepsOrderAndLines()
     {
         List<JSEngine.MonkeyCommand> cmds = new JsConverter().convertAndroidCommands("{\nJMobileProxy.sendCommand('TD 10 20');\nJMobileProxy.delay(100);\nJMobileProxy.sendCommand('TR 11 21');\n}\n");
@@ -304,7 +315,8 @@ public class DeviceJobsTests
     class Recorder : JsCmdHandler
     {
         public List<string> Calls = new List<string>();
-        ErrorInfo Add(string c) { Calls.Add(c); return new ErrorInfo(); }
+        public string FailOn;
+        ErrorInfo Add(string c) { Calls.Add(c); return c == FailOn ? new ErrorInfo(ErrorInfo.DEVICE_ERROR, c, c) : new ErrorInfo(); }
         public ErrorInfo start() => Add("start");
         public ErrorInfo stepStart(int stepId) => Add("stepStart " + stepId);
         public ErrorInfo restartapp(string p, string s) => Add("restart " + p);

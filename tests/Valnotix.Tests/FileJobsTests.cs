@@ -83,6 +83,24 @@ public class FileJobsTests
     }
 
     [Fact]
+    public void UnZip_EntryInSubfolderWithoutFolderEntry()
+    {
+        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "vz" + Guid.NewGuid().ToString("N"))).FullName;
+        using (var zip = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(File.Create(Path.Combine(dir, "s.zip"))))
+        {
+            zip.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry("sub/AppFile.csv"));
+            zip.Write(new byte[] { 97 }, 0, 1);
+        }
+        Assert.Equal("a", File.ReadAllText(Compression.UnZipFile(Path.Combine(dir, "s.zip"), dir, "")));
+    }
+
+    [Fact]
+    public void PrettyPrint_KeepsApostropheInsideString()
+    {
+        Assert.Contains("\"it's, a b\"", Valnotix.Business.JSONHelper.FastJson.Formatter.PrettyPrint("{\"k\":\"it's, a b\"}"));
+    }
+
+    [Fact]
     public void FilesHelper_CompressAndMd5()
     {
         byte[] data = Encoding.UTF8.GetBytes(new string('x', 1000));
@@ -181,6 +199,7 @@ public class FileJobsTests
     [InlineData("12.345678 [/dev/input/event1 [3 0350 000001f4", 1, 3, 360, 12345)]
     [InlineData("12.345678 [/dev/input/event1 [3 0351 000001f4", 1, 3, 320, 12345)]
     [InlineData("[ 55] /dev/input/event1 [1 0074 00000001", 2, 1, 1, 55000)]
+    [InlineData("[ 55.5] /dev/input/event1 [1 0074 00000001", 2, 1, 1, 55500)]
     public void RawEvent_ScalesAxesAndMapsKeys(string line, int devType, int type, int value, long ticks)
     {
         var ev = new RawEvent(line, Events(devType), 720, 1280);
