@@ -266,7 +266,7 @@ namespace FenroRix.NetReport.Task
         {
             int nResult=0;
             string sTargetClsCode = Convert.ToString(data["sTargetClsCode"]);
-            string sTargetClsName=data["sTargetClsName"].ToString();
+            string sTargetClsName=data["sTargetClsName"].ToString().Replace("'", "''");
             string sEnumBigClsCode=data["sEnumBigClsCode"].ToString();
             string oldEnumBigClsCode=data["oldEnumBigClsCode"].ToString();
 
@@ -993,11 +993,11 @@ namespace FenroRix.NetReport.Task
 
             id=data["sTargetCode"].ToString();
             short bIsTarget=Convert.ToInt16(data["bIsTarget"]);
-            string sTargetName=data["sTargetName"].ToString();
-            string sTargetRemark=data["sTargetRemark"].ToString();
+            string sTargetName=data["sTargetName"].ToString().Replace("'", "''");
+            string sTargetRemark=data["sTargetRemark"].ToString().Replace("'", "''");
             short nDataType=Convert.ToInt16(data["nDataType"]);
             short bIsEnum=Convert.ToInt16(data["bIsEnum"]);
-            string sAssistant=data["sAssistant"].ToString();
+            string sAssistant=data["sAssistant"].ToString().Replace("'", "''");
 
             //判断名称的合法性
             //判断同级别下，名称是否有重复
@@ -2397,7 +2397,7 @@ namespace FenroRix.NetReport.Task
                     {
                         foreach(DataRow row in rows)
                         {
-                            int count=Convert.ToInt32(accObj.ExecuteScalar(true,OrganizeUnitType.LocalDataBase,CommandType.Text,"select count(*) from EnumCls where sEnumBigClsCode='" +curEnumBigClsCode + "' and sEnumClsCode='" + row["sEnumClsCode"].ToString() +"'"));
+                            int count=Convert.ToInt32(accObj.ExecuteScalar(true,OrganizeUnitType.LocalDataBase,CommandType.Text,"select count(*) from EnumCls where sEnumBigClsCode='" +curEnumBigClsCode + "' and sEnumClsCode='" + row["sEnumClsCode"].ToString().Replace("'", "''") +"'"));
                             if(count==0)
                             {
                                 row["bIsEnum"] = 0;
@@ -2424,7 +2424,7 @@ namespace FenroRix.NetReport.Task
                 {
                     currentRow = dataSet.Tables[0].Rows[nIndex];
 
-                    sTargetCode=currentRow["sTargetCode"].ToString();
+                    sTargetCode=currentRow["sTargetCode"].ToString().Replace("'", "''");
                     //判断是否越过:数据库存在且是上级指标
                     DataRow[] datarows =dbTable.Select("sTargetCode ='"+sTargetCode+"' and sTargetYear='"+strTargetYear+"'");
                     if(datarows.Length>0 && Convert.ToBoolean(datarows[0]["bIsSuper"]))
@@ -2434,7 +2434,7 @@ namespace FenroRix.NetReport.Task
                     int nNewCount = datarows.Length;
 
                     //处理父编码和nBrotherID
-                    sParentCode=Convert.ToString(currentRow["sParentCode"]);
+                    sParentCode=Convert.ToString(currentRow["sParentCode"]).Replace("'", "''");
                     if(sParentCode!="")
                     {
                         maxBrotherID=accObj.ExecuteScalar(true,OrganizeUnitType.LocalDataBase,CommandType.Text,"Select Max(nBrotherID) from Target where sParentCode='" + sParentCode +"' and sTargetClsCode='" + sTargetClsCode +"'");
@@ -2787,14 +2787,14 @@ namespace FenroRix.NetReport.Task
             int nLevel=Convert.ToInt32(currentRow["nLevel"])+diffLevel2;
             sParentCode=Convert.ToString(PasteedNode.Tag)=="-1" ? "-1" : destCode;
             short bIsTarget=Convert.ToInt16(currentRow["bIsTarget"]);
-            sTargetName=currentRow["sTargetName"].ToString();
+            sTargetName=currentRow["sTargetName"].ToString().Replace("'", "''");
 
             short nDataType=Convert.ToInt16(currentRow["nDataType"]);
             short nDataLength=Convert.ToInt16(currentRow["nDatalength"]);
             short bIsEnum=Convert.ToInt16(currentRow["bIsEnum"]);
             short bIsSuper=Convert.ToInt16(currentRow["bIsSuper"]);
             sTargetClsCode=Convert.ToString(currentRow["sTargetClsCode"]);
-            string sAssistant=currentRow["sAssistant"].ToString();
+            string sAssistant=currentRow["sAssistant"].ToString().Replace("'", "''");
 
             //编码长度超过允许长度时不粘贴
             if(tempCodeValue.Length>maxCodeLength)
@@ -2837,11 +2837,11 @@ namespace FenroRix.NetReport.Task
             {
                 if (strSameNames != "")
                 {
-                    strSameNames += "，" + sTargetName;
+                    strSameNames += "，" + currentRow["sTargetName"];
                 }
                 else
                 {
-                    strSameNames += sTargetName;
+                    strSameNames += currentRow["sTargetName"];
                 }
             }
             #endregion
@@ -2851,7 +2851,7 @@ namespace FenroRix.NetReport.Task
             {
                 if(currentRow["sTargetRemark"]!=null)
                 {
-                    sTargetRemark=currentRow["sTargetRemark"].ToString();
+                    sTargetRemark=currentRow["sTargetRemark"].ToString().Replace("'", "''");
                     if(bIsEnum==1)//枚举型
                     {
                         string strEnumBigClsCode=Convert.ToString(currentRow["sEnumBigClsCode"]);
