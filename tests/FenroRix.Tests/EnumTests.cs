@@ -49,6 +49,27 @@ namespace FenroRix.Tests
 		}
 
 		[Fact]
+		public void MovingAClassOntoTheSameCodeInAnotherBigClassClashes()
+		{
+			string big = AddBig(), other = AddBig();
+			var flow = new EnumFlow();
+			Assert.Equal(1, flow.Execute(1003, Data("txtmch", "a", "txtgsh", "", "txtshm", "", "nEnumBigClsID", big, "sEnumClsCode", "01")));
+			Assert.Equal(1, flow.Execute(1003, Data("txtmch", "b", "txtgsh", "", "txtshm", "", "nEnumBigClsID", other, "sEnumClsCode", "01")));
+			Assert.Equal(3, flow.Execute(1014, Data("txtmch", "a", "nEnumClsID", "01", "nEnumBigClsID", big, "nEnumBigClsIDNew", other, "sEnumClsCodeNew", "01")));
+		}
+
+		[Fact]
+		public void AllValuesOfAClassAreDeleted()
+		{
+			string big = AddBig();
+			var flow = new EnumFlow();
+			flow.Execute(1003, Data("txtmch", "c", "txtgsh", "", "txtshm", "", "nEnumBigClsID", big, "sEnumClsCode", "01"));
+			flow.Execute(1007, Data("sEnumCode", "1", "nEnumClsID", "01", "sEnumValue", "A", "nParentID", "-1", "nLevel", 0, "sEnumDispValue", "A", "sEnumBigClsCode", big));
+			new EnumCtrl().DeleteEnumAll("01", big);
+			Assert.Equal(0, Count("Enum where sEnumBigClsCode='" + big + "'"));
+		}
+
+		[Fact]
 		public void ItemsJustifyInsertUpdateAndNextCode()
 		{
 			string big = AddBig();

@@ -124,6 +124,39 @@ namespace FenroRix.Tests
 		}
 
 		[Fact]
+		public void FormulasOfARowAreDeleted()
+		{
+			string task = AddSheet(Code("T"));
+			var ctrl = new SampleTableCtrl();
+			int id = Math.Abs(task.GetHashCode() % 100000) + 100000;
+			InTx((cn, tx) => ctrl.InsertFormulas(Data("nFormulaID", id, "sPeriodID", "2024", "sTaskCode", task, "sSampleCode", "1",
+				"nSampleLevel", 0, "nFormulaType", 1, "nRow", 3, "nCol", 2, "sFormula", "C3=C1+C2", "sFormulaSQL", ""), cn, tx));
+			Assert.Equal(1, ctrl.DeleteFormulaByRow("2024", task, "1", "表1", 0, 3, 2, "C"));
+		}
+
+		[Fact]
+		public void StatFormulasOfOnePeriodLeaveItsBaseSheets()
+		{
+			string task = AddSheet(Code("T"));
+			Exec("insert into PeriodTable(sPeriodId,sTaskCode,sSampleCode,nSampleLevel,bIsBaseSample) values('2025','" + task + "','1',0,0)");
+			var ctrl = new SampleTableCtrl();
+			int id = Math.Abs(task.GetHashCode() % 100000) + 200000;
+			InTx((cn, tx) => ctrl.InsertFormulas(Data("nFormulaID", id, "sPeriodID", "2024", "sTaskCode", task, "sSampleCode", "1",
+				"nSampleLevel", 0, "nFormulaType", 1, "nRow", 3, "nCol", 2, "sFormula", "C3=C1+C2", "sFormulaSQL", ""), cn, tx));
+			InTx((cn, tx) => ctrl.DeleteStatFormulasOfTask(task, 0, "2024", cn, tx));
+			Assert.Equal(1, Count("Formulas where nFormulaID=" + id));
+		}
+
+		[Fact]
+		public void RefreshWithoutSheetsClosesItsProgressWindow()
+		{
+			string task = Code("T");
+			Answer("OK");
+			Assert.True(new SampleTableCtrl().UpdatePeriodTableStyleAndData("2025", "2024", task, 0, 1));
+			Assert.DoesNotContain(System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>(), f => f is Common.Controls.WaitPorcess);
+		}
+
+		[Fact]
 		public void GatheredSheetIsReadBackByTheSameNumber()
 		{
 			GlobalVariable.nSampleTableType = 0;

@@ -97,6 +97,50 @@ namespace FenroRix.Tests
 			Assert.Equal(1, Count("Target where sTargetCode='0201' and sTargetClsCode='" + cls + "'"));
 		}
 
+		[Fact]
+		public void TargetNameWithAQuoteIsAdded()
+		{
+			string cls = AddClass();
+			Assert.Equal(0, new TargetAdminFlow().Execute(1007, Target(cls, "01", "O'Neil", "-1")));
+			Assert.Equal("O'Neil", Scalar("select sTargetName from Target where sTargetCode='01' and sTargetClsCode='" + cls + "'"));
+		}
+
+		[Fact]
+		public void DataTypeChangeReachesGrandchildrenOfThisClassOnly()
+		{
+			string cls = AddClass(), other = AddClass();
+			var flow = new TargetAdminFlow();
+			foreach (string c in new[] { cls, other })
+			{
+				flow.Execute(1007, Target(c, "01", "产值", "-1"));
+				flow.Execute(1007, Target(c, "0101", "工业产值", "01"));
+				flow.Execute(1007, Target(c, "010101", "轻工业产值", "0101"));
+			}
+			var node = new TreeNode { Tag = "01" };
+			node.Nodes.Add(new TreeNode { Tag = "0101" });
+			node.Nodes[0].Nodes.Add(new TreeNode { Tag = "010101" });
+			var edit = Target(cls, "01", "产值", "-1");
+			edit["nDataType"] = 1;
+			edit["SelectedNode"] = node;
+			Assert.Equal(0, flow.Execute(1008, edit));
+			Assert.Equal(3, Count("Target where sTargetClsCode='" + cls + "' and nDataType=1"));
+			Assert.Equal(0, Count("Target where sTargetClsCode='" + other + "' and nDataType=1"));
+			Assert.Single(node.Nodes[0].Nodes);
+		}
+
+		[Fact]
+		public void PasteOntoTheRootLeavesNoParent()
+		{
+			string cls = AddClass();
+			var flow = new TargetAdminFlow();
+			flow.Execute(1007, Target(cls, "01", "产值", "-1"));
+			flow.Execute(1007, Target(cls, "0102", "工业产值", "01"));
+			var copy = new TreeNode { Tag = "01" };
+			copy.Nodes.Add(new TreeNode { Tag = "0102" });
+			Assert.Equal(0, flow.Execute(1012, Data("CopyNode", copy, "PasteNode", new TreeNode { Tag = "-1" }, "maxCodeLength", 10, "sTargetClsCode", cls, "sTargetYears", "2024")));
+			Assert.Equal(1, Count("Target where sTargetCode='02' and sTargetClsCode='" + cls + "' and sParentCode is null"));
+		}
+
 		[Theory]
 		[InlineData("txt")]
 		[InlineData("xls")]
