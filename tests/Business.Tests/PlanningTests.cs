@@ -236,6 +236,16 @@ public class PlanningTests
     }
 
     [Fact]
+    public void WeldLineWorkTimeIsReadUnderAnotherCulture()
+    {
+        tran.ExcuteSqlNonQuery("insert into UDT_B_WieldLineWorkTime (ID, LineCode, ProductDate) values (1, 'WL1', '2026-03-02 12:00:00.000')");
+        var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+        try { Assert.Single(new BizBaseData(tran).GetWieldLineWorkTime(Day, Day.AddDays(1)).Rows); }
+        finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+    }
+
+    [Fact]
     public void FactoryWorkdaysAndDemands()
     {
         var work = new BizFactoryWorkDay(tran);
@@ -244,6 +254,8 @@ public class PlanningTests
         work.CreateFactoryWorkDay("2026-06-01", "1", "2", "3", "0");
         work.UpdateFactoryWorkDay("202606", "2", "1", "2", "3", "0");
         Assert.Equal(new[] { true, true }, tran.ExcuteSqlForTable("select IsWork from UDT_Factory_WorkDay where YYYYMM = '202606' order by Day").Rows.Cast<DataRow>().Select(r => (bool)r[0]));
+        work.CreateFactoryWorkDay("202606", "4", "2", "3", "0");
+        Assert.Equal(2, tran.ExcuteSqlForTable("select IsWork from UDT_Factory_WorkDay where DepartmentID = 4").Rows.Count);
         tran.ExcuteSqlNonQuery("insert into ILOG_ORDER (DEMAND_ID, MATERIAL_ID, QUANTITY) values ('D1', 'S-1001', 40)");
         work.GetOrder();
         work.GetOrder();
