@@ -47,8 +47,8 @@ public class EvvenexTests
     [InlineData("T_SYS_USERS", PkFormatType.NoDateFourByte, "", "^0004$", 1)]
     [InlineData("T_COMP_VISIT", PkFormatType.HasDateFiveByte, "", "^{d}\\d{6}$", 1)]
     [InlineData("T_COMP_VISIT", PkFormatType.HasPostalcodeDateFiveByte, "", "^063000{d}\\d{6}$", 1)]
-    [InlineData("T_COMP_MANAGER", PkFormatType.HasDepIDTwoByte, "20001", "^2000101$", 0)]
-    [InlineData("T_COMP_MANAGER", PkFormatType.HasDepIDTwoByte, "20002", "^2000201$", 0)]
+    [InlineData("T_COMP_MANAGER", PkFormatType.HasDepIDTwoByte, "20001", "^2000101$", 1)]
+    [InlineData("T_COMP_MANAGER", PkFormatType.HasDepIDTwoByte, "20002", "^2000201$", 1)]
     [InlineData("T_COMP_VISIT", PkFormatType.KeyGenDateThreeEx, "VISIT_NO", "^{d}001$", 1)]
     public void KeysFactory_GivesConsecutiveKeysOfEachFormat(string table, PkFormatType type, string dep, string pattern, int step)
     {
@@ -98,7 +98,7 @@ public class EvvenexTests
     public void SelectData_FillsThePage()
     {
         Assert.Equal("True", Save("S1"));
-        Assert.Equal("True:Acme|1250.5|2009/3/5|20001", Read("S1"));
+        Assert.Equal("True:Acme|1250.5|2009-03-05|20001", Read("S1"));
         Assert.Equal("False:|||10001", Read("nothing"));
     }
 
@@ -111,7 +111,7 @@ public class EvvenexTests
             CustomerForm(p, "Acme Ltd", "", "2010/4/6", "20002");
             return DataOperator.UpdateData(Operator, "T_COMP_CUSTOMER", p, "CUST_ID", "U1").ToString();
         }));
-        Assert.Equal("True:Acme Ltd||2010/4/6|20002", Read("U1"));
+        Assert.Equal("True:Acme Ltd||2010-04-06|20002", Read("U1"));
     }
 
     [Fact]
@@ -147,6 +147,7 @@ public class EvvenexTests
     [InlineData("", "", "", "错误：\\r\\n客户名称不能为空！\\r\\n|0")]
     [InlineData("Acme", "1a", "2009-13-05", "错误：\\r\\n1:注册资本输入有误！\\r\\n2:成立日期输入有误！\\r\\n|1a")]
     [InlineData("Acme", "1234567890123", "2009/3/5", "错误：\\r\\n注册资本超出允许输入长度！\\r\\n|1234567890123")]
+    [InlineData("Acme", "12.5", "2009-3-32", "错误：\\r\\n1:成立日期输入有误！\\r\\n|12.5")]
     public void PageValidator_ReportsEachBadField(string name, string capital, string date, string expected)
     {
         Assert.Equal(expected, Run((p, a) =>

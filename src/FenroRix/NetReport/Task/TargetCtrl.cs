@@ -99,14 +99,14 @@ namespace FenroRix.NetReport.Task
            
             
             //判断指标类是否存在
-            int num=Convert.ToInt32(accObj.ExecuteScalar(true,OrganizeUnitType.LocalDataBase,CommandType.Text,"select count(*) from TargetCls where sTargetClsCode='" + sTargetClsCode +"'", new OleDbParameter[]{}));
+            int num=Convert.ToInt32(accObj.ExecuteScalar(true,OrganizeUnitType.LocalDataBase,CommandType.Text,"select count(*) from TargetCls where sTargetClsCode='" + sTargetClsCode.Replace("'", "''") +"'", new OleDbParameter[]{}));
 
             if(num!=0)
             {
                 return 1;
             }
 
-            num=Convert.ToInt32(accObj.ExecuteScalar(true,OrganizeUnitType.LocalDataBase,CommandType.Text,"select count(*) from TargetCls where sTargetClsName='" + sTargetClsName +"'", new OleDbParameter[]{}));
+            num=Convert.ToInt32(accObj.ExecuteScalar(true,OrganizeUnitType.LocalDataBase,CommandType.Text,"select count(*) from TargetCls where sTargetClsName='" + sTargetClsName.Replace("'", "''") +"'", new OleDbParameter[]{}));
             if(num!=0)
             {
                 return 2;
@@ -266,7 +266,7 @@ namespace FenroRix.NetReport.Task
         {
             int nResult=0;
             string sTargetClsCode = Convert.ToString(data["sTargetClsCode"]);
-            string sTargetClsName=data["sTargetClsName"].ToString();
+            string sTargetClsName=data["sTargetClsName"].ToString().Replace("'", "''");
             string sEnumBigClsCode=data["sEnumBigClsCode"].ToString();
             string oldEnumBigClsCode=data["oldEnumBigClsCode"].ToString();
 
@@ -788,7 +788,7 @@ namespace FenroRix.NetReport.Task
                 return 1;
             }
 
-            string sTargetName=data["sTargetName"].ToString();
+            string sTargetName=data["sTargetName"].ToString().Replace("'", "''");
             string sParentCode = Convert.ToString(data["sParentCode"]);
             int nLevel;
             if(sParentCode=="-1")
@@ -840,11 +840,11 @@ namespace FenroRix.NetReport.Task
             }
 
             short bIsTarget=Convert.ToInt16(data["bIsTarget"]);
-            string sTargetRemark=data["sTargetRemark"].ToString();
+            string sTargetRemark=data["sTargetRemark"].ToString().Replace("'", "''");
             short nDataType=Convert.ToInt16(data["nDataType"]);
             short nDataLength=0;
             short bIsEnum=Convert.ToInt16(data["bIsEnum"]);
-            string sAssistant=data["sAssistant"].ToString();
+            string sAssistant=data["sAssistant"].ToString().Replace("'", "''");
 
 
 
@@ -993,11 +993,11 @@ namespace FenroRix.NetReport.Task
 
             id=data["sTargetCode"].ToString();
             short bIsTarget=Convert.ToInt16(data["bIsTarget"]);
-            string sTargetName=data["sTargetName"].ToString();
-            string sTargetRemark=data["sTargetRemark"].ToString();
+            string sTargetName=data["sTargetName"].ToString().Replace("'", "''");
+            string sTargetRemark=data["sTargetRemark"].ToString().Replace("'", "''");
             short nDataType=Convert.ToInt16(data["nDataType"]);
             short bIsEnum=Convert.ToInt16(data["bIsEnum"]);
-            string sAssistant=data["sAssistant"].ToString();
+            string sAssistant=data["sAssistant"].ToString().Replace("'", "''");
 
             //判断名称的合法性
             //判断同级别下，名称是否有重复
@@ -1155,6 +1155,8 @@ namespace FenroRix.NetReport.Task
                 {
                     if(nDataType!=oldDataType)
                     {
+                        alterTargetClsCode=sTargetClsCode;
+                        alterTargetYear=sTargetYear;
                         foreach(TreeNode node in SelectedNode.Nodes)
                         {
                             AlterDataType(node,cmd,nDataType);
@@ -1193,7 +1195,7 @@ namespace FenroRix.NetReport.Task
             {
                 if(node.Nodes.Count==0)
                 {
-                    cmd.CommandText="Update Target set nDataType="+nDataType+"  where sTargetCode='"+System.Convert.ToString(node.Tag)+"'";
+                    cmd.CommandText="Update Target set nDataType="+nDataType+"  where sTargetCode='"+System.Convert.ToString(node.Tag)+"' and sTargetClsCode='"+alterTargetClsCode+"' and sTargetYear='"+alterTargetYear+"'";
                     cmd.ExecuteNonQuery();
                 }
                 else
@@ -1202,8 +1204,8 @@ namespace FenroRix.NetReport.Task
                     {
                         AlterDataType(node1,cmd,nDataType);
                     }
-                    node.Nodes.Clear();
-                    AlterDataType(node,cmd,nDataType);
+                    cmd.CommandText="Update Target set nDataType="+nDataType+"  where sTargetCode='"+System.Convert.ToString(node.Tag)+"' and sTargetClsCode='"+alterTargetClsCode+"' and sTargetYear='"+alterTargetYear+"'";
+                    cmd.ExecuteNonQuery();
                 }
             }
             catch(Exception)
@@ -1803,7 +1805,7 @@ namespace FenroRix.NetReport.Task
                             strEnumClsCode=axF1Book1.get_TextRC(maxLoop,13);
                         }
                     }
-                    int count=Convert.ToInt32(accObj.ExecuteScalar(true,OrganizeUnitType.LocalDataBase,CommandType.Text,"select count(*) from EnumCls where sEnumBigClsCode='" + strEnumBigClsCode + "' and sEnumClsCode='" + strEnumClsCode +"'"));
+                    int count=Convert.ToInt32(accObj.ExecuteScalar(true,OrganizeUnitType.LocalDataBase,CommandType.Text,"select count(*) from EnumCls where sEnumBigClsCode='" + strEnumBigClsCode.Replace("'", "''") + "' and sEnumClsCode='" + strEnumClsCode.Replace("'", "''") +"'"));
                     if(count==0)
                     {
                         axF1Book1.set_TextRC(maxLoop,11,"0");
@@ -1831,11 +1833,11 @@ namespace FenroRix.NetReport.Task
                     {
                         if (bTxt)
                         {
-                            sTargetCode = axF1Book1.get_TextRC(i, 2).Substring(1);
+                            sTargetCode = axF1Book1.get_TextRC(i, 2).Substring(1).Replace("'", "''");
                         }
                         else
                         {
-                            sTargetCode = axF1Book1.get_TextRC(i, 2);
+                            sTargetCode = axF1Book1.get_TextRC(i, 2).Replace("'", "''");
                         }
                     }
                     #endregion
@@ -1859,6 +1861,7 @@ namespace FenroRix.NetReport.Task
                             sParentCode = sParentCode.Substring(1);
                         }
                     }
+                    sParentCode = sParentCode.Replace("'", "''");
                     #endregion
 
                     #region 得到当前指标的兄弟节点编码
@@ -1917,11 +1920,11 @@ namespace FenroRix.NetReport.Task
                         {
                             if (bTxt)
                             {
-                                strEnumBigClsCode = axF1Book1.get_TextRC(i, 12).Substring(1);
+                                strEnumBigClsCode = axF1Book1.get_TextRC(i, 12).Substring(1).Replace("'", "''");
                             }
                             else
                             {
-                                strEnumBigClsCode = axF1Book1.get_TextRC(i, 12);
+                                strEnumBigClsCode = axF1Book1.get_TextRC(i, 12).Replace("'", "''");
                             }
                         }
                         strEnumClsCode = axF1Book1.get_TextRC(i, 13);
@@ -1929,11 +1932,11 @@ namespace FenroRix.NetReport.Task
                         {
                             if (bTxt)
                             {
-                                strEnumClsCode = axF1Book1.get_TextRC(i, 13).Substring(1);
+                                strEnumClsCode = axF1Book1.get_TextRC(i, 13).Substring(1).Replace("'", "''");
                             }
                             else
                             {
-                                strEnumClsCode = axF1Book1.get_TextRC(i, 13);
+                                strEnumClsCode = axF1Book1.get_TextRC(i, 13).Replace("'", "''");
                             }
                         }
                     }
@@ -2394,7 +2397,7 @@ namespace FenroRix.NetReport.Task
                     {
                         foreach(DataRow row in rows)
                         {
-                            int count=Convert.ToInt32(accObj.ExecuteScalar(true,OrganizeUnitType.LocalDataBase,CommandType.Text,"select count(*) from EnumCls where sEnumBigClsCode='" +curEnumBigClsCode + "' and sEnumClsCode='" + row["sEnumClsCode"].ToString() +"'"));
+                            int count=Convert.ToInt32(accObj.ExecuteScalar(true,OrganizeUnitType.LocalDataBase,CommandType.Text,"select count(*) from EnumCls where sEnumBigClsCode='" +curEnumBigClsCode + "' and sEnumClsCode='" + row["sEnumClsCode"].ToString().Replace("'", "''") +"'"));
                             if(count==0)
                             {
                                 row["bIsEnum"] = 0;
@@ -2421,7 +2424,7 @@ namespace FenroRix.NetReport.Task
                 {
                     currentRow = dataSet.Tables[0].Rows[nIndex];
 
-                    sTargetCode=currentRow["sTargetCode"].ToString();
+                    sTargetCode=currentRow["sTargetCode"].ToString().Replace("'", "''");
                     //判断是否越过:数据库存在且是上级指标
                     DataRow[] datarows =dbTable.Select("sTargetCode ='"+sTargetCode+"' and sTargetYear='"+strTargetYear+"'");
                     if(datarows.Length>0 && Convert.ToBoolean(datarows[0]["bIsSuper"]))
@@ -2431,7 +2434,7 @@ namespace FenroRix.NetReport.Task
                     int nNewCount = datarows.Length;
 
                     //处理父编码和nBrotherID
-                    sParentCode=Convert.ToString(currentRow["sParentCode"]);
+                    sParentCode=Convert.ToString(currentRow["sParentCode"]).Replace("'", "''");
                     if(sParentCode!="")
                     {
                         maxBrotherID=accObj.ExecuteScalar(true,OrganizeUnitType.LocalDataBase,CommandType.Text,"Select Max(nBrotherID) from Target where sParentCode='" + sParentCode +"' and sTargetClsCode='" + sTargetClsCode +"'");
@@ -2782,16 +2785,16 @@ namespace FenroRix.NetReport.Task
             }
 
             int nLevel=Convert.ToInt32(currentRow["nLevel"])+diffLevel2;
-            sParentCode=destCode;
+            sParentCode=Convert.ToString(PasteedNode.Tag)=="-1" ? "-1" : destCode;
             short bIsTarget=Convert.ToInt16(currentRow["bIsTarget"]);
-            sTargetName=currentRow["sTargetName"].ToString();
+            sTargetName=currentRow["sTargetName"].ToString().Replace("'", "''");
 
             short nDataType=Convert.ToInt16(currentRow["nDataType"]);
             short nDataLength=Convert.ToInt16(currentRow["nDatalength"]);
             short bIsEnum=Convert.ToInt16(currentRow["bIsEnum"]);
             short bIsSuper=Convert.ToInt16(currentRow["bIsSuper"]);
             sTargetClsCode=Convert.ToString(currentRow["sTargetClsCode"]);
-            string sAssistant=currentRow["sAssistant"].ToString();
+            string sAssistant=currentRow["sAssistant"].ToString().Replace("'", "''");
 
             //编码长度超过允许长度时不粘贴
             if(tempCodeValue.Length>maxCodeLength)
@@ -2834,11 +2837,11 @@ namespace FenroRix.NetReport.Task
             {
                 if (strSameNames != "")
                 {
-                    strSameNames += "，" + sTargetName;
+                    strSameNames += "，" + currentRow["sTargetName"];
                 }
                 else
                 {
-                    strSameNames += sTargetName;
+                    strSameNames += currentRow["sTargetName"];
                 }
             }
             #endregion
@@ -2848,7 +2851,7 @@ namespace FenroRix.NetReport.Task
             {
                 if(currentRow["sTargetRemark"]!=null)
                 {
-                    sTargetRemark=currentRow["sTargetRemark"].ToString();
+                    sTargetRemark=currentRow["sTargetRemark"].ToString().Replace("'", "''");
                     if(bIsEnum==1)//枚举型
                     {
                         string strEnumBigClsCode=Convert.ToString(currentRow["sEnumBigClsCode"]);
@@ -2983,6 +2986,8 @@ namespace FenroRix.NetReport.Task
         #endregion
 
         private short operationType=-1;
+        private string alterTargetClsCode;
+        private string alterTargetYear;
 		
         #region 转拼音码
         /// <summary>
