@@ -33,7 +33,7 @@ class Program
 			["sUnitNameForShort"] = "示例" + stamp };
 		Console.WriteLine("DanWeiFlow 1011 (add unit " + code + "): " + new DanWeiFlow().Execute(1011, unit));
 
-		// a sheet of the task with one formula (issue 10): the template, then the formula, in one transaction
+		// a sheet of the task with one formula: the template, then the formula, in one transaction
 		var sheets = new SampleTableCtrl();
 		Console.WriteLine("ModifyPeriodTable (add sheet): " + sheets.ModifyPeriodTable(new Hashtable { ["sPeriodID"] = "2024", ["sTaskCode"] = task["sTaskCode"],
 			["sSampleCode"] = "1", ["nSampleLevel"] = 0, ["nSheetOrder"] = 1, ["nMaxRow"] = 3, ["nMaxCol"] = 3, ["sSampleName"] = "主要指标", ["bIsBaseSample"] = true }));
