@@ -38,6 +38,22 @@ namespace FenroRix.Tests
 		}
 
 		[Fact]
+		public void ListingOtherClientUsersStopsOnlyThoseWithoutAUnit()
+		{
+			string mine = Code("C"), other = Code("C"), user = Code("U");
+			int unit = Id("select coalesce(max(nUnitID),0)+1 from Unit");
+			Exec("insert into Unit(nUnitID) values(" + unit + ")");
+			Exec("insert into UnitClsAndUnit(nUnitID,sUnitClsCode,sUnitCode) values(" + unit + ",'" + other + "','01')");
+			Exec("insert into ClientUser(ClientUserName,sUnitCode,sUnitClsCode,bIsStop) values('" + user + "','01','" + other + "',0)");
+			Exec("insert into ClientUser(ClientUserName,sUnitCode,sUnitClsCode,bIsStop) values('" + user + "x','99','" + other + "',0)");
+			GlobalVariable.nOperatorID = 7;
+			GlobalVariable.sLoginUnitClsCode = mine;
+			new AuthorCtrl().IntialJuniorOperListOther();
+			Assert.Equal(0, Count("ClientUser where bIsStop=1 and ClientUserName='" + user + "'"));
+			Assert.Equal(1, Count("ClientUser where bIsStop=1 and ClientUserName='" + user + "x'"));
+		}
+
+		[Fact]
 		public void AdministratorIsListedAndGroupRightsCarryTheirNames()
 		{
 			GlobalVariable.nOperatorID = 0;

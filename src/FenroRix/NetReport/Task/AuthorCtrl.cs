@@ -909,7 +909,8 @@ namespace FenroRix.NetReport.Task
 			{
 				strSql = "select nClientUserID From ClientUser A,Unit B,UnitClsAndUnit C where C.nUnitID=B.nUnitID and C.sUnitClsCode=A.sUnitClsCode and C.sUnitCode=A.sUnitCode and C.sUnitClsCode='" + sUnitClsCode + "'";
 			}
-			string strUpdate="update ClientUSer set bIsStop=1 where nClientUserID not in ("+strSql+")";
+			// Only client users without a unit are stopped, whichever operator lists them.
+			string strUpdate="update ClientUSer set bIsStop=1 where nClientUserID not in (select nClientUserID From ClientUser A ,Unit B,UnitClsAndUnit C where C.nUnitID=B.nUnitID and C.sUnitClsCode=A.sUnitClsCode and C.sUnitCode=A.sUnitCode)";
 			dbAccess.ExecuteNonQuery(true,OrganizeUnitType.SingleUnit,CommandType.Text,strUpdate);
 
 			strSql = "SELECT * from ClientUser where nClientUserID not in ("+strSql+")";
