@@ -1,6 +1,7 @@
 extern alias fx;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Common.BaseService;
 using FenroRix.NetReport.Task;
@@ -27,6 +28,9 @@ namespace FenroRix.Tests
 		{
 			string task = Setup(), dir = Path.Combine(Path.GetTempPath(), task) + Path.DirectorySeparatorChar;
 			Exec("insert into DataChar" + task + "_1_0_2024(sPeriodID,sUnitCode,nRow,nRowFloat,nFloatLevel,C2) values('2024N','01',3,0,0,'甲公司')");
+			Exec("insert into DataNum" + task + "_1_0_2024(sPeriodID,sUnitCode,nRow,nRowFloat,nFloatLevel,C1) values('2024N','01',1,0,0,7)");
+			Exec("insert into DataBalance" + task + "_1_0_2024(sPeriodID,sUnitCode,nRow,nRowFloat,nFloatLevel,C1) values('2024N','01',1,0,0,5)");
+			Exec("insert into DataNum" + task + "_1_0_2024(sPeriodID,sUnitCode,nRow,nRowFloat,nFloatLevel,C1) values('2024N','01',2,0,0,8)");
 			var ctrl = new DataPrepareCtrl();
 			ctrl.WriteTaskFile("2024N", task, dir, 0);
 			Assert.Contains("sTaskCode=" + task, File.ReadAllText(dir + "Task2.gtk"));
@@ -35,6 +39,8 @@ namespace FenroRix.Tests
 			string text = File.ReadAllText(dir + "data.txt");
 			Assert.Contains("[U\u00ff01]", text.Replace("\uFFFD", "\u00ff"));
 			Assert.Contains("甲公司", text);
+			// the balance of row 1 is not carried to row 2, which has none
+			Assert.Equal(new[] { "5", "" }, text.Split('\n').Where(l => l.StartsWith("3,")).Select(l => l.TrimEnd('\r').Split(',')[3]));
 		}
 
 		[Fact]

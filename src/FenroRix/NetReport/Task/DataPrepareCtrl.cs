@@ -2203,6 +2203,7 @@ namespace FenroRix.NetReport.Task
                                 WriteLineAndClean(fileWriter, sbText);
                                 sbText.Append("3");//数据项的类型
                                 sbText.Append(",");
+                                strTemp1 = strTemp2 = "";
                                 if (drwBalanceData.Length > 0)
                                 {
                                     if (drwBalanceData[0].IsNull("C" + i.ToString()))
