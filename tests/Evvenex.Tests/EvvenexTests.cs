@@ -196,6 +196,7 @@ public class EvvenexTests
     {
         Web.ClearCookies();
         Run((p, a) => { UserAccess.UserLogin("admin", "admin", out int c); return ""; });
+        Assert.Null(Web.Cookie("password"));
         Assert.Equal("0001 Administrator 10001 Y 0101,0102", Run((p, a) => UserAccess.CookRead("userID") + " " + UserAccess.CookRead("trueName") + " " +
             UserAccess.CookRead("deptID") + " " + UserAccess.CookRead("ALLOW_INSERT") + " " + HttpContext.Current.Session["Popedom"]));
         Run((p, a) => { UserAccess.UserExit(); return ""; });

@@ -56,7 +56,6 @@ namespace Evvenex.Business
 						errorCode = 1;
 						CookWrite("userID",ds.Tables[0].Rows[0]["USER_ID"].ToString());
 						CookWrite("userName",ds.Tables[0].Rows[0]["USER_NAME"].ToString());
-						CookWrite("password",password);
 						CookWrite("trueName",ds.Tables[0].Rows[0]["TRUE_NAME"].ToString());
 						CookWrite("deptID",ds.Tables[0].Rows[0]["DEPT_ID"].ToString());
 						CookWrite("deptName",ds.Tables[0].Rows[0]["DEPT_NAME"].ToString());
