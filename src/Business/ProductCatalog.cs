@@ -398,10 +398,7 @@ namespace Business
 				if(board.Select("CatalogParentId="+dr["CatalogID"].ToString()).Length>0)
 				{
 					boardNames.Add(dr["CatalogID"]+","+tag.ToString()+","+"1");
-					// This recurses into GetLeverName, not into itself, so entries below the first
-					// level use the four-field "name,id,level,flag" form, while this level adds
-					// "id,level,flag".
-					GetLeverName(board,dr["CatalogID"].ToString(),tag+1);
+					GetLeverNamex(board,dr["CatalogID"].ToString(),tag+1);
 				}else
 				{
 					boardNames.Add(dr["CatalogID"]+","+tag.ToString()+","+"0");

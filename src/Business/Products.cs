@@ -740,6 +740,8 @@ namespace Business
         {
             string sql = "select * from Products where id = " + ID;
             DataTable dt = DB.ExecuteSqlDt(sql);
+            if (dt.Rows.Count == 0)
+                return "";
             string CatalogID = dt.Rows[0]["CatalogID"].ToString();
             sql = "select top 1 id from Products where Catalogid = " + CatalogID + " and id <" + ID + " order by id desc";
             dt = DB.ExecuteSqlDt(sql);
@@ -762,6 +764,8 @@ namespace Business
         {
             string sql = "select * from Products where id = " + ID;
             DataTable dt = DB.ExecuteSqlDt(sql);
+            if (dt.Rows.Count == 0)
+                return "";
             string CatalogID = dt.Rows[0]["CatalogID"].ToString();
             sql = "select top 1 id from Products where Catalogid = " + CatalogID + " and id >" + ID;
             dt = DB.ExecuteSqlDt(sql);

@@ -41,6 +41,8 @@ public class WebShopTests : WebDb
         Assert.Equal(3, new Products().GetProductInfoCount("", root, 0));
         DataTable tree = new ProductCatalog().GetCatalogTableTree1();
         Assert.Equal(new[] { "root", ">>├child", ">>>>├grand", "other" }, tree.Rows.Cast<DataRow>().Select(r => (string)r["CatalogName"]));
+        var pc = new ProductCatalog();
+        Assert.Equal(new[] { root + ",0,1", child + ",1,1", grand + ",2,0", other + ",0,0" }, pc.GetLeverNamex(pc.GetCatalogTable(0), "0", 0));
     }
 
     [Fact]
@@ -117,5 +119,7 @@ public class WebShopTests : WebDb
         Assert.Equal(2, Convert.ToInt32(One("select sum(ProductHot) from Products")));
         Assert.Equal(b.ToString(), p.GetProductPreviousInfo(d));
         Assert.Equal(d.ToString(), p.GetProductNextInfo(b));
+        Assert.Equal("", p.GetProductPreviousInfo(d + 100));
+        Assert.Equal("", p.GetProductNextInfo(d + 100));
     }
 }
