@@ -106,7 +106,8 @@ namespace Business
             {
                 // The properties map is still empty only when a warranty was parsed, because every
                 // failure path has already added a statusCode. In that case the warranty fields
-                // and the HTTP status fill the record, and the reader and the response are closed.
+                // and the HTTP status fill the record. The reader and the response are closed on
+                // every path.
                 if (properties.Count == 0)
                 {
                     foreach (KeyValuePair<string, string> property in convertToDictionary(warranty))
@@ -116,15 +117,14 @@ namespace Business
 
                     properties.Add("statusCode", statusCode);
                     warrantyData.Add(properties);
-                    
-                    if (streamReader != null)
-                    {
-                        streamReader.Close();
-                    }
-                    if (webResponse != null)
-                    {
-                        webResponse.Close();
-                    }
+                }
+                if (streamReader != null)
+                {
+                    streamReader.Close();
+                }
+                if (webResponse != null)
+                {
+                    webResponse.Close();
                 }
             }
             
