@@ -60,8 +60,12 @@ public class FileJobsTests
         bf.Summary2Bytes("<a/>");
         bf.Text2Bytes("apk", "vxslip.apk", BinaryFile.FILE_TYPE_APK);
         bf.Text2Bytes("js", BinaryFile.FILE_NAME_JS, BinaryFile.FILE_TYPE_JS);
+        string rooted = "/vx" + Guid.NewGuid().ToString("N") + ".apk";
+        bf.Text2Bytes("apk", rooted, BinaryFile.FILE_TYPE_APK);
         File.WriteAllBytes(dir + ".pkg", bf.MergeAllBytes());
-        Assert.Equal(new[] { "summary.xml", "vxslip.apk", "record.js" }, new BinaryFile().GetFileList(dir + ".pkg").Select(Name));
+        Assert.Equal(new[] { "summary.xml", "vxslip.apk", "record.js", rooted }, new BinaryFile().GetFileList(dir + ".pkg").Select(Name));
+        Assert.False(File.Exists(rooted));   // kept in the current folder
+        File.Delete(rooted.Substring(1));
         new BinaryFile().ReadAllFilesFromFile(dir + ".pkg", dir + "/");
         Assert.Equal("js", File.ReadAllText(Path.Combine(dir, "record.js")));
     }
@@ -224,6 +228,9 @@ public class FileJobsTests
         List<LogInfo> l = LogInfoManager.GetInstance().GetLogInfo(imei);
         Assert.Equal(new[] { "5", "104" }, new[] { l.First().message, l.Last().message });
         Assert.Empty(LogInfoManager.GetInstance().GetLogInfo("other" + imei));
+        System.Threading.Tasks.Parallel.For(0, 4, t => { for (int i = 0; i < 20000; i++) LogInfoManager.GetInstance().AddLogInfo(imei, new LogInfo { message = "p" }); });
+        l = LogInfoManager.GetInstance().GetLogInfo(imei);
+        Assert.Equal((100, 100), (l.Count, l.Count(x => x != null && x.message == "p")));
     }
 
     [Fact]

@@ -615,7 +615,9 @@ namespace Valnotix.Business.FileHelper
                     info = GetFileInfo(i);
 
                     string entryName = System.Text.Encoding.Default.GetString(info.FileName).Trim('\0', ' ');
-                    newFileName = localInitPath + entryName;
+                    // A leading slash is dropped, so the file stays inside localInitPath (the
+                    // current folder when it is empty).
+                    newFileName = localInitPath + entryName.TrimStart('\\', '/');
                     newFileName = newFileName.Replace(".img", "");
                     //写入apk到本地文件
                     if (info.FileType.Equals(FILE_TYPE_APK) && IsEntryNameAllowed(entryName.Replace(".img", "")))

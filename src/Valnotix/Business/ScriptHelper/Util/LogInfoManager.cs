@@ -78,10 +78,10 @@ namespace Valnotix.Business.ScriptHelper.Util
                 var tmpDeviceLog=GetDeviceLogInfo(imei);
                 // Keeps at most 100 entries per device. Once the list holds 100, the oldest entry
                 // at index 0 is dropped before the new one is appended, so the count stays at 100.
-                if (tmpDeviceLog.logInfos.Count >= 100)
-                    tmpDeviceLog.logInfos.RemoveAt(0);
                 lock (tmpDeviceLog)
                 {
+                    if (tmpDeviceLog.logInfos.Count >= 100)
+                        tmpDeviceLog.logInfos.RemoveAt(0);
                     tmpDeviceLog.logInfos.Add(logInfo);
                 }
             }
