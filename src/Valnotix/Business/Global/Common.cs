@@ -539,15 +539,15 @@ namespace Valnotix.Business.Global
             string strname = "Windows";
             strname = System.Environment.OSVersion.ToString();
 
-            // These checks use substring matching on the full OSVersion string and are tested in
-            // order. The first match wins, and an unmatched string is kept unchanged.
-            if (strname.Contains("5.0")) // 5.0.0000.0
+            // These checks match the version after "NT " in the full OSVersion string and are
+            // tested in order. The first match wins, and an unmatched string is kept unchanged.
+            if (strname.Contains("NT 5.0.")) // 5.0.0000.0
                 strname = "Windows 2000";
-            else if (strname.Contains("5.1"))
+            else if (strname.Contains("NT 5.1."))
                 strname = "Windows XP";
-            else if (strname.Contains("6.0"))
+            else if (strname.Contains("NT 6.0."))
                 strname = "Windows Vista";
-            else if (strname.Contains("6.1"))
+            else if (strname.Contains("NT 6.1."))
                 strname = "Windows 7"; 
             else if (strname.Contains("OS_VERSION_5"))
                 strname = "OS_NAME_5";

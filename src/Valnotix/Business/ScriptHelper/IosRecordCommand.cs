@@ -96,7 +96,7 @@ namespace Valnotix.Business.ScriptHelper
                     cancel = -1;
                     strMouse = DeviceInfo.IosHelper.MouseCoordinate(1, 512, ref cancel);
                     if (!string.IsNullOrEmpty(strMouse))
-                        queryMouseCoordinate.Enqueue(strMouse);
+                        lock (queryMouseCoordinate) queryMouseCoordinate.Enqueue(strMouse);
                     Thread.Sleep(10);
                 }
                 int cancel1 = -1;
@@ -122,7 +122,8 @@ namespace Valnotix.Business.ScriptHelper
                 {
                     if (queryMouseCoordinate.Count > 0)
                     {
-                        string str = queryMouseCoordinate.Dequeue();
+                        string str;
+                        lock (queryMouseCoordinate) str = queryMouseCoordinate.Dequeue();
                         try
                         {
                             coor = IosManager.JsonHelper.ToObject<Coordinateinfo>(str);
