@@ -900,17 +900,19 @@ namespace FenroRix.NetReport.Task
 		{
 			String sUnitClsCode=GlobalVariable.sLoginUnitClsCode ;
 			String strSql;
+			// The client users of every unit, the super operator's list
+			String strAllUnitsSql = "select nClientUserID From ClientUser A ,Unit B,UnitClsAndUnit C where C.nUnitID=B.nUnitID and C.sUnitClsCode=A.sUnitClsCode and C.sUnitCode=A.sUnitCode";
 			DataSet myDS = new DataSet();
 			if(GlobalVariable.nOperatorID == 0)
 			{
-				strSql = "select nClientUserID From ClientUser A ,Unit B,UnitClsAndUnit C where C.nUnitID=B.nUnitID and C.sUnitClsCode=A.sUnitClsCode and C.sUnitCode=A.sUnitCode";
+				strSql = strAllUnitsSql;
 			}
 			else
 			{
 				strSql = "select nClientUserID From ClientUser A,Unit B,UnitClsAndUnit C where C.nUnitID=B.nUnitID and C.sUnitClsCode=A.sUnitClsCode and C.sUnitCode=A.sUnitCode and C.sUnitClsCode='" + sUnitClsCode + "'";
 			}
 			// Only client users without a unit are stopped, whichever operator lists them.
-			string strUpdate="update ClientUSer set bIsStop=1 where nClientUserID not in (select nClientUserID From ClientUser A ,Unit B,UnitClsAndUnit C where C.nUnitID=B.nUnitID and C.sUnitClsCode=A.sUnitClsCode and C.sUnitCode=A.sUnitCode)";
+			string strUpdate="update ClientUSer set bIsStop=1 where nClientUserID not in ("+strAllUnitsSql+")";
 			dbAccess.ExecuteNonQuery(true,OrganizeUnitType.SingleUnit,CommandType.Text,strUpdate);
 
 			strSql = "SELECT * from ClientUser where nClientUserID not in ("+strSql+")";
