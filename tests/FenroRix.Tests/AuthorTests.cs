@@ -58,6 +58,7 @@ namespace FenroRix.Tests
 		{
 			GlobalVariable.nOperatorID = 0;
 			Assert.Equal("无", new AuthorCtrl().IntialOperList().Rows.Find(0)["sUnitClsCode"]);
+			Assert.Equal(0, Convert.ToInt32(new SampleTableCtrl().QueryOperator("管理员").Tables[0].Rows[0]["nOperatorID"]));
 			string grp = Code("G");
 			Assert.Equal(1, new AuthorFlow().Execute(1002, Data("mch", grp, "bz", "", "sPopID", "33,34", "sUnitClsCode", "C")));
 			int g = Id("select nOperGroupID from OperGroup where sOperGroupName='" + grp + "'");

@@ -98,6 +98,27 @@ namespace FenroRix.Tests
 		}
 
 		[Fact]
+		public void UploadedUnitAppendWritesANullValueAsNull()
+		{
+			string task = Setup(), cls = Code("C");
+			var flow = new DanWeiFlow();
+			flow.Execute(1004, Data("txtBm", cls, "txtmch", "N" + cls, "txtgsh", "2", "txtbz", "", "sEnumBigClsCode", ""));
+			Assert.Equal(1, flow.Execute(1009, Data("sUnitClsCode", cls, "txtmch", "资产", "txtlx", "0", "bmj", false, "mjlid", "")));
+			Exec("update Task set sUnitClsCode='" + cls + "' where sTaskCode='" + task + "'");
+			Exec("insert into UA" + cls + "(sUnitCode) values('01')");
+			var append = new DataTable();
+			append.Columns.Add("sUnitCode");
+			append.Columns.Add("资产", typeof(decimal));
+			append.Rows.Add("01", System.DBNull.Value);
+			using (var cn = new OleDbConnection(ApplicationConfiguration.ConnectString))
+			{
+				cn.Open();
+				new DataPrepareCtrl().LoadUnitAppendInfo(task, "01", cn.CreateCommand(), append);
+			}
+			Assert.Equal(System.DBNull.Value, Scalar("select 资产 from UA" + cls));
+		}
+
+		[Fact]
 		public void UploadedUnitDataIsLoaded()
 		{
 			string task = Setup();

@@ -23,14 +23,15 @@ namespace FenroRix.Tests
 		[Theory]
 		[InlineData(0, 0, 2)]
 		[InlineData(1, 0, 1)]
+		[InlineData(1, 1, 1)]
 		public void ModifyPurgesLowerLevelsWhenGradesChange(int changeGrade, int changeTarget, int sheetsLeft)
 		{
 			string code = AddTask(Code("T"));
 			Exec("insert into PeriodTable(sTaskCode,sSampleCode,nSampleLevel) values('" + code + "','S',0)");
 			Exec("insert into PeriodTable(sTaskCode,sSampleCode,nSampleLevel) values('" + code + "','S',1)");
 			Assert.Equal(0, new TaskAdminFlow().Execute(1003, Data("sTaskCode", code, "sTaskName", "M" + code, "sDescription", "", "sDeployUnitName", "",
-				"bIsCheckUp", true, "changeGrade", changeGrade, "changeTarget", changeTarget, "bIsGradeBaseTable", false, "bIsGradeStatTable", false)));
-			Assert.Equal("M" + code, Scalar("select sTaskName from Task where sTaskCode='" + code + "'"));
+				"bIsCheckUp", true, "changeGrade", changeGrade, "changeTarget", changeTarget, "bIsGradeBaseTable", false, "bIsGradeStatTable", false, "sCheckCode", "K1")));
+			Assert.Equal("M" + code + " K1", Scalar("select sTaskName from Task where sTaskCode='" + code + "'") + " " + Scalar("select sCheckCode from Task where sTaskCode='" + code + "'"));
 			Assert.Equal(sheetsLeft, Count("PeriodTable where sTaskCode='" + code + "'"));
 		}
 

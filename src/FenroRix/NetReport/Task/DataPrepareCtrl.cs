@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -316,10 +316,11 @@ namespace FenroRix.NetReport.Task
                 DialogResult result = dlgSaveFile.ShowDialog(frmParent);
                 if (result == DialogResult.OK)
                 {
-                    if (strFileName != dlgSaveFile.FileName)
+                    string strSource = Path.Combine(strPath, strFileName);
+                    if (strSource != dlgSaveFile.FileName)
                     {
                         strFileName = dlgSaveFile.FileName;
-                        File.Copy(strPath, strFileName, true);
+                        File.Copy(strSource, strFileName, true);
                     }
                     return true;
                 }
@@ -1070,7 +1071,7 @@ namespace FenroRix.NetReport.Task
                         sColumns[i] = dtUnitAppend.Columns[i].ColumnName;
                         if (drs[0][dtUnitAppend.Columns[i].ColumnName] == System.DBNull.Value)
                         {
-                            sColumnValues[i] = "null";
+                            sColumnValues[i] = null;
                             sValues += "null";
                         }
                         else
@@ -1103,7 +1104,7 @@ namespace FenroRix.NetReport.Task
                             string s = Convert.ToString(ds.Tables[0].Rows[0][sColumns[i]]);
                             if (s == "" || (s == null))
                             {
-                                strSql = "Update  UA" + sUnitClsCode + " Set " + QuoteName(sColumns[i]) + "='" + sColumnValues[i] + "'" + " WHERE sUnitCode ='" + strUnitCode.Replace("'", "''") + "'";
+                                strSql = "Update  UA" + sUnitClsCode + " Set " + QuoteName(sColumns[i]) + "=" + (sColumnValues[i] == null ? "NULL" : "'" + sColumnValues[i] + "'") + " WHERE sUnitCode ='" + strUnitCode.Replace("'", "''") + "'";
                                 cmd.CommandText = strSql;
                                 cmd.ExecuteNonQuery();
                             }

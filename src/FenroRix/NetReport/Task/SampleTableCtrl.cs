@@ -310,12 +310,12 @@ namespace FenroRix.NetReport.Task
 
 		#region 初始菜单数据
 		//查询操作员
-		public DataSet QueryOperator(int sOperatorName)
+		public DataSet QueryOperator(string sOperatorName)
 		{
 			this.SQLBuilder=new StringBuilder(1024);
 
 			this.SQLBuilder.Append("select * from Operator where sOperatorName='")
-                .Append(sOperatorName).Append("'");
+                .Append(EscapeSql(sOperatorName)).Append("'");
 
 			try
 			{

@@ -751,6 +751,13 @@ namespace FenroRix.NetReport.Task
 						if(gradeisrelation == true)
 							bIsGradeStatTable = 1;
 
+						string cs = "";
+						string co = "";
+						if(data.Contains("sCheckCode") )
+						{
+							cs = SqlText(data["sCheckCode"].ToString ());
+							co = "',sCheckCode='";
+						}
 						cmd.CommandText = "Update task set sTaskName='" + taskName+"',sDescription='" + Desc+"'"+
 							",sDeployUnitName='" + organ +
 							"',bIsCheckUp=" + bIsCheckUp+",sUnitClsCode='" + unityclscode +
@@ -758,7 +765,7 @@ namespace FenroRix.NetReport.Task
 							 "',bIsGradeBaseTable=" + bIsGradeBaseTable+",bIsGradeStatTable=" + bIsGradeStatTable +
 							",sEnumBigClsCode='" + enumbig +
 							"',nBegin = " + nbegin+",nEnd = " + nend+
-							",sPeriodType ='" + strPeriodType +
+							",sPeriodType ='" + strPeriodType +co+cs+
 							"'  where sTaskCode='" + taskCode+"'";
 
 						cmd.ExecuteNonQuery();
