@@ -281,8 +281,8 @@ public class DeviceJobsTests
         var di = new DeviceInfo();
         di.SummaryDevice.SyspfName = "iOS";
         var h = new Recorder();
-        new JSEngine(new ScriptInfo(null, di), h).ExecJsCommands("JMobileProxy.start();\nJMobileProxy.sendCommand('KD HOME');\nJMobileProxy.delay(300);\nJMobileProxy.sendCommand('KR HOME');\nJMobileProxy.sendCommand('TD 1 2');\nJMobileProxy.stepEnd(3);\n");
-        Assert.Equal(new[] { "start", "KR HOME 300", "TD 1 2", "stepEnd 3" }, h.Calls);
+        new JSEngine(new ScriptInfo(null, di), h).ExecJsCommands("JMobileProxy.start();\nJMobileProxy.sendCommand('KD HOME');\nJMobileProxy.delay(300);\nJMobileProxy.sendCommand('KR HOME');\nJMobileProxy.sendCommand('TD 1.6 2');\nJMobileProxy.stepEnd(3);\n");
+        Assert.Equal(new[] { "start", "KR HOME 300", "TD 2 2", "stepEnd 3" }, h.Calls);
     }
 
     [Fact]
@@ -299,8 +299,8 @@ public class DeviceJobsTests
     [Fact]
     public void JsConverter_Android_MonkeyBatchKeepsOrderAndLines()
     {
-        List<JSEngine.MonkeyCommand> cmds = new JsConverter().convertAndroidCommands("{\nJMobileProxy.sendCommand('TD 10 20');\nJMobileProxy.delay(100);\nJMobileProxy.sendCommand('TR 11 21');\n}\n");
-        Assert.Equal("#1\ntap 0 10 10 20\nsleep 100\ntap 0 10 11 21\n", cmds[0].Content);
+        List<JSEngine.MonkeyCommand> cmds = new JsConverter().convertAndroidCommands("{\nJMobileProxy.sendCommand('TD 10 20');\nJMobileProxy.delay(100);\nJMobileProxy.sendCommand('TR 11 21');\nJMobileProxy.sendCommand('KD HOME');\nJMobileProxy.delay(300);\nJMobileProxy.sendCommand('KR HOME');\n}\n");
+        Assert.Equal("#1\ntap 0 10 10 20\nsleep 100\ntap 0 10 11 21\nsleep 300\npress 3\n", cmds[0].Content);
     }
 
     [Fact]

@@ -35,6 +35,9 @@ public class FileJobsTests
         using (var png = Image.FromStream(new MemoryStream(back[3].FileData))) Assert.Equal(4, png.Width);
         Assert.Equal(0x82, back[3].FileData.Last());   // the PNG ends at its IEND trailer
         Assert.True(110 * 100 <= BinaryFile.INDEX_START_FILECONTEXT - BinaryFile.INDEX_START_INDEXLIST);
+        var full = new BinaryFile();
+        for (int i = 0; i < 112; i++) full.Text2Bytes("x", i + ".txt", BinaryFile.FILE_TYPE_TEXT);
+        Assert.Null(full.MergeAllBytes());   // 112 index entries don't fit: no package
     }
 
     [Fact]

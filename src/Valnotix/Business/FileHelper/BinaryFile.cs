@@ -254,8 +254,8 @@ namespace Valnotix.Business.FileHelper
 
         /// <summary>
         /// Each entry is name bytes, then a 4-byte offset, a 4-byte size and a 2-byte type. All
-        /// entries must fit in the 12288-byte IndexInfo; a failed copy is swallowed and leaves the
-        /// index partly written.
+        /// entries must fit in the 12288-byte IndexInfo; an entry that doesn't fit throws, so no
+        /// package is made with a partly written index.
         /// </summary>
         private void IndexList2Bytes()
         {
@@ -294,7 +294,7 @@ namespace Valnotix.Business.FileHelper
             }
             catch
             {
-
+                throw;
             }
         }
 

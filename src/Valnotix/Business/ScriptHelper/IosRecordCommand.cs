@@ -284,7 +284,7 @@ namespace Valnotix.Business.ScriptHelper
                 if (lr.Action == 0 && DeviceInfo.RecordShotType == 2 && Flag == 1)
                 {
                     AddDelayCmd();
-                    GetRecordImage(StepId);
+                    GetRecordImage(StepId++);
                 }
                 CmdList.Add(lr);
                 // Resetting this here makes the next Delay count from the moment this record was
@@ -309,7 +309,7 @@ namespace Valnotix.Business.ScriptHelper
                 if (lr.Action == 0 && DeviceInfo.RecordShotType == 2 && Flag == 1)
                 {
                     AddDelayCmd();
-                    GetRecordImage(StepId);
+                    GetRecordImage(StepId++);
                 }
                 CmdList.Add(lr);
                 _oldTime = DateTime.Now.Ticks;
@@ -483,6 +483,7 @@ namespace Valnotix.Business.ScriptHelper
         {
             DelegateShotImage ds = new DelegateShotImage(ShotRecordImage);
             // The screenshot is taken on a thread-pool thread, so recording does not wait for it.
+            // Its step number is taken when the shot is asked for, so each shot has its own.
             ds.BeginInvoke(stepid, null, null);
         }
 
@@ -515,11 +516,9 @@ namespace Valnotix.Business.ScriptHelper
                     info.Language = "中文";
                     info.ShowImage = img;
                     // imageList must be set whenever screenshots are taken; the constructor leaves
-                    // it null unless a list is passed in.
-                    imageList.Add(info);
-                    // StepId moves on only when a screenshot succeeds, so a failed shot leaves its
-                    // step number for the next attempt.
-                    StepId++;//截图成功后，下一个截图自动加1
+                    // it null unless a list is passed in. Shots of quick taps finish on several
+                    // threads, so they add under a lock.
+                    lock (imageList) imageList.Add(info);
                     Messages.MessageData data = new Messages.MessageData();
                     // This is the index of the image just added.
                     data.IntParam1 = imageList.Count-1;

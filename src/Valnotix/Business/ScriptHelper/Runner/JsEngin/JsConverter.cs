@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -152,21 +153,21 @@ namespace Valnotix.Business.ScriptHelper.Runner.JsEngin
                         jsCmdInfo.command = String.Format(keyCmd, JsCmd.KR, jsCmdInfo.keyName);
                         break;
                     case JsCmd.CmdType.Td:
-                        // The character class also accepts '.', '*' and '?', but Convert.ToInt32
-                        // only parses whole integers. A coordinate such as "12.5" therefore throws
-                        // a FormatException.
-                        jsCmdInfo.x = Convert.ToInt32(m.Groups[1].Value);
-                        jsCmdInfo.y = Convert.ToInt32(m.Groups[2].Value);
+                        // The character class also accepts '.', so a coordinate such as "12.5" is
+                        // read as a number and rounded to the nearest pixel. '*' and '?' still
+                        // throw a FormatException.
+                        jsCmdInfo.x = Convert.ToInt32(Convert.ToDouble(m.Groups[1].Value, CultureInfo.InvariantCulture));
+                        jsCmdInfo.y = Convert.ToInt32(Convert.ToDouble(m.Groups[2].Value, CultureInfo.InvariantCulture));
                         jsCmdInfo.command = String.Format(touchCmd, JsCmd.TD, jsCmdInfo.x, jsCmdInfo.y);
                         break;
                     case JsCmd.CmdType.Tr:
-                        jsCmdInfo.x = Convert.ToInt32(m.Groups[1].Value);
-                        jsCmdInfo.y = Convert.ToInt32(m.Groups[2].Value);
+                        jsCmdInfo.x = Convert.ToInt32(Convert.ToDouble(m.Groups[1].Value, CultureInfo.InvariantCulture));
+                        jsCmdInfo.y = Convert.ToInt32(Convert.ToDouble(m.Groups[2].Value, CultureInfo.InvariantCulture));
                         jsCmdInfo.command = String.Format(touchCmd, JsCmd.TR, jsCmdInfo.x, jsCmdInfo.y);
                         break;
                     case JsCmd.CmdType.Tm:
-                        jsCmdInfo.x = Convert.ToInt32(m.Groups[1].Value);
-                        jsCmdInfo.y = Convert.ToInt32(m.Groups[2].Value);
+                        jsCmdInfo.x = Convert.ToInt32(Convert.ToDouble(m.Groups[1].Value, CultureInfo.InvariantCulture));
+                        jsCmdInfo.y = Convert.ToInt32(Convert.ToDouble(m.Groups[2].Value, CultureInfo.InvariantCulture));
                         jsCmdInfo.command = String.Format(touchCmd, JsCmd.TM, jsCmdInfo.x, jsCmdInfo.y);
                         break;
                 }
@@ -499,10 +500,9 @@ namespace Valnotix.Business.ScriptHelper.Runner.JsEngin
                 case JsCmd.CmdType.Kd:
                     string key=jsCmdInfo.keyName;
                     // The indexer throws KeyNotFoundException for a key name that is missing from
-                    // STAND_KEY_LIST. KD and KR both emit "press", so one recorded key press turns
-                    // into two monkey presses.
+                    // STAND_KEY_LIST. A monkey "press" is a whole key press, so only KR emits it.
                     int keyCode=ReadDeviceEvents.STAND_KEY_LIST[key];
-                    line = String.Format("press {0}", keyCode);
+                    line = String.Empty;
                     break;
                 case JsCmd.CmdType.Kr:
                     string key1=jsCmdInfo.keyName;
