@@ -179,7 +179,7 @@ public class EvvenexTests
     [InlineData("admin", "wrong", -1)]
     [InlineData("nobody", "x", -1)]
     [InlineData("clerk", "clerk", 0)]
-    [InlineData("teller", "teller", 2)]
+    [InlineData("teller", "teller", 1)]
     public void UserLogin_ResultCodes(string user, string password, int code)
     {
         Web.ClearCookies();
@@ -201,6 +201,7 @@ public class EvvenexTests
             UserAccess.CookRead("deptID") + " " + UserAccess.CookRead("ALLOW_INSERT") + " " + HttpContext.Current.Session["Popedom"]));
         Run((p, a) => { UserAccess.UserExit(); return ""; });
         Assert.Equal(new[] { "ASP.NET_SessionId" }, Web.CookieNames());
+        Assert.Equal("", Run((p, a) => "" + HttpContext.Current.Session["Popedom"]));
     }
 
     [Fact]
@@ -263,6 +264,13 @@ public class EvvenexTests
         Assert.StartsWith("2|<script", s);
         foreach (string part in new[] { "pText[1] = \"Branch\"", "var childId = new Array(2)", "childId[1] = \"20001\"", "parentId[1] = \"02\"", "getElementById('ddlType')", "getElementById('hidDept')" })
             Assert.Contains(part, s);
+        // run on a small page: Branch is chosen and the hidden field holds the department chosen before
+        const string page = "var els = {}; function sel(id, vals, idx) { var o = []; var s = { options: o, selectedIndex: idx };" +
+            " o.add = function (e) { o.push(e); if (o.length == 1) s.selectedIndex = 0; }; for (var i = 0; i < vals.length; i++) o.push({ value: vals[i] }); els[id] = s; }" +
+            " var document = { getElementById: function (id) { return els[id]; }, createElement: function () { return {}; } };" +
+            " sel('ddlType', ['01', '02'], 1); sel('ddlDept', [], -1); els.hidType = { value: '02' }; els.hidDept = { value: '20001' };";
+        var js = new Jint.Engine().Execute(page).Execute(s.Substring(s.IndexOf('\n') + 1).Replace("</script>", ""));
+        Assert.Equal("20001 1", js.Evaluate("els.hidDept.value + ' ' + els.ddlDept.selectedIndex").ToString());
     }
 
     [Fact]

@@ -202,7 +202,7 @@ namespace Evvenex.Business
 				"\t\t\t\t\t\t\t\tnewOption.value = '';" + "\r\n" +
 				"\t\t\t\t\t\t\t\tnewOption.text = '" + "请选择..." + "';" + "\r\n" +
 				"\t\t\t\t\t\t\t\tchildlist.options.add(newOption);" + "\r\n" +
-				"\t\t\t\t\t\t\t\tchildObj.value = '';" + "\r\n" +
+				"\t\t\t\t\t\t\t\tvar oldValue = childObj.value;" + "\r\n" +
 				"" + "\r\n" +
 				"\t\t\t\t\t\t\t\tfor(var i=0; i < childId.length; i++) {" + "\r\n" +
 				"\t\t\t\t\t\t\t\t\tif(parentId[i] == pId) {" + "\r\n" +
@@ -210,10 +210,11 @@ namespace Evvenex.Business
 				"\t\t\t\t\t\t\t\t\t\tnewElement.value = childId[i];" + "\r\n" +
 				"\t\t\t\t\t\t\t\t\t\tnewElement.text = childText[i];" + "\r\n" +
 				"\t\t\t\t\t\t\t\t\t\tchildlist.options.add(newElement);" + "\r\n" +
+				"\t\t\t\t\t\t\t\t\t\tif (childId[i] == oldValue) childlist.selectedIndex = childlist.options.length - 1;" + "\r\n" +
 				"\t\t\t\t\t\t\t\t\t}" + "\r\n" +
 				"\t\t\t\t\t\t\t\t}" + "\r\n" +
 				"\t\t\t\t\t\t\t\tif (childlist.options.length > 0) {" + "\r\n" +
-				"\t\t\t\t\t\t\t\t\tChildChange(0);" + "\r\n" +
+				"\t\t\t\t\t\t\t\t\tChildChange(childlist.selectedIndex);" + "\r\n" +
 				"\t\t\t\t\t\t\t\t}\t      \t   " + "\r\n" +
 				"\t\t\t\t\t\t\t} ";
 
@@ -286,7 +287,7 @@ namespace Evvenex.Business
 				"\t\t\t\t\t\t\t\tnewOption.value = '';" + "\r\n" +
 				"\t\t\t\t\t\t\t\tnewOption.text = '" + "请选择..." + "';" + "\r\n" +
 				"\t\t\t\t\t\t\t\tchildlist.options.add(newOption);" + "\r\n" +
-				"\t\t\t\t\t\t\t\tchildObj.value = '';" + "\r\n" +
+				"\t\t\t\t\t\t\t\tvar oldValue = childObj.value;" + "\r\n" +
 				"" + "\r\n" +
 				"\t\t\t\t\t\t\t\tfor(var i=0; i < childId.length; i++) {" + "\r\n" +
 				"\t\t\t\t\t\t\t\t\tif(parentId[i] == pId) {" + "\r\n" +
@@ -294,10 +295,11 @@ namespace Evvenex.Business
 				"\t\t\t\t\t\t\t\t\t\tnewElement.value = childId[i];" + "\r\n" +
 				"\t\t\t\t\t\t\t\t\t\tnewElement.text = childText[i];" + "\r\n" +
 				"\t\t\t\t\t\t\t\t\t\tchildlist.options.add(newElement);" + "\r\n" +
+				"\t\t\t\t\t\t\t\t\t\tif (childId[i] == oldValue) childlist.selectedIndex = childlist.options.length - 1;" + "\r\n" +
 				"\t\t\t\t\t\t\t\t\t}" + "\r\n" +
 				"\t\t\t\t\t\t\t\t}" + "\r\n" +
 				"\t\t\t\t\t\t\t\tif (childlist.options.length > 0) {" + "\r\n" +
-				"\t\t\t\t\t\t\t\t\tChildChange1(0);" + "\r\n" +
+				"\t\t\t\t\t\t\t\t\tChildChange1(childlist.selectedIndex);" + "\r\n" +
 				"\t\t\t\t\t\t\t\t}\t      \t   " + "\r\n" +
 				"" + "\r\n" +
                 "                                /////////////////////////////////////// ChildList2" + "\r\n" +
@@ -306,7 +308,7 @@ namespace Evvenex.Business
 				"\t\t\t\t\t\t\t\tnewOption2.value = '';" + "\r\n" +
 				"\t\t\t\t\t\t\t\tnewOption2.text = '" + "请选择..." + "';" + "\r\n" +
 				"\t\t\t\t\t\t\t\tchildlist2.options.add(newOption2);" + "\r\n" +
-				"\t\t\t\t\t\t\t\tchildObj2.value = '';" + "\r\n" +
+				"\t\t\t\t\t\t\t\tvar oldValue2 = childObj2.value;" + "\r\n" +
 				"" + "\r\n" +
 				"\t\t\t\t\t\t\t\tfor(var i=0; i < childId2.length; i++) {" + "\r\n" +
 				"\t\t\t\t\t\t\t\t\tif(parentId2[i] == pId) {" + "\r\n" +
@@ -314,10 +316,11 @@ namespace Evvenex.Business
 				"\t\t\t\t\t\t\t\t\t\tnewElement.value = childId2[i];" + "\r\n" +
 				"\t\t\t\t\t\t\t\t\t\tnewElement.text = childText2[i];" + "\r\n" +
 				"\t\t\t\t\t\t\t\t\t\tchildlist2.options.add(newElement);" + "\r\n" +
+				"\t\t\t\t\t\t\t\t\t\tif (childId2[i] == oldValue2) childlist2.selectedIndex = childlist2.options.length - 1;" + "\r\n" +
 				"\t\t\t\t\t\t\t\t\t}" + "\r\n" +
 				"\t\t\t\t\t\t\t\t}" + "\r\n" +
 				"\t\t\t\t\t\t\t\tif (childlist2.options.length > 0) {" + "\r\n" +
-				"\t\t\t\t\t\t\t\t\tChildChange2(0);" + "\r\n" +
+				"\t\t\t\t\t\t\t\t\tChildChange2(childlist2.selectedIndex);" + "\r\n" +
 				"\t\t\t\t\t\t\t\t}" + "\r\n" +
                 "                                //////////////////////////////////////////////////\t      \t   "  + "\r\n" +
 				"\t\t\t\t\t\t\t} ";

@@ -43,7 +43,7 @@ namespace Evvenex.Business
 
 			ds = new DataSet();
             ds = OracleClient.ResultDataSet(sqlstr);
-			count = ds.Tables[0].Rows.Count;
+			count = ds.Tables[0].DefaultView.ToTable(true, "USER_ID").Rows.Count;
             
 			switch( count )
 			{
@@ -94,6 +94,7 @@ namespace Evvenex.Business
 			CookDel("ALLOW_DELETE");
 			CookDel("ALLOW_COPY");
 			CookDel("ALLOW_BROWSE");
+			HttpContext.Current.Session.Remove("Popedom");
 		}
         
 		/// <summary>
