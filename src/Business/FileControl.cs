@@ -78,14 +78,14 @@ namespace Business
 			{
 				try
 				{
-					// Directory.Delete without recursion throws on a non-empty folder. The catch
-					// still returns 1, so 1 only means that the folder existed.
+					// Directory.Delete without recursion throws on a non-empty folder, and then
+					// 0 is returned: the folder was not deleted.
 					Directory.Delete(fpath);
 					return 1;
 				}
 				catch
 				{
-					return 1;
+					return 0;
 				}
 			}
 			else

@@ -72,7 +72,10 @@ namespace Business
 			{
 				string strSql = "select * from ProductCatalog where CatalogID = "+CatalogID;
 				DataTable dtCatalog=DB.ExecuteSqlDt(strSql);
-				// Only the row with this ID is read. No walk up the parent chain happens here.
+				// A category with a parent hands on to it, up to the top-level category.
+				int nParentID=Convert.ToInt32(dtCatalog.Rows[0]["CatalogParentId"]);
+				if (nParentID!=0)
+					return GetRootCatalogName(nParentID);
 				return dtCatalog.Rows[0]["CatalogName"].ToString();
 			}
 			catch{return "";}

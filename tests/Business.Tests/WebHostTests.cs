@@ -79,7 +79,8 @@ public class ProbeHandler : IHttpHandler, IRequiresSessionState
                 break;
             case "files":
                 Out = string.Join(",", f.FileWrite("/up/a/t.txt", "中文", "gb2312"), f.FileRead("/up/a/t.txt", "gb2312"), f.FileExitsts("/up/a/t.txt"),
-                    f.GetDirFiles("/up/a/").Rows.Count, f.FileDelete("/up/a/t.txt"), f.FileExitsts("/up/a/t.txt"), f.DeleteFolder("/up/a/"), f.GetFileName().Length);
+                    f.GetDirFiles("/up/a/").Rows.Count, f.FileDelete("/up/a/t.txt"), f.FileExitsts("/up/a/t.txt"), f.DeleteFolder("/up/a/"), f.GetFileName().Length,
+                    f.FileWrite("/up/b/t.txt", "x", "utf-8"), f.DeleteFolder("/up/b/"));
                 break;
             case "xml":
                 f.FileWrite("/x/t.xml", "<Templates><Template name=\"b\"><Resource tag=\"title\">B</Resource></Template></Templates>", "utf-8");
@@ -148,7 +149,7 @@ public class WebHostTests
     [Fact]
     public void FilesAndXmlTemplates()
     {
-        Assert.Equal("1,中文,True,1,1,False,1,20", Text(Get("probe.axd", "job=files")));
+        Assert.Equal("1,中文,True,1,1,False,1,20,1,0", Text(Get("probe.axd", "job=files")));
         Assert.Equal("1,A,1,1,A2,B,1,", Text(Get("probe.axd", "job=xml")));
         object[] doc = Get("probe.axd", "job=doc");
         Assert.Equal("application/ms-word", ((string)doc[1]).Split(';')[0]);

@@ -43,6 +43,7 @@ public class WebShopTests : WebDb
         Assert.Equal(new[] { "root", ">>├child", ">>>>├grand", "other" }, tree.Rows.Cast<DataRow>().Select(r => (string)r["CatalogName"]));
         var pc = new ProductCatalog();
         Assert.Equal(new[] { root + ",0,1", child + ",1,1", grand + ",2,0", other + ",0,0" }, pc.GetLeverNamex(pc.GetCatalogTable(0), "0", 0));
+        Assert.Equal("root", pc.GetRootCatalogName(grand));
     }
 
     [Fact]
